@@ -1,0 +1,18 @@
+namespace gamedef
+{
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"PropsFile")]
+    public partial class PropsFile : global::ProtoBuf.IExtensible
+    {
+        private readonly global::System.Collections.Generic.List<gamedef.PropsDefine> _Property = new global::System.Collections.Generic.List<gamedef.PropsDefine>();
+        [global::ProtoBuf.ProtoMember(1, Name=@"Property", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        public global::System.Collections.Generic.List<gamedef.PropsDefine> Property
+        {
+            get { return _Property; }
+        }
+
+        private global::ProtoBuf.IExtension extensionObject;
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+
+}

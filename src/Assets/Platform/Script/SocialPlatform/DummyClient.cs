@@ -1,0 +1,93 @@
+using System;
+
+namespace SocialPlatform
+{
+    public class DummyClient : PlatformNotify, ITencentClient
+    {
+        public LoginData LoginData
+        {
+            get { return new LoginData(); }
+        }
+
+        public void Authenticate(PlatformType loginPlatform, Action<bool, int> callback)
+        {
+            LogUsage();
+            if (callback != null)
+            {
+                callback(false, 0);
+            }
+        }
+
+        public bool IsAuthenticated()
+        {
+            LogUsage();
+            return false;
+        }
+
+        public void SignOut()
+        {
+            LogUsage();
+        }
+
+        public string GetUserId()
+        {
+            LogUsage();
+            return "DummyID";
+        }
+
+        public string GetUserDisplayName()
+        {
+            LogUsage();
+            return "Player";
+        }
+
+        private static void LogUsage()
+        {
+            Logger.d("Received method call on DummyClient - using stub implementation.");
+        }
+
+        public  void ShareToQQ(eQQScene secne, string title, string desc, string url, string imgUrl, int imgUrllen, Action<bool> callback)
+        {
+            LogUsage();
+        }
+
+        public void ShareToQQWithPhoto(eQQScene secne, string imgPath, Action<bool> callback)
+        {
+            LogUsage();
+        }
+
+        public void QueryMyInfo(Action<bool> callback)
+        {
+            LogUsage();
+        }
+
+        public void QueryQQGameFriendsInfo(Action<bool> callback)
+        {
+            LogUsage();
+        }
+
+        public void OpenUrl(string url)
+        {
+            LogUsage();
+        }
+
+        public void AuthenticateWithLocalInfo(Action<bool, int> callback)
+        {
+            LogUsage();
+        }
+
+        public void GetNotifyData()
+        {
+            LogUsage();
+        }
+        public void Charge(int num, string env, bool isCanChangde, bool logEnable, Action<PayResult> callback)
+        {
+            LogUsage();
+        }
+
+        public void RefreshWXToken()
+        {
+            LogUsage();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PowerRiseAnimation : MonoBehaviour
+{
+    public void OnAnimEvent(string name) {
+        SendMessageUpwards("OnPowerRiseFinished");
+    }
+}

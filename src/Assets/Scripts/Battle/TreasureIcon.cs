@@ -1,0 +1,10 @@
+using UnityEngine;
+using OrangeRes;
+
+public class TreasureIcon : MonoBehaviour 
+{
+	public UIButton button;
+	public UISprite icon;
+	public UILabel numberText;
+	internal IResDataGetter dataPointer;
+}

@@ -1,0 +1,6 @@
+public enum QualityLevel
+{
+    Low,
+    Normal,
+    High
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using WeldaNix;
+using OvSDKUtilFunc;
+
+public class EvoCell
+{
+    public string Icon;
+    public bool isProvided;
+}

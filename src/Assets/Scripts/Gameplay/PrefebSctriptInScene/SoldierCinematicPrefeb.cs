@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SoldierCinematicPrefeb : MonoBehaviour {
+	public GameObject[]			actors;
+	public GameObject[]			shockIcons;
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class LevelMode : MonoBehaviour
+{
+    public GameObject levelEntrance;
+    void Start()
+    {
+        UIEventListenerForUGUI.Get(levelEntrance).onClick = OnClickEntrance;
+    }
+    void OnClickEntrance(GameObject go)
+    {
+        Loader.LoadScene("Storylevel02-08");
+    }
+
+}

@@ -1,0 +1,6 @@
+public class StringHelper{
+
+	public static string GetNumberStr(int num){
+		return string.Empty;
+	}
+}

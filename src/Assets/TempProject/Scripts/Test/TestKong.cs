@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TestKong : MonoBehaviour {
+
+    void OnGUI()
+    {
+    }
+}

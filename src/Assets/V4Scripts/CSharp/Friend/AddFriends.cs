@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class AddFriends : MonoBehaviour {
+	public UILabel friendName;
+
+	void Awake(){
+		UIInput input = gameObject.GetComponent<UIInput>() as UIInput;
+		friendName = input.label;
+	}
+	public void AddFriend(){
+		if(friendName == null)
+		{
+			return ;
+		}
+		PlayerCharacters.Instance.SendAddFriendREQ(friendName.text);
+		MenuController.GetInstance().PopPanel();
+	}
+
+	public void Close(){
+		MenuController.GetInstance().PopPanel();
+	}
+}

@@ -1,0 +1,6 @@
+public class BagMenuSellNotify
+{
+	public BaseEquipmentItem item;
+
+	public bool isSell;
+}
