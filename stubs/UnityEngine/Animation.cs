@@ -1,0 +1,262 @@
+// Stand-in for Unity's animation and effects (Animator, AnimatorOverrideController, Animation, ParticleSystem, TrailRenderer, LineRenderer):
+// nothing is animated or drawn; states, parameters and play flags are kept, and a state or clip runs for its length (1 s for a stand-in clip) in game time.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public partial class RuntimeAnimatorController : Object
+    {
+    }
+
+    public partial class AnimatorOverrideController : RuntimeAnimatorController
+    {
+        public RuntimeAnimatorController runtimeAnimatorController;
+
+        public AnimatorOverrideController() { }
+        public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
+    }
+
+    public partial class AnimationClip : Object
+    {
+        public float length = 1f;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal int fullHash;
+        internal int shortHash;
+        internal float startTime;
+        internal float speed;
+
+        public int fullPathHash { get { return fullHash; } }
+        public int nameHash { get { return fullHash; } }
+        public int shortNameHash { get { return shortHash; } }
+        public int tagHash { get { return 0; } }
+        public float length { get { return 1f; } }
+        public float normalizedTime { get { return (Time.time - startTime) * speed / length; } }
+
+        public bool IsName(string name)
+        {
+            int hash = Animator.StringToHash(name);
+            return hash == fullHash || hash == shortHash;
+        }
+
+        public bool IsTag(string tag) { return Animator.StringToHash(tag) == tagHash; }
+    }
+
+    public partial class Animator : Behaviour
+    {
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public float speed = 1f;
+        public bool logWarnings = true;
+        public bool applyRootMotion;
+        public int layerCount { get { return layers.Length; } }
+
+        readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+        AnimatorStateInfo[] layers = new AnimatorStateInfo[1];
+
+        // Unity's hash of a name: the CRC-32 of its characters.
+        public static int StringToHash(string name)
+        {
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name))
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+            }
+            return (int)~crc;
+        }
+
+        public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
+        public void SetTrigger(int id) { parameters[id] = true; }
+        public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
+        public void ResetTrigger(int id) { parameters[id] = false; }
+        public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
+        public void SetBool(int id, bool value) { parameters[id] = value; }
+        public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
+        public bool GetBool(int id) { return Get<bool>(id); }
+        public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
+        public void SetInteger(int id, int value) { parameters[id] = value; }
+        public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
+        public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
+        public void SetFloat(int id, float value) { parameters[id] = value; }
+        public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
+
+        T Get<T>(int id)
+        {
+            object value;
+            return parameters.TryGetValue(id, out value) && value is T ? (T)value : default(T);
+        }
+
+        public void Play(string stateName) { Play(stateName, -1, 0f); }
+        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
+        public void Play(int stateNameHash) { Play(stateNameHash, -1, 0f); }
+        public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, 0f); }
+
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            int dot = stateName.LastIndexOf('.');
+            Enter(layer, dot < 0 ? StringToHash("Base Layer." + stateName) : StringToHash(stateName),
+                StringToHash(stateName.Substring(dot + 1)), normalizedTime);
+        }
+
+        public void Play(int stateNameHash, int layer, float normalizedTime)
+        {
+            Enter(layer, stateNameHash, stateNameHash, normalizedTime);
+        }
+
+        public void CrossFade(string stateName, float transitionDuration) { Play(stateName, -1, 0f); }
+        public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer, 0f); }
+        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Play(stateName, layer, normalizedTime); }
+
+        void Enter(int layer, int fullHash, int shortHash, float normalizedTime)
+        {
+            if (layer < 0) layer = 0;
+            if (layer >= layers.Length) System.Array.Resize(ref layers, layer + 1);
+            float s = speed == 0f ? 1f : speed;
+            layers[layer] = new AnimatorStateInfo { fullHash = fullHash, shortHash = shortHash, speed = speed, startTime = Time.time - normalizedTime / s };
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return layerIndex < layers.Length ? layers[layerIndex] : new AnimatorStateInfo();
+        }
+    }
+
+    public partial class AnimationState
+    {
+        public string name;
+        public AnimationClip clip;
+        public float speed = 1f;
+        internal bool playing;
+        float baseTime;
+        float startTime;
+
+        public float length { get { return clip.length; } }
+
+        // While playing, time runs on from where it was set, in game time at speed.
+        public float time
+        {
+            get { return playing ? baseTime + (Time.time - startTime) * speed : baseTime; }
+            set { baseTime = value; startTime = Time.time; }
+        }
+
+        internal bool running
+        {
+            get { float t = time; return playing && t >= 0f && t <= length; }
+        }
+    }
+
+    public partial class Animation : Behaviour
+    {
+        public AnimationClip clip;
+        public bool playAutomatically = true;
+        readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState state;
+                if (!states.TryGetValue(name, out state))
+                {
+                    states[name] = state = new AnimationState { name = name, clip = new AnimationClip { name = name } };
+                }
+                return state;
+            }
+        }
+
+        public AnimationClip GetClip(string name) { return this[name].clip; }
+
+        public bool Play() { return clip != null && Play(clip.name); }
+
+        // Stops the other states; a state whose time lies outside its clip starts from its beginning (its end at negative speed).
+        public bool Play(string animation)
+        {
+            AnimationState state = this[animation];
+            foreach (AnimationState other in states.Values) if (other != state) { other.playing = false; other.time = 0f; }
+            float t = state.time;
+            if (t < 0f || t > state.length) t = state.speed < 0f ? state.length : 0f;
+            state.playing = true;
+            state.time = t;
+            return true;
+        }
+
+        public void Stop()
+        {
+            foreach (AnimationState state in states.Values) { state.playing = false; state.time = 0f; }
+        }
+
+        public bool IsPlaying(string name) { return states.ContainsKey(name) && states[name].running; }
+
+        public bool isPlaying
+        {
+            get
+            {
+                foreach (AnimationState state in states.Values) if (state.running) return true;
+                return false;
+            }
+        }
+    }
+
+    public partial class ParticleSystem : Component
+    {
+        public float duration = 1f;
+        public float startLifetime = 1f;
+        public bool loop = true;
+        bool playing;
+        float startTime;
+
+        public bool isPlaying { get { return playing; } }
+        public bool isStopped { get { return !playing; } }
+
+        public void Play() { Play(true); }
+        public void Play(bool withChildren) { Each(withChildren, p => { p.playing = true; p.startTime = Time.time; }); }
+        public void Stop() { Stop(true); }
+        public void Stop(bool withChildren) { Each(withChildren, p => p.playing = false); }
+        public void Clear() { }
+        public void Clear(bool withChildren) { }
+
+        // Alive while playing: looping, or within duration plus particle lifetime.
+        public bool IsAlive() { return IsAlive(true); }
+        public bool IsAlive(bool withChildren)
+        {
+            foreach (ParticleSystem p in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this })
+            {
+                if (p.playing && (p.loop || Time.time - p.startTime < p.duration + p.startLifetime)) return true;
+            }
+            return false;
+        }
+
+        public void Simulate(float t, bool withChildren, bool restart)
+        {
+            Each(withChildren, p => { if (restart) p.startTime = Time.time; p.startTime -= t; p.playing = true; });
+        }
+
+        void Each(bool withChildren, System.Action<ParticleSystem> action)
+        {
+            if (!withChildren) { action(this); return; }
+            foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) action(p);
+        }
+    }
+
+    public partial class TrailRenderer : Renderer
+    {
+        public float time = 5f;
+    }
+
+    public partial class LineRenderer : Renderer
+    {
+        Vector3[] positions = new Vector3[0];
+
+        public int positionCount
+        {
+            get { return positions.Length; }
+            set { System.Array.Resize(ref positions, value); }
+        }
+
+        public void SetVertexCount(int count) { positionCount = count; }
+        public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+        public Vector3 GetPosition(int index) { return positions[index]; }
+    }
+}

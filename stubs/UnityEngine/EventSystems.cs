@@ -1,0 +1,38 @@
+// Stand-in for UnityEngine.EventSystems: the pointer handler interfaces and a host call that clicks a uGUI object.
+namespace UnityEngine.EventSystems
+{
+    public partial class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() { return isActiveAndEnabled; }
+    }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+
+    public class BaseEventData
+    {
+        public GameObject selectedObject;
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public Vector2 position;
+        public Vector2 delta;
+        public GameObject pointerPress;
+    }
+
+    public partial class EventSystem : UIBehaviour
+    {
+        // Stand-in's own call (the host's touch on a uGUI object): down, up and click to the object's handlers, as the input module sends them.
+        public static void Click(GameObject target)
+        {
+            PointerEventData data = new PointerEventData { pointerPress = target };
+            foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+            foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+            foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+        }
+    }
+}
