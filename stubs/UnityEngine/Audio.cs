@@ -14,6 +14,7 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public bool playOnAwake = true;
+        public bool ignoreListenerPause;
         public float volume = 1f;
         public float pitch = 1f;
 

@@ -8,9 +8,10 @@ namespace UnityEngine
     {
         public Color color = Color.white;
         public Texture mainTexture;
+        public int renderQueue = 2000;
 
         public Material() { }
-        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; name = source.name; }
+        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; renderQueue = source.renderQueue; name = source.name; }
     }
 
     public partial class Texture : Object
