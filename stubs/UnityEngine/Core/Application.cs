@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public static partial class Application
+    public sealed partial class Application
     {
         static string s_PersistentDataPath;
 

@@ -6,8 +6,13 @@ namespace UnityEngine
 {
     public partial class Component : Object
     {
-        public GameObject gameObject { get { return null; } }
-        public Transform transform { get { return null; } }
+        internal GameObject m_GameObject;
+
+        public GameObject gameObject { get { return m_GameObject; } }
+        public Transform transform { get { return m_GameObject != null ? m_GameObject.transform : null; } }
+
+        internal override string GetName() { return m_GameObject != null ? m_GameObject.name : base.GetName(); }
+        internal override void SetName(string value) { if (m_GameObject != null) m_GameObject.name = value; else base.SetName(value); }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
 
@@ -44,7 +49,23 @@ namespace UnityEngine
 
     public partial class Behaviour : Component
     {
-        public bool enabled { get; set; }
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
+        internal bool m_Enabled = true;
+
+        // A MonoBehaviour gets OnEnable/OnDisable when this changes on an active GameObject.
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                MonoBehaviour mb = this as MonoBehaviour;
+                if (mb != null && m_GameObject != null && !m_GameObject.m_IsAsset && m_GameObject.activeInHierarchy && mb.m_Awoken)
+                {
+                    if (value) mb.CallOnEnable(); else mb.CallOnDisable();
+                }
+            }
+        }
+        public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
     }
 }

@@ -7,7 +7,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public static partial class PlayerPrefs
+    public sealed partial class PlayerPrefs
     {
         static Dictionary<string, string> s_Values;
 

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public static partial class Random
+    public sealed partial class Random
     {
         static System.Random s_Random = new System.Random();
 
