@@ -1,3 +1,4 @@
+// Stand-in for the platform SDK on a host without one: sign-in answers as a stand-in, every charge answers unpaid.
 using System;
 
 namespace SocialPlatform
@@ -83,6 +84,10 @@ namespace SocialPlatform
         public void Charge(int num, string env, bool isCanChangde, bool logEnable, Action<PayResult> callback)
         {
             LogUsage();
+            if (callback != null)
+            {
+                callback(new PayResult { resultCode = PayResultCode.AMOUNT_FAILED });
+            }
         }
 
         public void RefreshWXToken()

@@ -169,7 +169,7 @@ public class MarketSystemController : MonoBehaviour
             case EGoodsType.Diamond:
                 setTimeoutMsg(timeoutMessage, 1029);
                 
-                if (SocialPlatform.TencentPlatform.Instance.PlatformType == SocialPlatform.ThirdPartyPlatformType.eTencentPlatformType_QQ)
+                if (SocialPlatform.TencentPlatform.Instance.PlatformType == SocialPlatform.PlatformType.QQ)
                 {
                     DataManager.GetInstance().shop.SendDiamondPurchaseREQ(
                         selectedItem.ID,

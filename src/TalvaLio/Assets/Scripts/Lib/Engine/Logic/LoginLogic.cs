@@ -169,7 +169,7 @@ public sealed class LoginLogic
 	public void LoginDirServer(PlatformType platformType)
 	{
 		// If platformType is empty, get platformType from TencentPlatform's login data.
-		if (platformType == PlatformType.Unknown)
+		if (platformType == PlatformType.None)
 		{
 			if (TencentPlatform.Instance.IsAuthenticated()){
 				platformType = TencentPlatform.Instance.Client.LoginData.platform;
