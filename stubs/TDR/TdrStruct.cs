@@ -253,7 +253,11 @@ namespace tsf4g_tdr_csharp
                 FieldInfo[] fields;
                 if (!fieldCache.TryGetValue(type, out fields))
                 {
-                    fields = type.GetFields(BindingFlags.Public | BindingFlags.Instance).OrderBy(f => f.MetadataToken).ToArray();
+                    fields = type.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).OrderBy(f => f.MetadataToken).ToArray();
+                    if (type.BaseType != typeof(TdrStruct) && type.BaseType != typeof(TdrUnion))
+                    {
+                        fields = Fields(type.BaseType).Concat(fields).ToArray();
+                    }
                     fieldCache[type] = fields;
                 }
                 return fields;

@@ -815,7 +815,7 @@ public class StoryModeStatistic : MonoBehaviour
         {
             //主宠
             case ITEM_TYPE.ITEM_TYPE_MOUNT:
-                Mount horseInfo1 = Mount.GetMountByLevelID((int)equip.dwSeq, (int)equip.dwId, equip.bSkillNum, equip.SkillList);
+                Growth.Mount horseInfo1 = Growth.Mount.GetMountByLevelID((int)equip.dwSeq, (int)equip.dwId, equip.bSkillNum, equip.SkillList);
                 iconName = horseInfo1.iconSpriteName;
                 break;
             //武器
@@ -825,7 +825,7 @@ public class StoryModeStatistic : MonoBehaviour
                 break;
             //饰品
             case ITEM_TYPE.ITEM_TYPE_ORNAMENT:
-                Ornament ornament = Ornament.GetOrnamentByLevelID((int)equip.dwSeq, (int)equip.dwId, equip.bSkillNum, equip.SkillList);
+                Growth.Ornament ornament = Growth.Ornament.GetOrnamentByLevelID((int)equip.dwSeq, (int)equip.dwId, equip.bSkillNum, equip.SkillList);
                 iconName = ornament.iconSpriteName;
                 break;
         }

@@ -71,7 +71,7 @@ namespace Growth
 
         public static Mount GetMountByLevelID(int seq, int levelID, int skillNumber, uint[] skills)
         {
-            MountLevel resMountLevel = DataManager.GetInstance().resContainer.GetMountLevel(levelID);
+            OvRes.MountLevel resMountLevel = DataManager.GetInstance().resContainer.GetMountLevel(levelID);
             int ID = resMountLevel.iMountID;
             return GetMount(seq, ID, resMountLevel.iLevel, (int)resMountLevel.dwLvlUpExp, skillNumber, skills);
         }
@@ -121,7 +121,7 @@ namespace Growth
             {
                 throw new ArgumentException("invalid mount growth search index! " + searchIndex);
             }
-            MountLevel mountLevel = DataManager.GetInstance().resContainer.GetMountLevel(searchIndex);
+            OvRes.MountLevel mountLevel = DataManager.GetInstance().resContainer.GetMountLevel(searchIndex);
             EquipmentGrowthInfo growhtInfo = new EquipmentGrowthInfo();
             growhtInfo.LevelValue = mountLevel.iLevel;
 			growhtInfo.properties = new List<PlayerProperty>();

@@ -685,7 +685,7 @@ public class PlayerBag
 		{
 			PKGMETA.DT_NEW_WEAPON weapon = newPlayerPkg.astWeaponList[i];
 			playerBagManager.weaponContainer.Add(
-			                                     Weapon.GetWeapon( (int)weapon.dwSeq , (int)weapon.dwId , (int)weapon.iLevel ,
+			                                     Growth.Weapon.GetWeapon( (int)weapon.dwSeq , (int)weapon.dwId , (int)weapon.iLevel ,
 			                       (int)weapon.dwExp , weapon.bSkillNum , weapon.skilList) );
 		}
 		
@@ -701,7 +701,7 @@ public class PlayerBag
 		{
 			PKGMETA.DT_NEW_MOUNT mount = newPlayerPkg.astMountList[i];
 			playerBagManager.mountContainer.Add( 
-			                                    Mount.GetMount( (int)mount.dwSeq , (int)mount.dwId , (int)mount.iLevel ,
+			                                    Growth.Mount.GetMount( (int)mount.dwSeq , (int)mount.dwId , (int)mount.iLevel ,
 			                         (int)mount.dwExp , mount.bSkillNum , mount.skilList) );
 		}
 
@@ -716,7 +716,7 @@ public class PlayerBag
 		{
 			PKGMETA.DT_NEW_TRINKET ornament = newPlayerPkg.astTrinketList[i];
 			playerBagManager.ornamentContainer.Add(
-			                                      Ornament.GetOrnament( (int)ornament.dwSeq , (int)ornament.dwId , 
+			                                      Growth.Ornament.GetOrnament( (int)ornament.dwSeq , (int)ornament.dwId , 
 			                                                           (int)ornament.iLevel , (int)ornament.dwExp ,
 			                                 ornament.bSkillNum , ornament.skilList) );
 		}

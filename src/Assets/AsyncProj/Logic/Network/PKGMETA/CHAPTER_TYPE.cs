@@ -1,0 +1,14 @@
+namespace PKGMETA
+{
+    public enum CHAPTER_TYPE
+    {
+        CHAPTER_STORY,
+        CHAPTER_STORY_HERO,
+        CHAPTER_TYPE_DAILY,
+        CHAPTER_TYPE_DAILY_TASK,
+        CHAPTER_TYPE_QUEST,
+        CHAPTER_TYPE_TOUNAMENT_TASK,
+        CHAPTER_TYPE_TUTORIAL,
+        CHT_NORMAL,
+    }
+}

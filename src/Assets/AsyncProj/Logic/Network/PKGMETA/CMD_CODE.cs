@@ -1,0 +1,7 @@
+namespace PKGMETA
+{
+    public enum CMD_CODE
+    {
+        CSBUYHPRSP=1024,
+    }
+}

@@ -1,0 +1,7 @@
+namespace PKGMETA
+{
+    public enum CSPKG_CMD
+    {
+        CS_PKG_WEAPON_BUY=1051,
+    }
+}

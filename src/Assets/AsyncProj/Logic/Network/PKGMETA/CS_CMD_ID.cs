@@ -1,0 +1,10 @@
+namespace PKGMETA
+{
+    public class CS_CMD_ID
+    {
+        public const ushort CS_CMD_MYSTERY_SHOP_INFO = 1219;
+        public const ushort CS_CMD_MYSTERY_SHOP_REFRESH_LIM_TIME = 1223;
+        public const ushort CS_CMD_ACCOUNT_BIND = 1245;
+        public const ushort CS_CMD_TGP_ACCOUNT_BIND = 1247;
+    }
+}

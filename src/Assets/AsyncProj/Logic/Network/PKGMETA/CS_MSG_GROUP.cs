@@ -1,0 +1,6 @@
+namespace PKGMETA
+{
+    public enum CS_MSG_GROUP
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using tsf4g_tdr_csharp;
+
+namespace PKGMETA
+{
+    public class CS_PKG_PVP_LOGOUT_REQ : TdrStruct
+    {
+    }
+}

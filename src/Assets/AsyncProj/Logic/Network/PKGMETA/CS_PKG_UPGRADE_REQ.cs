@@ -1,0 +1,13 @@
+using tsf4g_tdr_csharp;
+
+namespace PKGMETA
+{
+    public class CS_PKG_UPGRADE_REQ : TdrStruct
+    {
+        public DT_ITEM[] astItems = new DT_ITEM[20];
+        public uint dwItemCount;
+        public uint dwSeq;
+        public uint dwType;
+        public int iItemID;
+    }
+}

@@ -1,0 +1,15 @@
+using tsf4g_tdr_csharp;
+
+namespace PKGMETA
+{
+    public class DT_MOUNT : TdrStruct
+    {
+        public uint[] SkillId = new uint[20];
+        public uint dwExp;
+        public uint dwSeq;
+        public uint dwSkillNum;
+        public int iMountGrade;
+        public int iMountId;
+        public int iOrderGrade;
+    }
+}

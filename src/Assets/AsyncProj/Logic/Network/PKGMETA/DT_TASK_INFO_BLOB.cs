@@ -1,0 +1,8 @@
+using tsf4g_tdr_csharp;
+
+namespace PKGMETA
+{
+    public class DT_TASK_INFO_BLOB : TdrStruct
+    {
+    }
+}

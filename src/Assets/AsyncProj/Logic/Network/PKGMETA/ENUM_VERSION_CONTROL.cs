@@ -1,0 +1,7 @@
+namespace PKGMETA
+{
+    public enum ENUM_VERSION_CONTROL
+    {
+        VC_MAXVERTION,
+    }
+}

@@ -1,0 +1,32 @@
+namespace PKGMETA
+{
+    public enum ERROR_CODE
+    {
+        ERROR_BAG_IS_FULL,
+        ERROR_OPEN_BOX_FAIL,
+        ERROR_SUCCEED,
+        ERR_BAG_FULL,
+        ERR_BAG_ITEM_NOT_FOUND,
+        ERR_EXP_MAX_LV,
+        ERR_GOLD_OVERFLOW,
+        ERR_ITEM_HAVE_CHECK,
+        ERR_NOT_ENOUGH_DIAMOND,
+        ERR_NOT_ENOUGH_EXP,
+        ERR_NOT_ENOUGH_GOLD,
+        ERR_NOT_ENOUGH_GOLD_BIND,
+        ERR_NOT_EXITE,
+        ERR_NOT_IN_INCLUDE_LIST,
+        ERR_NUMBER_OUT_OF_RANGE,
+        ERR_PASSWD,
+        ERR_ROLE_ALREADY_LOGIN,
+        ERR_SUCCESS,
+        ERR_TOP_LIMIT_DIAMOND,
+        ERR_TOP_LIMIT_STRENGTH_VALUE,
+        LEVEL_NOT_EXIST,
+        LEVEL_NOT_UNLOCK,
+        PACKET_FULL,
+        STAMINA_NOT_ENOUGH,
+        SUCCEED,
+        SVRET_ERROR,
+    }
+}

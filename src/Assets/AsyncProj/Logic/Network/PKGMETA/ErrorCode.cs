@@ -1,0 +1,7 @@
+namespace PKGMETA
+{
+    public enum ErrorCode
+    {
+        ERR_SUCCESS,
+    }
+}

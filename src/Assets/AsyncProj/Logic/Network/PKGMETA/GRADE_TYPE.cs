@@ -1,0 +1,12 @@
+namespace PKGMETA
+{
+    public enum GRADE_TYPE
+    {
+        DGOLD,
+        GGOLD,
+        GOLD,
+        SDGOLD,
+        SGGOLD,
+        SGOLD,
+    }
+}

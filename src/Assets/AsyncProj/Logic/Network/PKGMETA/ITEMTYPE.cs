@@ -1,0 +1,6 @@
+namespace PKGMETA
+{
+    public enum ITEMTYPE
+    {
+    }
+}

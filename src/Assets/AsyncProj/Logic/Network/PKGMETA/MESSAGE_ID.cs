@@ -1,0 +1,11 @@
+namespace PKGMETA
+{
+    public enum MESSAGE_ID
+    {
+        ID_CS_PKG_ITEM_SELL_REQ=1099,
+        ID_SC_PKG_ITEM_SELL_RSP=1100,
+        ID_SC_PKG_CHEST_OPEN_NEW_RSP=1098,
+        ID_CS_PKG_BAG_EXPAND_REQ=1101,
+        ID_SC_PKG_BAG_EXPAND_RSP=1102,
+    }
+}

@@ -1,0 +1,9 @@
+namespace PKGMETA
+{
+    public enum MSG_RET_CODE
+    {
+        Return_GetRewardFail,
+        Return_InfoNotChange,
+        Return_Success,
+    }
+}

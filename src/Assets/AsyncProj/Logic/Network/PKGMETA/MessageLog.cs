@@ -1,0 +1,7 @@
+namespace PKGMETA
+{
+    public enum MessageLog
+    {
+        LOG_RSP=1192,
+    }
+}

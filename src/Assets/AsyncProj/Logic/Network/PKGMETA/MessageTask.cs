@@ -1,0 +1,9 @@
+namespace PKGMETA
+{
+    public enum MessageTask
+    {
+        TASK_LIST_NOTIFY=1125,
+        TASK_GET_REWARD_REQ=1209,
+        TASK_GET_REWARD_NEW_RSP=1210,
+    }
+}

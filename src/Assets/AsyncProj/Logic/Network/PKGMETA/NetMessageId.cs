@@ -1,0 +1,7 @@
+namespace PKGMETA
+{
+    public class NetMessageId
+    {
+        public const ushort OpenAllChest = 1098;
+    }
+}

@@ -1,0 +1,10 @@
+namespace PKGMETA
+{
+    public enum SC_MSG_ID
+    {
+        S_C_PURCHASE_GOLD_RSP=1027,
+        S_C_PURCHASE_DIAMOND_RSP=1029,
+        S_C_GET_MONTHLY_DIAMOND_RSP=1204,
+        S_C_BUY_MONTHLY_DIAMOND_RSP=1206,
+    }
+}

@@ -1,0 +1,12 @@
+using tsf4g_tdr_csharp;
+
+namespace PKGMETA
+{
+    public class SC_PKG_CNT_MYSTERY_BUY_RSP : TdrStruct
+    {
+        public uint dwCurDiamond;
+        public uint dwCurGold;
+        public int iRet;
+        public DT_BUY_RSP_LIST stItemList;
+    }
+}

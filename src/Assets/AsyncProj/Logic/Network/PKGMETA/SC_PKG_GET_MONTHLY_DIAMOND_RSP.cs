@@ -1,0 +1,10 @@
+using tsf4g_tdr_csharp;
+
+namespace PKGMETA
+{
+    public class SC_PKG_GET_MONTHLY_DIAMOND_RSP : TdrStruct
+    {
+        public int iCurDiamondNum;
+        public int iRet;
+    }
+}

@@ -1,0 +1,6 @@
+namespace PKGMETA
+{
+    public enum TASK_FORWARD_TYPE
+    {
+    }
+}

@@ -1,0 +1,31 @@
+namespace PKGMETA
+{
+    public enum TASK_TYPE
+    {
+        MONTHLY_DIAMONDS,
+        STORY_MODE_CHAPTER,
+        STORY_MODE_HERO_CHAPTER,
+        TASK_ACTIVITY,
+        TASK_BOOK_CHAPTER_2,
+        TASK_CHAPTER_2,
+        TASK_COPY_MAP,
+        TASK_COPY_MAP_HERO,
+        TASK_HUNTING,
+        TASK_SPECIAL_CHAPTER_3,
+        TASK_SPECIAL_MAIN,
+        TASK_TYPE_ACHEVE,
+        TASK_TYPE_DAILY,
+        TASK_TYPE_DAILY_TASK,
+        TASK_TYPE_HERO,
+        TASK_TYPE_LINESS,
+        TASK_TYPE_LIST_NEW,
+        TASK_TYPE_LIVENESS,
+        TASK_TYPE_MAP_DAILY,
+        TASK_TYPE_MAP_HERO,
+        TASK_TYPE_NEWBIE,
+        TASK_TYPE_TITLE,
+        TASK_TYPE_TOUNAMENT_TASK,
+        TASK_TYPE_TUTORIAL,
+        TUTOR,
+    }
+}

@@ -1,0 +1,7 @@
+namespace PKGMETA
+{
+    public enum VERSION_TYPE
+    {
+        VT_IOS,
+    }
+}

@@ -1,0 +1,9 @@
+using tsf4g_tdr_csharp;
+
+namespace OvRes
+{
+    public class ControlerRange : TdrStruct, tsf4g_csharp_interface
+    {
+        public int iID;
+    }
+}

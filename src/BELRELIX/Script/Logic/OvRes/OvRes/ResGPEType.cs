@@ -1,0 +1,9 @@
+using tsf4g_tdr_csharp;
+
+namespace OvRes
+{
+    public class ResGPEType : TdrStruct, tsf4g_csharp_interface
+    {
+        public int iID;
+    }
+}

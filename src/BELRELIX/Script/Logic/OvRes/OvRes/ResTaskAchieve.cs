@@ -1,0 +1,18 @@
+using tsf4g_tdr_csharp;
+
+namespace OvRes
+{
+    public class ResTaskAchieve : TdrStruct, tsf4g_csharp_interface
+    {
+        public int iID;
+        public uint[] ChestIdList = new uint[20];
+        public uint[] ParamList = new uint[20];
+        public uint dwChestNum;
+        public uint dwFinishType;
+        public uint dwTaskType;
+        public byte[] szDesc = new byte[64];
+        public byte[] szIcon = new byte[64];
+        public byte[] szName = new byte[64];
+        public byte[] szRewardDesc = new byte[64];
+    }
+}

@@ -1,0 +1,17 @@
+using tsf4g_tdr_csharp;
+
+namespace OvRes
+{
+    public class WeaponLevel : TdrStruct, tsf4g_csharp_interface
+    {
+        public int iID;
+        public uint dwExpVal;
+        public uint dwLvlUpCostGold;
+        public uint dwLvlUpExp;
+        public uint dwSaleGold;
+        public uint dwTakeApartcostGold;
+        public int iAttackPower;
+        public int iLevel;
+        public int iWeaponID;
+    }
+}
