@@ -1,0 +1,7 @@
+/// <summary>
+/// 菜单名
+/// </summary>
+public static class MenuItemEnum
+{
+    public const string PVPMenu = "PVPMenu";
+}
