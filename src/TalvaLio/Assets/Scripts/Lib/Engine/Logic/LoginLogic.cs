@@ -550,7 +550,7 @@ public sealed class LoginLogic
 	{
         Logger.d("InitData");
 
-        TaskPlayerData.TaskManager task = PlayerCharacters.Instance.task;
+        PlayerTask task = PlayerCharacters.Instance.task;
 
 		// 初始化主线 书本第二章和特殊主线任务
 		task.SendGetTaskListReq(TASK_TYPE.TASK_CHAPTER_2,null) ;
@@ -578,7 +578,7 @@ public sealed class LoginLogic
 		LogCollectionHelper.SendToLogServer(loginLogToServer.GetProtocolString());
 
 		if (PlayerCharacters.Instance != null &&
-		    !PlayerCharacters.Instance.doneTutorialItemIDs.Contains((uint)TutorialLogicManager.TutorialItem.RESET_MAP))
+		    !PlayerCharacters.Instance.doneTutorialItemIDs.Contains((int)TutorialLogicManager.TutorialItem.RESET_MAP))
 		{
 			Loader.LoadScene("MovieScene");
 		}
