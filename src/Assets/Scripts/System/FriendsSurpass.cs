@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using StoryModeController = NewStoryMode.StoryModeController;
+using StoryModeController = global::StoryModeController;
 
 public class FriendsSurpass : MonoBehaviour
 {
