@@ -1,30 +1,42 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The patches (asset bundles) downloaded over the shipped resources, by name.
-public class PatchManager
+/// <summary>
+/// 补丁管理：保存已下载的补丁资源包，按名字取用
+/// </summary>
+public class PatchManager : MonoBehaviour
 {
     public class PatchItem
     {
+        public string name;
         public AssetBundle assetBundle;
     }
 
     private static PatchManager instance;
+
     private Dictionary<string, PatchItem> patches = new Dictionary<string, PatchItem>();
 
     public static PatchManager GetInstance()
     {
-        if (instance == null)
-        {
-            instance = new PatchManager();
-        }
         return instance;
+    }
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    void OnDestroy()
+    {
+        if (instance == this)
+        {
+            instance = null;
+        }
     }
 
     public PatchItem GetPatch(string name)
     {
         PatchItem item;
-        patches.TryGetValue(name, out item);
-        return item;
+        return patches.TryGetValue(name, out item) ? item : null;
     }
 }
