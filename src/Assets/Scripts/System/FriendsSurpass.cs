@@ -36,7 +36,7 @@ public class FriendsSurpass : MonoBehaviour
 
     void Start ()
     {
-        if (DataManager.GetInstance() != null && DataManager.GetInstance().currentLevelMode != BaseLevelMode.Rush)
+        if (DataManager.GetInstance() != null && DataManager.GetInstance().currentLevelMode != LevelManager.LevelMode.Rush)
         {
             gameObject.SetActive(false);
             return;

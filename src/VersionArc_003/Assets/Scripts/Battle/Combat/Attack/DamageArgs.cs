@@ -10,6 +10,7 @@ public enum DamageType
     Bomb,
     Bleed,
     SkillExplosion,
+    Normal = Attack, Default = Attack, TouchEnemy = Attack, // 玩家的普通攻击
 }
 
 public enum DamageAlgorithm
