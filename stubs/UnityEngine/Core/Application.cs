@@ -30,8 +30,8 @@ namespace UnityEngine
         // The host owns the process: nothing quits here.
         public static void Quit() { }
 
-        public static void LoadLevel(string name) { loadedLevelName = name; }
-        public static AsyncOperation LoadLevelAsync(string levelName) { LoadLevel(levelName); return new AsyncOperation(); }
+        public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
+        public static AsyncOperation LoadLevelAsync(string levelName) { return SceneManagement.SceneManager.LoadSceneAsync(levelName); }
     }
 
     public enum RuntimePlatform

@@ -109,10 +109,10 @@ namespace UnityEngine
         // The scene manager's part of Reset (eng-rest's SceneManager sets the active scene back).
         static partial void ResetScene();
 
-        // Unloading the scene: destroys every root GameObject that DontDestroyOnLoad did not keep.
+        // Unloading the scene: every root GameObject that DontDestroyOnLoad did not keep is destroyed at the end of the frame.
         internal static void DestroySceneObjects()
         {
-            foreach (GameObject root in s_Roots.ToArray()) if (!s_DontDestroy.Contains(root)) DestroyNow(root);
+            foreach (GameObject root in s_Roots.ToArray()) if (!s_DontDestroy.Contains(root)) Object.Destroy(root);
         }
 
         static bool Runs(MonoBehaviour mb)
