@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using StoryModeController = NewStoryMode.StoryModeController;
+using StoryModeController = global::StoryModeController;
 
 public class FriendsSurpass : MonoBehaviour
 {
@@ -36,7 +36,7 @@ public class FriendsSurpass : MonoBehaviour
 
     void Start ()
     {
-        if (DataManager.GetInstance() != null && DataManager.GetInstance().currentLevelMode != BaseLevelMode.Rush)
+        if (DataManager.GetInstance() != null && DataManager.GetInstance().currentLevelMode != LevelManager.LevelMode.Rush)
         {
             gameObject.SetActive(false);
             return;
