@@ -1,5 +1,6 @@
 // Stand-in for Unity's physics (Collider, BoxCollider, SphereCollider, BoxCollider2D, CharacterController, Rigidbody, Physics, GeometryUtility):
-// no simulation; colliders keep their shapes and give their world bounds; a flat floor at y = 0 stands in for the level's ground.
+// no simulation of bodies; colliders keep their shapes and give their world bounds, overlapping triggers get OnTriggerEnter/Stay/Exit
+// each fixed step (as in Unity, when one of the two has a Rigidbody or is a CharacterController), and a flat floor at y = 0 stands in for the level's ground.
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +13,8 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
+
+        public Collider() { StandInRunner.Ensure(); }
 
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
@@ -101,7 +104,34 @@ namespace UnityEngine
 
     public static partial class Physics
     {
-        static readonly List<KeyValuePair<Collider, Collider>> ignored = new List<KeyValuePair<Collider, Collider>>();
+        static readonly HashSet<KeyValuePair<Collider, Collider>> ignored = new HashSet<KeyValuePair<Collider, Collider>>();
+        static readonly HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+        // One fixed step: trigger messages for the pairs that began, went on or stopped overlapping.
+        internal static void Step()
+        {
+            List<Collider> live = new List<Collider>();
+            foreach (Collider c in Object.FindObjectsOfType<Collider>()) if (c.enabled) live.Add(c);
+            touching.RemoveWhere(p => !live.Contains(p.Key) || !live.Contains(p.Value));
+            for (int i = 0; i < live.Count; i++)
+            {
+                for (int j = i + 1; j < live.Count; j++)
+                {
+                    Collider a = live[i], b = live[j];
+                    if (a.gameObject == b.gameObject || !(a.isTrigger || b.isTrigger) || !(HasBody(a) || HasBody(b))) continue;
+                    var pair = new KeyValuePair<Collider, Collider>(a, b);
+                    if (ignored.Contains(pair) || ignored.Contains(new KeyValuePair<Collider, Collider>(b, a))) continue;
+                    string message;
+                    if (a.bounds.Intersects(b.bounds)) message = touching.Add(pair) ? "OnTriggerEnter" : "OnTriggerStay";
+                    else if (touching.Remove(pair)) message = "OnTriggerExit";
+                    else continue;
+                    if (a) a.gameObject.SendMessage(message, b, SendMessageOptions.DontRequireReceiver);
+                    if (b) b.gameObject.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
+                }
+            }
+        }
+
+        static bool HasBody(Collider c) { return c is CharacterController || c.GetComponentInParent<Rigidbody>() != null; }
 
         // Only the stand-in's floor (y = 0) can be hit: a ray going down from above it within maxDistance.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)

@@ -34,7 +34,8 @@ namespace UnityEngine.SceneManagement
             Scene scene = new Scene { name = sceneName };
             if (mode == LoadSceneMode.Single)
             {
-                DestroySceneObjects();
+                Loop.DestroySceneObjects();
+                Time.timeSinceLevelLoad = 0f;
                 if (sceneUnloaded != null) sceneUnloaded(previous);
                 active = scene;
                 Application.loadedLevelName = sceneName;
@@ -45,40 +46,18 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 
-        // Loads on the next frame once allowSceneActivation is set, then reports done.
+        static readonly List<KeyValuePair<AsyncOperation, Action>> pending = new List<KeyValuePair<AsyncOperation, Action>>();
+
+        // Loads in a later frame, once allowSceneActivation is set, then reports done.
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             AsyncOperation operation = new AsyncOperation { isDone = false };
-            SceneLoadRunner.Add(operation, () => LoadScene(sceneName, mode));
+            pending.Add(new KeyValuePair<AsyncOperation, Action>(operation, () => LoadScene(sceneName, mode)));
+            StandInRunner.Ensure();
             return operation;
         }
 
-        // Every root object that DontDestroyOnLoad did not keep is destroyed at the end of the frame.
-        static void DestroySceneObjects()
-        {
-        }
-    }
-
-    // The stand-in's own hidden, kept object that finishes the asynchronous loads over the frames.
-    internal class SceneLoadRunner : MonoBehaviour
-    {
-        static SceneLoadRunner instance;
-        readonly List<KeyValuePair<AsyncOperation, Action>> pending =
-            new List<KeyValuePair<AsyncOperation, Action>>();
-
-        internal static void Add(AsyncOperation operation, Action load)
-        {
-            if (instance == null)
-            {
-                GameObject go = new GameObject("SceneLoadRunner");
-                go.hideFlags = HideFlags.HideAndDontSave;
-                DontDestroyOnLoad(go);
-                instance = go.AddComponent<SceneLoadRunner>();
-            }
-            instance.pending.Add(new KeyValuePair<AsyncOperation, Action>(operation, load));
-        }
-
-        void Update()
+        internal static void FinishLoads()
         {
             foreach (var entry in pending.ToArray())
             {
@@ -88,5 +67,19 @@ namespace UnityEngine.SceneManagement
                 entry.Key.isDone = true;
             }
         }
+
+        internal static void Reset()
+        {
+            active = new Scene { name = "" };
+            pending.Clear();
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public static partial class Loop
+    {
+        static partial void ResetScene() { SceneManagement.SceneManager.Reset(); }
     }
 }
