@@ -65,13 +65,22 @@ public partial class EventDelegate
     void Cache()
     {
         if (mMethod != null || mCallback != null || mTarget == null || string.IsNullOrEmpty(mMethodName)) return;
-        for (Type type = mTarget.GetType(); type != null && mMethod == null; type = type.BaseType)
-            foreach (MethodInfo mi in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (mi.Name == mMethodName) { mMethod = mi; break; }
+        mMethod = FindMethod(mTarget.GetType(), mMethodName);
+        // A prefab file names the target's object only: the script is the one on it that has the method.
+        foreach (MonoBehaviour mb in mTarget.GetComponents<MonoBehaviour>())
+            if (mMethod == null && (mMethod = FindMethod(mb.GetType(), mMethodName)) != null) mTarget = mb;
         if (mMethod == null) return;
         ParameterInfo[] infos = mMethod.GetParameters();
         mParameters = new Parameter[infos.Length];
         for (int i = 0; i < infos.Length; ++i) mParameters[i] = new Parameter();
+    }
+
+    static MethodInfo FindMethod(Type type, string name)
+    {
+        for (; type != null; type = type.BaseType)
+            foreach (MethodInfo mi in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (mi.Name == name) return mi;
+        return null;
     }
 
     public bool Execute()
