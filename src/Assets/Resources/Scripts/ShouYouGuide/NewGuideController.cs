@@ -118,8 +118,8 @@ public class NewGuideController : BaseSingleton<NewGuideController>, IPointerCli
                 UITools.AddChild(NewGuideHandle.Instance.gameObject, button, 1);
                 NewGuideHandle.Instance.hand.gameObject.SetActive(true);
 
-                buttonEvent = UIEventListener.Get(button.gameObject).onClick;
-                UIEventListener.Get(button.gameObject).onClick = (go) =>
+                buttonEvent = UIEventListenerForUGUI.Get(button.gameObject).onClick;
+                UIEventListenerForUGUI.Get(button.gameObject).onClick = (go) =>
                 {
                     buttonEvent(go);
 
@@ -131,7 +131,7 @@ public class NewGuideController : BaseSingleton<NewGuideController>, IPointerCli
                     SetGuide(def1);
 
                     transform.SetAsLastSibling();
-                    UIEventListener.Get(button.gameObject).onClick=buttonEvent;
+                    UIEventListenerForUGUI.Get(button.gameObject).onClick=buttonEvent;
                 };
 
             }
