@@ -161,6 +161,7 @@ public partial class UILabel : UIWidget
     [SerializeField] protected string mText = "";
 
     public string text { get { return mText; } set { mText = value ?? ""; } }
+    public UIFont bitmapFont;
     public Effect effectStyle = Effect.None;
     public Color effectColor = Color.black;
     public Vector2 effectDistance = Vector2.one;
