@@ -6,6 +6,7 @@ using Object = UnityEngine.Object;
 using UnityEngine;
 using System.Xml;
 using gamedef;
+using SocialPlatform;
 
 /// <summary>
 /// 加载场景中所有的预制体资源

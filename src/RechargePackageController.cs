@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using gamedef;
 using UnityEngine;
 using UnityEngine.UI;
+using SocialPlatform;
 
 public class RechargePackageController : BaseSingleton<RechargePackageController>
 {

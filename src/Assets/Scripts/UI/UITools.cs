@@ -2,6 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 using gamedef;
+using SocialPlatform;
 
 public class UITools
 {

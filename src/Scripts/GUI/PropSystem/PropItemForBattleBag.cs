@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using gamedef;
+using SocialPlatform;
 
 public class PropItemForBattleBag : BaseSingleton<PropItemForBattleBag>
 {

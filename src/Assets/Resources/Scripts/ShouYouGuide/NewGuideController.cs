@@ -5,6 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using XEntity;
 using UIEventListener=UIEventListenerForUGUI;
+using SocialPlatform;
 
 public class NewGuideController : BaseSingleton<NewGuideController>, IPointerClickHandler
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using gamedef;
+using SocialPlatform;
 
 public class PackageItemBuy : BaseSingleton<PackageItemBuy>
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using gamedef;
+using SocialPlatform;
 
 public class GameMain : BaseSingleton<GameMain>
 {

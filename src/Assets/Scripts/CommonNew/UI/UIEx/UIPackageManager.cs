@@ -2,6 +2,7 @@ using gamedef;
 using UnityEngine.UI;
 using UnityEngine;
 using System.Collections.Generic;
+using SocialPlatform;
 public class UIPackageManager : BaseSingleton<UIPackageManager>
 {
     GameObject buy;

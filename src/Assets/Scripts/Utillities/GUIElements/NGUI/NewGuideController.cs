@@ -3,6 +3,7 @@ using UnityEngine;
 using System;
 using XEntity;
 using Assets.Scripts.Model;
+using SocialPlatform;
 
 public class NewGuideControllerNGUI : BaseSingleton<NewGuideControllerNGUI>
 {	
