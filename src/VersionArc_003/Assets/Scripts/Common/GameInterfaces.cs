@@ -64,18 +64,6 @@ public interface ISkillable
     OvRes.ResAttrSkillLib[] GetSkill();
 }
 
-public interface IState
-{
-    void OnEnter();
-    void OnExit();
-    void OnStateChange(string newState);
-    void Update();
-    void FixedUpdate();
-    bool IsCompositeState { get; }
-    string Name { get; }
-    string HierachicalName { get; }
-}
-
 public interface ISubBagHandler
 {
     void SendLevelUpREQ(int seq, List<MaterialMsg> materialList);
