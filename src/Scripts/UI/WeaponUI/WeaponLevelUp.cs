@@ -97,7 +97,7 @@ public class WeaponLevelUp : MonoBehaviour {
     {
         gamedef.ShopDefine define= ShopConfigHelper.Instance.Get(13001u);
         ShopController.CheckBuy(define,ShopController.GetItemPrice(define),
-            (gamedef.ConsumeType)define.ConsumeType,()=>
+            (ConsumeType)define.ConsumeType,()=>
         {
                 BaseSingleton<AudioController>.Instance.PlaySound(AudioController.SoundType.wuqi_up);
                 UpMaxByDiamond();
