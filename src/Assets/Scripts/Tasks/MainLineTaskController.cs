@@ -40,7 +40,7 @@ public class MainLineTaskController
     /// </summary>
     public void QuestTaskList()
     {
-        PlayerCharacters.Instance.task.SendGetTaskListReq(TASK_TYPE.TASK_TYPE_MAIN);
+        PlayerCharacters.Instance.task.SendGetTaskListReq(TASK_TYPE.TASK_SPECIAL_MAIN);
     }
 
     public static void EnterMainLineTaskMenu()
@@ -51,7 +51,7 @@ public class MainLineTaskController
     private bool OnGetTaskListNotify(SCPkg pkg)
     {
         SC_PKG_TASK_LIST_NOTIFY notify = pkg.stBody.stTaskListNotify;
-        if ((TASK_TYPE)notify.dwType != TASK_TYPE.TASK_TYPE_MAIN)
+        if ((TASK_TYPE)notify.dwType != TASK_TYPE.TASK_SPECIAL_MAIN)
         {
             return false;
         }
@@ -63,12 +63,10 @@ public class MainLineTaskController
         DT_TASK_MSG info = notify.astTaskList[0];
         ResTaskMain res = DataManager.GetInstance().resContainer.GetResTaskMain((int)info.dwTaskId);
         TaskObj obj = new TaskObj();
-        obj.type = TASK_TYPE.TASK_TYPE_MAIN;
+        obj.type = TASK_TYPE.TASK_SPECIAL_MAIN;
         obj.id = info.dwTaskId;
         obj.curProgress = info.dwParamNum != 0 ? (uint)info.ParamList[0] : 0;
         obj.hasGetReward = (info.bGetRewardFalg == 1);
-        obj.name = TdrHelper.ConvertTDRString(res.szName);
-        obj.descripe = TdrHelper.ConvertTDRString(res.szDesc);
         obj.taskType = (AchieveTaskType)res.dwTaskType;
         obj.maxProgress = res.astParamList[0].dwValue;
         TaskObj = obj;
