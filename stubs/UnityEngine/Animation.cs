@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         public RuntimeAnimatorController runtimeAnimatorController;
 
-        public AnimatorOverrideController() { }
-        public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
     }
 
     public partial class AnimationClip : Object
@@ -40,8 +38,6 @@ namespace UnityEngine
             int hash = Animator.StringToHash(name);
             return hash == fullHash || hash == shortHash;
         }
-
-        public bool IsTag(string tag) { return Animator.StringToHash(tag) == tagHash; }
     }
 
     public partial class Animator : Behaviour
@@ -49,7 +45,6 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
         public bool logWarnings = true;
-        public bool applyRootMotion;
         public int layerCount { get { return layers.Length; } }
 
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
@@ -73,20 +68,10 @@ namespace UnityEngine
         public void ResetTrigger(int id) { parameters[id] = false; }
         public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
         public void SetBool(int id, bool value) { parameters[id] = value; }
-        public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
-        public bool GetBool(int id) { return Get<bool>(id); }
         public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
         public void SetInteger(int id, int value) { parameters[id] = value; }
-        public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
         public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { parameters[id] = value; }
-        public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
-
-        T Get<T>(int id)
-        {
-            object value;
-            return parameters.TryGetValue(id, out value) && value is T ? (T)value : default(T);
-        }
 
         public void Play(string stateName) { Play(stateName, -1, 0f); }
         public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
@@ -150,7 +135,6 @@ namespace UnityEngine
     public partial class Animation : Behaviour
     {
         public AnimationClip clip;
-        public bool playAutomatically = true;
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
         public AnimationState this[string name]
@@ -187,6 +171,13 @@ namespace UnityEngine
             foreach (AnimationState state in states.Values) { state.playing = false; state.time = 0f; }
         }
 
+        public void Stop(string name)
+        {
+            AnimationState state = this[name];
+            state.playing = false;
+            state.time = 0f;
+        }
+
         public bool IsPlaying(string name) { return states.ContainsKey(name) && states[name].running; }
 
         public bool isPlaying
@@ -208,7 +199,6 @@ namespace UnityEngine
         float startTime;
 
         public bool isPlaying { get { return playing; } }
-        public bool isStopped { get { return !playing; } }
 
         public void Play() { Play(true); }
         public void Play(bool withChildren) { Each(withChildren, p => { p.playing = true; p.startTime = Time.time; }); }
@@ -249,14 +239,7 @@ namespace UnityEngine
     {
         Vector3[] positions = new Vector3[0];
 
-        public int positionCount
-        {
-            get { return positions.Length; }
-            set { System.Array.Resize(ref positions, value); }
-        }
-
-        public void SetVertexCount(int count) { positionCount = count; }
+        public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public Vector3 GetPosition(int index) { return positions[index]; }
     }
 }

@@ -19,50 +19,26 @@ namespace UnityEngine
         public float pitch = 1f;
 
         bool playing;
-        bool paused;
         float startTime;
-        float pausedAt;
-
-        float time { get { return paused ? pausedAt : Time.time - startTime; } }
 
         public bool isPlaying
         {
-            get { return playing && !paused && clip != null && (loop || time < clip.length); }
+            get { return playing && clip != null && (loop || Time.time - startTime < clip.length); }
         }
 
         public int timeSamples
         {
-            get { return clip == null ? 0 : (int)(time * clip.frequency); }
-            set
-            {
-                float t = clip == null ? 0f : (float)value / clip.frequency;
-                startTime = Time.time - t;
-                pausedAt = t;
-            }
+            get { return clip == null ? 0 : (int)((Time.time - startTime) * clip.frequency); }
+            set { startTime = Time.time - (clip == null ? 0f : (float)value / clip.frequency); }
         }
 
         public void Play()
         {
             playing = true;
-            paused = false;
             startTime = Time.time;
         }
 
-        public void Stop() { playing = false; paused = false; }
-
-        public void Pause()
-        {
-            if (!isPlaying) return;
-            pausedAt = time;
-            paused = true;
-        }
-
-        public void UnPause()
-        {
-            if (!paused) return;
-            startTime = Time.time - pausedAt;
-            paused = false;
-        }
+        public void Stop() { playing = false; }
 
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }

@@ -12,16 +12,9 @@ namespace UnityEngine.EventSystems
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public GameObject selectedObject;
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public Vector2 position;
         public Vector2 delta;
-        public GameObject pointerPress;
     }
 
     public partial class EventSystem : UIBehaviour
@@ -29,7 +22,7 @@ namespace UnityEngine.EventSystems
         // Stand-in's own call (the host's touch on a uGUI object): down, up and click to the object's handlers, as the input module sends them.
         public static void Click(GameObject target)
         {
-            PointerEventData data = new PointerEventData { pointerPress = target };
+            PointerEventData data = new PointerEventData();
             foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
             foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
             foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);

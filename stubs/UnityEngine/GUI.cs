@@ -39,7 +39,6 @@ namespace UnityEngine
     public static partial class GUILayout
     {
         public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 
         public static bool Button(string text, params GUILayoutOption[] options) { return false; }
         public static bool Button(GUIContent content, params GUILayoutOption[] options) { return false; }

@@ -41,14 +41,8 @@ namespace UnityEngine
         }
     }
 
-    public partial class Collider2D : Behaviour
+    public partial class BoxCollider2D : Behaviour
     {
-        public bool isTrigger;
-    }
-
-    public partial class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = Vector2.one;
     }
 
     public partial class CharacterController : Collider
@@ -81,25 +75,15 @@ namespace UnityEngine
         }
     }
 
+    // Marks its collider as moved by a body, so that triggers report it; nothing sleeps, so WakeUp has nothing to do.
     public partial class Rigidbody : Component
     {
-        public Vector3 velocity;
-        public bool isKinematic;
-        public bool useGravity = true;
-
-        public bool IsSleeping() { return sleeping; }
-        public void WakeUp() { sleeping = false; }
-        public void Sleep() { sleeping = true; }
-
-        bool sleeping;
+        public void WakeUp() { }
     }
 
     public struct RaycastHit
     {
         public Vector3 point;
-        public Vector3 normal;
-        public float distance;
-        public Collider collider;
     }
 
     public static partial class Physics
@@ -142,8 +126,6 @@ namespace UnityEngine
             float distance = origin.y / -dir.y;
             if (distance > maxDistance) return false;
             hitInfo.point = origin + dir * distance;
-            hitInfo.normal = Vector3.up;
-            hitInfo.distance = distance;
             return true;
         }
 

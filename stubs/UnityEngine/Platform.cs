@@ -36,13 +36,11 @@ namespace UnityEngine
     // Only this machine answers: a ping to a loopback address is done at once, any other never comes back.
     public sealed partial class Ping
     {
-        public readonly string ip;
         public bool isDone { get; private set; }
         public int time { get; private set; }
 
         public Ping(string address)
         {
-            ip = address;
             IPAddress parsed;
             isDone = address == "localhost" || (IPAddress.TryParse(address, out parsed) && IPAddress.IsLoopback(parsed));
             time = isDone ? 0 : -1;
@@ -50,7 +48,7 @@ namespace UnityEngine
     }
 
     // Reads a local file (a path or file:// URL) at once; any other URL answers an error, as with no network.
-    public partial class WWW : YieldInstruction, IDisposable
+    public partial class WWW : YieldInstruction
     {
         public string url { get; private set; }
         public string error { get; private set; }
@@ -70,8 +68,6 @@ namespace UnityEngine
 
         // The file's content can't be read as a Unity bundle: a bundle with no assets.
         public AssetBundle assetBundle { get { return error == null ? new AssetBundle { name = Path.GetFileName(url) } : null; } }
-
-        public void Dispose() { }
     }
 
     public partial class AssetBundle : Object
@@ -84,7 +80,6 @@ namespace UnityEngine
     public partial class AssetBundleRequest : AsyncOperation
     {
         public Object[] allAssets { get; internal set; }
-        public Object asset { get { return allAssets.Length > 0 ? allAssets[0] : null; } }
     }
 
     public static partial class AndroidJNI
@@ -95,16 +90,14 @@ namespace UnityEngine
     public delegate void AndroidJavaRunnable();
 
     // No Java side here: calls do nothing and answer default values; an object asked for answers the same way.
-    public partial class AndroidJavaObject : IDisposable
+    public partial class AndroidJavaObject
     {
         public AndroidJavaObject(string className, params object[] args) { }
 
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { return Answer<T>(); }
         public T GetStatic<T>(string fieldName) { return Answer<T>(); }
-        public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(); }
-        public void Dispose() { }
 
         static T Answer<T>()
         {

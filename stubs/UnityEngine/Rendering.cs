@@ -1,4 +1,4 @@
-// Stand-in for Unity's rendering (Renderer and its kinds, Material, Texture, RenderTexture, Sprite, Font, Camera, TextMesh, GUISkin,
+// Stand-in for Unity's rendering (Renderer and its kinds, Material, Texture, RenderTexture, Sprite, Camera, TextMesh, GUISkin,
 // QualitySettings, Screen): nothing is drawn; objects keep what the game sets, and a camera maps points through its transform.
 namespace UnityEngine
 {
@@ -7,11 +7,7 @@ namespace UnityEngine
     public partial class Material : Object
     {
         public Color color = Color.white;
-        public Texture mainTexture;
         public int renderQueue = 2000;
-
-        public Material() { }
-        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; renderQueue = source.renderQueue; name = source.name; }
     }
 
     public partial class Texture : Object
@@ -22,8 +18,6 @@ namespace UnityEngine
 
     public partial class Texture2D : Texture
     {
-        public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
     public partial class RenderTexture : Texture
@@ -42,31 +36,16 @@ namespace UnityEngine
         public Texture2D texture = new Texture2D();
     }
 
-    public partial class Font : Object
-    {
-    }
-
     public partial class Renderer : Component
     {
         public bool enabled = true;
-        public Material sharedMaterial;
+        Material m_Material;
 
-        // As in Unity, reading material gives the renderer its own copy of the shared one.
         public Material material
         {
-            get
-            {
-                if (ownMaterial == null) ownMaterial = sharedMaterial != null ? new Material(sharedMaterial) : new Material();
-                return ownMaterial;
-            }
-            set { ownMaterial = value; sharedMaterial = value; }
+            get { return m_Material ?? (m_Material = new Material()); }
+            set { m_Material = value; }
         }
-
-        Material ownMaterial;
-    }
-
-    public partial class MeshRenderer : Renderer
-    {
     }
 
     public partial class SkinnedMeshRenderer : Renderer
@@ -82,7 +61,6 @@ namespace UnityEngine
     public partial class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 
     public partial class Camera : Behaviour

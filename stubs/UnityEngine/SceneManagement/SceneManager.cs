@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.SceneManagement: scenes are not written, so loading one destroys the objects that
-// DontDestroyOnLoad did not keep, records it as the active scene and raises the scene events (the host may build its objects on sceneLoaded).
+// DontDestroyOnLoad did not keep, records it as the active scene and raises sceneLoaded (where the host may build the scene's objects).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -11,9 +11,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get { return -1; } }
-        public bool isLoaded { get { return name != null; } }
-        public bool IsValid() { return name != null; }
     }
 
     public static partial class SceneManager
@@ -21,8 +18,6 @@ namespace UnityEngine.SceneManagement
         static Scene active = new Scene { name = "" };
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         public static Scene GetActiveScene() { return active; }
 
@@ -30,16 +25,13 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
-            Scene previous = active;
             Scene scene = new Scene { name = sceneName };
             if (mode == LoadSceneMode.Single)
             {
                 Loop.DestroySceneObjects();
                 Time.timeSinceLevelLoad = 0f;
-                if (sceneUnloaded != null) sceneUnloaded(previous);
                 active = scene;
                 Application.loadedLevelName = sceneName;
-                if (activeSceneChanged != null) activeSceneChanged(previous, scene);
             }
             if (sceneLoaded != null) sceneLoaded(scene, mode);
         }

@@ -1,4 +1,4 @@
-// Stand-in for uGUI's graphics (UnityEngine.UI): Text, Image, RawImage keep what the game sets; nothing is drawn.
+// Stand-in for uGUI's graphics (UnityEngine.UI): Text and Image keep what the game sets; nothing is drawn.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -7,28 +7,15 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
-        public Material material;
     }
 
-    public partial class MaskableGraphic : Graphic
-    {
-    }
-
-    public partial class Text : MaskableGraphic
+    public partial class Text : Graphic
     {
         public string text = "";
-        public Font font;
-        public int fontSize = 14;
     }
 
-    public partial class Image : MaskableGraphic
+    public partial class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
-    }
-
-    public partial class RawImage : MaskableGraphic
-    {
-        public Texture texture;
     }
 }

@@ -6,20 +6,16 @@ namespace UnityEngine
     public partial class Canvas : Behaviour
     {
         public Camera worldCamera;
-        public int sortingOrder;
     }
 
     public partial class CanvasGroup : Component
     {
         public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public partial class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition;
     }
 
     public static partial class RectTransformUtility
@@ -43,11 +39,8 @@ namespace UnityEngine.UI
 
     public partial class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
-
         public Vector2 cellSize = new Vector2(100f, 100f);
         public Vector2 spacing;
-        public Constraint constraint;
         public int constraintCount = 2;
     }
 }

@@ -1,16 +1,11 @@
-// Stand-in for uGUI's controls (UnityEngine.UI): Button, Toggle, Slider, Scrollbar, ScrollRect keep their values and fire their events.
+// Stand-in for uGUI's controls (UnityEngine.UI): Button, Toggle, Slider, Scrollbar, ScrollRect keep their values; a click fires Button's and Toggle's events.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public partial class Selectable : UIBehaviour
-    {
-        public bool interactable = true;
-    }
-
     // A click (EventSystem.Click, or the host's own onClick.Invoke()) fires onClick, as Unity's input module does.
-    public partial class Button : Selectable, IPointerClickHandler
+    public partial class Button : UIBehaviour, IPointerClickHandler
     {
         public class ButtonClickedEvent : UnityEvent { }
 
@@ -18,11 +13,11 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && interactable) onClick.Invoke();
+            if (IsActive()) onClick.Invoke();
         }
     }
 
-    public partial class Toggle : Selectable, IPointerClickHandler
+    public partial class Toggle : UIBehaviour, IPointerClickHandler
     {
         public class ToggleEvent : UnityEvent<bool> { }
 
@@ -42,15 +37,12 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && interactable) isOn = !isOn;
+            if (IsActive()) isOn = !isOn;
         }
     }
 
-    public partial class Slider : Selectable
+    public partial class Slider : UIBehaviour
     {
-        public class SliderEvent : UnityEvent<float> { }
-
-        public SliderEvent onValueChanged = new SliderEvent();
         public float minValue;
         public float maxValue = 1f;
         [SerializeField] float m_Value;
@@ -58,34 +50,19 @@ namespace UnityEngine.UI
         public float value
         {
             get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (m_Value == v) return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
+            set { m_Value = Mathf.Clamp(value, minValue, maxValue); }
         }
     }
 
-    public partial class Scrollbar : Selectable
+    public partial class Scrollbar : UIBehaviour
     {
-        public class ScrollEvent : UnityEvent<float> { }
-
-        public ScrollEvent onValueChanged = new ScrollEvent();
         public float size = 0.2f;
         [SerializeField] float m_Value;
 
         public float value
         {
             get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp01(value);
-                if (m_Value == v) return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
+            set { m_Value = Mathf.Clamp01(value); }
         }
     }
 
@@ -94,7 +71,6 @@ namespace UnityEngine.UI
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-        public RectTransform content;
         public Scrollbar verticalScrollbar;
     }
 }
