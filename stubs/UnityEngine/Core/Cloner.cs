@@ -1,4 +1,5 @@
 // Engine stand-in: Object.Instantiate's deep copy (a GameObject tree with its components' serialized fields, references inside pointed at the copy).
+#pragma warning disable SYSLIB0050
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -98,7 +99,7 @@ namespace UnityEngine
                 bool game = t.Assembly.GetName().Name == "Assembly-CSharp";
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (f.IsPublic || f.IsDefined(typeof(SerializeField), true) || (!game && f.IsDefined(typeof(CompilerGeneratedAttribute), false)))
                         yield return f;
                 }
@@ -136,7 +137,7 @@ namespace UnityEngine
                 return list;
             }
             if (t.Namespace != null && t.Namespace.StartsWith("System")) return Skip;
-            if (t.IsValueType || t.IsSerializable)
+            if (t.IsValueType || (t.Attributes & TypeAttributes.Serializable) != 0)
             {
                 object copy = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null
                     ? RuntimeHelpers.GetUninitializedObject(t) : Activator.CreateInstance(t, true);
