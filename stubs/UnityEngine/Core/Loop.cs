@@ -39,7 +39,6 @@ namespace UnityEngine
             Time.frameCount++;
             Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
-            Time.unscaledTime += deltaTime;
             Time.realtimeSinceStartup += deltaTime;
             Time.time += Time.deltaTime;
             Time.timeSinceLevelLoad += Time.deltaTime;
@@ -98,7 +97,7 @@ namespace UnityEngine
             s_Invokes.Clear();
             s_PendingDestroys.Clear();
             s_TimedDestroys.Clear();
-            Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0f;
+            Time.time = Time.deltaTime = Time.unscaledDeltaTime = 0f;
             Time.realtimeSinceStartup = Time.timeSinceLevelLoad = Time.fixedTime = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
@@ -244,7 +243,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float realtimeSinceStartup { get; internal set; }
@@ -252,6 +250,5 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
         public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float smoothDeltaTime { get { return deltaTime; } }
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
         internal bool m_Started;
         internal bool m_OnEnableCalled;
 
-        public bool useGUILayout { get; set; }
-
         // The GameObject became active in the hierarchy (or this was added to an active one).
         internal void Activate()
         {
@@ -100,8 +98,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) { Loop.s_Invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
         public bool IsInvoking() { return Loop.s_Invokes.Exists(i => i.owner == this); }
         public bool IsInvoking(string methodName) { return Loop.s_Invokes.Exists(i => i.owner == this && i.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public partial class YieldInstruction { }

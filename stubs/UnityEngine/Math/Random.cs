@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         static System.Random s_Random = new System.Random();
 
-        public static void InitState(int seed) { s_Random = new System.Random(seed); }
-
         public static float value { get { return (float)s_Random.NextDouble(); } }
 
         // Float range includes max; int range excludes max, as in Unity.
@@ -17,10 +15,6 @@ namespace UnityEngine
 
         public static Vector3 onUnitSphere { get { return insideUnitSphereDirection(); } }
         public static Vector3 insideUnitSphere { get { return insideUnitSphereDirection() * (float)Math.Pow(value, 1.0 / 3.0); } }
-        public static Vector2 insideUnitCircle
-        {
-            get { double a = value * 2 * Math.PI, r = Math.Sqrt(value); return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r)); }
-        }
         public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
 
         static Vector3 insideUnitSphereDirection()
