@@ -19,6 +19,8 @@ namespace UnityEngine
 
         public AnimationCurve() { }
 
+        public int length { get { return keys.Length; } }
+
         // Hermite interpolation between the keys around time, clamped at both ends.
         public float Evaluate(float time)
         {

@@ -21,6 +21,14 @@ namespace UnityEngine
             return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
         }
 
+        public void Encapsulate(Vector3 point)
+        {
+            Vector3 lo = Vector3.Min(min, point), hi = Vector3.Max(max, point);
+            extents = (hi - lo) * 0.5f;
+            center = lo + extents;
+        }
+        public Vector3 ClosestPoint(Vector3 point) { return Vector3.Max(min, Vector3.Min(max, point)); }
+
         public override string ToString() { return string.Format("Center: {0}, Extents: {1}", center, extents); }
     }
 
