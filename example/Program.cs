@@ -1,0 +1,86 @@
+// The host's part of the game's start, as Unity does it: it creates the first scene's objects with the values
+// their inspectors hold, runs frames, and prints what the game shows, until the launcher has been clicked
+// and the next scene is loaded. Everything else on that path is the game's own code.
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+static class Program
+{
+    static void Main()
+    {
+        SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("scene loaded: " + scene.name);
+
+        // Prefab assets that the scene's inspectors point at: held under an inactive object, out of the scene's play.
+        GameObject assets = new GameObject("Assets");
+        assets.SetActive(false);
+        GameObject audioObj = new GameObject("AudioObj");
+        audioObj.transform.SetParent(assets.transform);
+        audioObj.AddComponent<AudioController>().clips = new AudioClip[0];
+
+        // GameMain, kept across scenes.
+        GameObject main = new GameObject("GameMain");
+        main.SetActive(false);
+        main.AddComponent<GameMain>().audioObj = audioObj;
+        main.SetActive(true);
+
+        // The launcher's canvas: the fading group, the label on its background (shown once the tables load), the waiting circle.
+        GameObject canvas = new GameObject("GameLauncher");
+        canvas.SetActive(false);
+        canvas.AddComponent<Canvas>();
+        GameObject logo = new GameObject("Logo");
+        logo.transform.SetParent(canvas.transform);
+        CanvasGroup group = logo.AddComponent<CanvasGroup>();
+        group.alpha = 0f;
+        GameObject labelBg = new GameObject("LabelBg");
+        labelBg.transform.SetParent(canvas.transform);
+        labelBg.AddComponent<Image>().raycastTarget = false;
+        labelBg.SetActive(false);
+        GameObject labelGo = new GameObject("Label");
+        labelGo.transform.SetParent(labelBg.transform);
+        Text label = labelGo.AddComponent<Text>();
+        GameObject waitingCircle = new GameObject("WaitingCircle");
+        waitingCircle.transform.SetParent(canvas.transform);
+        new GameObject("Circle").transform.SetParent(waitingCircle.transform);
+        waitingCircle.AddComponent<WaitingCircle>();
+        waitingCircle.SetActive(false);
+        GameLauncherController launcher = canvas.AddComponent<GameLauncherController>();
+        launcher.label = label;
+        launcher.group = group;
+        launcher.waitingCircle = waitingCircle;
+        canvas.SetActive(true);
+
+        string shown = null, view = "MainUI";
+        bool clicked = false;
+        for (int frame = 0; frame < 3000; frame++)
+        {
+            Loop.Frame(1f / 30f);
+            if (label && label.text != shown)
+            {
+                shown = label.text;
+                Console.WriteLine("launcher: " + shown);
+            }
+            if (UIManager.Instance != null && UIManager.Instance.CurrentUIName != view)
+            {
+                view = UIManager.Instance.CurrentUIName;
+                Console.WriteLine("view shown: " + view);
+            }
+            if (!clicked && shown == "点击屏幕继续..." && labelBg.GetComponent<Image>().raycastTarget)
+            {
+                Console.WriteLine("click on the launcher");
+                EventSystem.Click(labelBg);
+                clicked = true;
+            }
+            if (clicked && SceneManager.GetActiveScene().name == "LoaderScene")
+            {
+                Loop.Frame(1f / 30f);
+                Console.WriteLine("active scene: " + SceneManager.GetActiveScene().name + ", next: " + BaseSingletonClass<LoadingController>.Instance.sceneName);
+                return;
+            }
+        }
+        Console.WriteLine("the boot did not reach its end");
+        Environment.Exit(1);
+    }
+}
