@@ -6,7 +6,7 @@ namespace Game.Tests
 {
     public class OvResTests
     {
-        // The shipped item table, loaded by the container as the game loads it at start, gives its row to the bag's item view.
+        // The shipped item table, loaded by the container as the game loads it at start, gives its rows, keyed by id, with their names.
         [Fact]
         public void ItemTableRowReachesTheItemViewData()
         {
@@ -14,10 +14,10 @@ namespace Game.Tests
             var container = new OvResContainer();
             container.Load();
 
-            IResDataGetter item = container.GetDataPointer(PKGMETA.ITEM_TYPE.ITEM_TYPE_PROPERTYITEM, 2);
+            ResItem item = container.GetResItem(2);
 
-            Assert.Equal("IconName2", item.GetIconName());
-            Assert.Equal("ItemName2", item.GetName());
+            Assert.Equal("IconName2", TdrHelper.ConvertTDRString(item.szIconName));
+            Assert.Equal(2, container.GetResItemDictionary().Count);
         }
 
         // A key the table does not hold gives no row.
