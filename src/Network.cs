@@ -1,7 +1,6 @@
 using System;
 using System.Net.Sockets;
 using System.IO;
-using Message;
 
 public class Network
 {

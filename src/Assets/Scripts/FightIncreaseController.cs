@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameCommon;
 
 public class FightIncreaseController : MonoBehaviour {
     public GameObject fightIncreasePanel;

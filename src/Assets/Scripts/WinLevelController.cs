@@ -6,7 +6,6 @@ using BestHTTP;
 using Growth;
 using OvRes;
 using DG.Tweening;
-using OvGas;
 
 
 	public class WinLevelController : BaseSingleton<WinLevelController>

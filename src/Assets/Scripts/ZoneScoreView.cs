@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameCommon;
 
 public class ZoneScoreView : MonoBehaviour {
     public UILabel zoneScore;

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Common;
 using System.Linq;
-using DataTable;
-using Room;
 
 namespace Growth
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using OrangeRes;
 
 public class TreasureIcon : MonoBehaviour 
 {

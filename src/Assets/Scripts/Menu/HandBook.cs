@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Newbie;
 public class HandBook : MonoBehaviour
 {
     public const string GAMEOBJ_NAME = "HandBook";

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Newbie;
 public class HandBookItem : MonoBehaviour {
 	public delegate void handBookItemClickHandler (int index, int type);
 

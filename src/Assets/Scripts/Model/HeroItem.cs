@@ -1,4 +1,3 @@
-using Utility;
 using OvRes;
 
 public class HeroItem : BaseEquipmentItem

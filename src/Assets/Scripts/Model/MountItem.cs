@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Utility;
 using OvRes;
 
 public class MountItem : BaseEquipmentItem

@@ -1,5 +1,4 @@
 using System;
-using Utility;
 using System.Collections.Generic;
 using OvRes;
 

@@ -1,4 +1,3 @@
-using UIGrab;
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;

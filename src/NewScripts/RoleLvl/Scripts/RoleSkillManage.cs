@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UIGrab;
 using gamedef;
 using System.Collections.Generic;
 

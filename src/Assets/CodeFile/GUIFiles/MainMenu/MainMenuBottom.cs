@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using PKGMETA;
-using TrialScript;
 
 public class MainMenuBottom : MonoBehaviour,IMenuAnimatorGetter
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using PKGMETA;
-using TrialScript;
 
 public class MainMenuController : MonoBehaviour
 {

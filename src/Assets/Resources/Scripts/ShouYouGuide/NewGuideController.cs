@@ -3,7 +3,6 @@ using gamedef;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using XEntity;
 using UIEventListener=UIEventListenerForUGUI;
 using SocialPlatform;
 

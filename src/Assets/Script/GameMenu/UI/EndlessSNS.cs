@@ -1,5 +1,3 @@
-using UI;
-using UI.battle;
 using System.Collections.Generic;
 using UnityEngine;
 

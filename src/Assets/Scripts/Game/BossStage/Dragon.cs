@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Lorraro.MonoHSM;
 using DG.Tweening;
 
 public class Dragon : BaseEnemy

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using Game.UnlockSystem;
 
 /// <summary>
 /// Story mode menu controller

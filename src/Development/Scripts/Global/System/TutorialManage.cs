@@ -1,4 +1,3 @@
-using Framework;
 using Growth;
 using System;
 using System.Collections;

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Text;
-using ObdaZo.Challenge;
-using ObdaZo.Activity;
 using SocialPlatform;
 
 public sealed class PlayerCharacters : IGameSettingModifier

@@ -1,4 +1,3 @@
-using WeldaNix.ClientClass;
 using OvRes;
 
 public class TaskObj

@@ -1,8 +1,6 @@
 using UnityEngine;
 using OvSDKUtilFunc;
 using System;
-using WeldaNix.ClientClass;
-using WeldaNix;
 
 public class TaskMenuItem : MonoBehaviour
 {

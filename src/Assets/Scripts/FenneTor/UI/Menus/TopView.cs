@@ -1,6 +1,4 @@
 using UnityEngine;
-using WeldaNix;
-using WeldaNix.ClientClass;
 using OvSDKUtilFunc;
 
 public class TopView : MonoBehaviour

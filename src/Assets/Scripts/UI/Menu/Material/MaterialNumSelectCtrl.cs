@@ -1,5 +1,4 @@
 using UnityEngine;
-using Core;
 
 public class MaterialNumSelectCtrl : MonoBehaviour {
     

@@ -1,8 +1,6 @@
 using gamedef;
 using UnityEngine;
 using System;
-using XEntity;
-using Assets.Scripts.Model;
 using SocialPlatform;
 
 public class NewGuideControllerNGUI : BaseSingleton<NewGuideControllerNGUI>

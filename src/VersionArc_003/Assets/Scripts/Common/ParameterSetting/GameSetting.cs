@@ -75,3 +75,71 @@ public enum GameSettingItem
     FinallyDamageScale,
     SkillEnergyConsumeScale
 }
+
+/// <summary>
+/// 战斗参数: 由装备, 坐骑, 宠物, 技能等修改 (IGameSettingModifier), 按 GameSettingItem 同名字段读取
+/// </summary>
+public class GameSetting
+{
+    // 场景对敌人的修正
+    public class SceneSetting
+    {
+        public float enemyAttackScale = 1f;
+    }
+
+    public float hp;
+    public float energy;
+    public float armor;
+    public float roleAttack;
+    public float weaponAttack;
+    public float petAttack;
+    public string petName;
+    public float hpDecrementSpeed;
+    public float hpRestoreExtra;
+    public float energyItemExtra;
+    public float itemTimeExtra;
+    public float criticalAttackProbability;
+    public float dodgeProbability;
+    public float shootDizzyProbability;
+    public int qtePerfectTimesForEnergy;
+    public int qteTimeForShield;
+
+    public float hpScale = 1f;
+    public float attackScale = 1f;
+    public float criticalAttackScale = 1f;
+    public float dodgeProbabilityScale = 1f;
+    public float scoreScale = 1f;
+    public float goldCoinScale = 1f;
+    public float experienceScale = 1f;
+    public float hpDecrementScale = 1f;
+    public float energyIncrementScale = 1f;
+    public float energyDecrementScale = 1f;
+    public float energyRestoreSpeedScale = 1f;
+    public float skillEnergyConsumeScale = 1f;
+    public float finallyAttackScale = 1f;
+    public float finallyDamageScale = 1f;
+    public float normalEnemyAttackScale = 1f;
+    public float eliteEnemyAttackScale = 1f;
+    public float bossEnemyAttackScale = 1f;
+    public float flyingEnemyAttackScale = 1f;
+    public float groundEnemyAttackScale = 1f;
+    public float normalEnemyDamageScale = 1f;
+    public float eliteEnemyDamageScale = 1f;
+    public float bossEnemyDamageScale = 1f;
+    public float flyingEnemyDamageScale = 1f;
+    public float groundEnemyDamageScale = 1f;
+    public float normalEnemyScoreScale = 1f;
+    public float eliteEnemyScoreScale = 1f;
+    public float bossEnemyScoreScale = 1f;
+    public float obstacleDamageScale = 1f;
+    public float projectileDamageScale = 1f;
+    public float stabDamageScale = 1f;
+
+    public SceneSetting sceneForest = new SceneSetting();
+    public SceneSetting sceneChina = new SceneSetting();
+    public SceneSetting sceneIce = new SceneSetting();
+    public SceneSetting scenePalace = new SceneSetting();
+    public SceneSetting sceneViking = new SceneSetting();
+    public SceneSetting sceneEgypt = new SceneSetting();
+    public SceneSetting sceneBoss = new SceneSetting();
+}

@@ -1,4 +1,3 @@
-using Gala;
 using System.Collections.Generic;
 using UnityEngine;
 

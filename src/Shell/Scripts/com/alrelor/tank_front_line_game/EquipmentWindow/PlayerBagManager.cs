@@ -1,4 +1,3 @@
-using Growth.Newbie;
 using UnityEngine;
 using System.Collections.Generic;
 using System;

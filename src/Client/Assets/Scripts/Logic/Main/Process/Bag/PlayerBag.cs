@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using PKGMETA;
 using OvRes;
 using Growth;
-using DataTable;
-using Common.ExcelAccess;
-using Common;
 using DG.Tweening;
 
 // 由于两个界面（背包和合成）中都存在材料背包，所以这里暂时另开一个成员变量。
