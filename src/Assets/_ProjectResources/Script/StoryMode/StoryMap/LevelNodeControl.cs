@@ -89,6 +89,7 @@ public class LevelNodeControl : MonoBehaviour
 	private void ShowState(StoryModeController.LevelLockState state)
 	{
 		bool locked = state == StoryModeController.LevelLockState.Locked;
+		levelNumber.bitmapFont = levelNumberColor != null && levelNumberColor.Length > (int)owner.monsterDifficulty ? levelNumberColor[(int)owner.monsterDifficulty] : fontMat;
 		levelNumber.text = (levelID + 1).ToString();
 		for (int i = 0; i < stars.Length; i++)
 		{
