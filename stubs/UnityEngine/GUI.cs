@@ -64,6 +64,7 @@ namespace UnityEngine
     public static partial class Gizmos
     {
         public static Color color = Color.white;
+        public static Matrix4x4 matrix;
 
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
