@@ -66,6 +66,9 @@ namespace UnityEngine
             else bytes = File.ReadAllBytes(path);
         }
 
+        // The image is not decoded: a blank texture named after the file, new at each call as in Unity.
+        public Texture2D texture { get { return bytes == null ? null : new Texture2D { name = Path.GetFileName(url) }; } }
+
         // The file's content can't be read as a Unity bundle: a bundle with no assets.
         public AssetBundle assetBundle { get { return error == null ? new AssetBundle { name = Path.GetFileName(url) } : null; } }
     }
