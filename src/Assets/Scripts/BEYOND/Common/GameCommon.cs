@@ -5,7 +5,8 @@ public enum SelectType
 	Select_Material,
 	Select_Upgrade_Target,
 	Select_Compose,
-	Select_Clear
+	Select_Clear,
+	Type_None
 }
 public enum TaskRewardType
 {
