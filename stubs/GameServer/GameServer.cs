@@ -134,22 +134,7 @@ public class GameServer
         if (answerMember != null)
         {
             object reply = Activator.CreateInstance(answerMember.FieldType);
-            foreach (FieldInfo f in answerMember.FieldType.GetFields())
-            {
-                FieldInfo from = body.GetType().GetField(f.Name);
-                if (from != null && from.FieldType == f.FieldType)
-                {
-                    f.SetValue(reply, from.GetValue(body));
-                }
-                else if (f.Name == "dwCurGold" || f.Name == "dwGold")
-                {
-                    f.SetValue(reply, Gold);
-                }
-                else if (f.Name == "dwCurDiamond" || f.Name == "dwDiamond")
-                {
-                    f.SetValue(reply, Diamond);
-                }
-            }
+            Fill(reply, body);
             answerMember.SetValue(answer.stBody, reply);
         }
 
@@ -181,6 +166,32 @@ public class GameServer
                 return null;
         }
         return answer;
+    }
+
+    // The answer takes the request's values under the same names, in its nested records too (the hero bought, the mail taken).
+    static void Fill(object reply, object request)
+    {
+        foreach (FieldInfo f in reply.GetType().GetFields())
+        {
+            FieldInfo from = request.GetType().GetField(f.Name);
+            object nested = f.GetValue(reply);
+            if (from != null && from.FieldType == f.FieldType)
+            {
+                f.SetValue(reply, from.GetValue(request));
+            }
+            else if (f.Name == "dwCurGold" || f.Name == "dwGold")
+            {
+                f.SetValue(reply, Gold);
+            }
+            else if (f.Name == "dwCurDiamond" || f.Name == "dwDiamond")
+            {
+                f.SetValue(reply, Diamond);
+            }
+            else if (nested is TdrStruct && !(nested is TdrUnion))
+            {
+                Fill(nested, request);
+            }
+        }
     }
 
     static FieldInfo AnswerMember(string request)
