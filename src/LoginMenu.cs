@@ -434,7 +434,7 @@ public class LoginMenu : MonoBehaviour
         menuLoaded = true;    
 
         //增加一个首次快捷登录成功弹板
-        if (LoginLogic.Instance.shortcutTip != LoginLogic.ShortcutTip.NONE
+        if (LoginLogic.Instance.shortcutTip != LoginLogic.EShortcutTipType.ETT_None
            && !System.Convert.ToBoolean(PlayerPrefs.GetInt("ShowFastTip")))
         {
             gameObject.SetActive(false);

@@ -16,6 +16,24 @@ public sealed class NetworkManager
 {
 	public delegate bool ServerReplyHandler(SCPkg pkg);
 
+	public enum C_MESSID
+	{
+		PVPGetInfoREQ = 1230,
+		PVPStartMatchREQ = 1232,
+		PVPEndGameREQ = 1234,
+		PVPLogoutREQ = 1236,
+		PVPUsePropREQ = 1238,
+	}
+
+	public static class WMessageId
+	{
+		public const ushort PVPGetInfoRSP = 1231;
+		public const ushort PVPStartMatchRSP = 1233;
+		public const ushort PVPEndGameRSP = 1235;
+		public const ushort PVPLogoutRSP = 1237;
+		public const ushort PVPUsePropRSP = 1239;
+	}
+
 	public Dictionary<NetworkState, string> networkInfo = new Dictionary<NetworkState, string>();
 	public const float maxTimeOut = 10f;
 	public ServerReplyHandler delegateHandler;

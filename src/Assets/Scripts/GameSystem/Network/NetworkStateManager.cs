@@ -160,7 +160,7 @@ public class NetworkStateManager
         owner.CloseSocket();
         owner.Connect(ip.Trim(), port);
 
-        if (LoginLogic.Instance.CurrentState == LoginLogic.LoginProcessState.NotLogin)
+        if (LoginLogic.Instance.CurrentState == LoginLogic.LoginProcessState.None)
         {
             return;
         }

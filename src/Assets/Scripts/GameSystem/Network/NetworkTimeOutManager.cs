@@ -2,6 +2,13 @@ using UnityEngine;
 
 public class NetworkTimeOutManager : MonoBehaviour
 {
+    // 等待回复的时间(秒/s)：ENABLE 后显示等待界面，WAIT 后超时
+    public enum WAINTIME
+    {
+        ENABLE = 1,
+        WAIT = 10,
+    }
+
     [System.Serializable]
     public class TimeoutMessage
     {
