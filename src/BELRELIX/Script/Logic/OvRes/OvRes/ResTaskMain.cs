@@ -6,5 +6,6 @@ namespace OvRes
     {
         public int iID;
         public DT_PARAM[] astParamList = new DT_PARAM[20];
+        public uint dwTaskType;
     }
 }
