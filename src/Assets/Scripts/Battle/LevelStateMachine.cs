@@ -51,7 +51,7 @@ public class LevelStateMachine : MonoBehaviour
 
     public void ChangeState(string stateName)
     {
-        hsm.ChangeState(stateName);
+        hsm.ChangeState(stateName, true);
     }
 
     private class NormalState : State<LevelStateMachine>

@@ -96,7 +96,7 @@ public class DragonFireball : MonoBehaviour
 			timer += Time.deltaTime;
 			if (timer > owner.flyUpDuration)
 			{
-				hsm.ChangeState("FallState");
+				hsm.ChangeState("FallState", true);
 			}
 		}
 	}
