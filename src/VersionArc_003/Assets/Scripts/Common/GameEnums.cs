@@ -130,4 +130,5 @@ public enum LevelType
 {
     Endless = 0,
     LevelIn = 1,
+    MainTownScene = 2,
 }
