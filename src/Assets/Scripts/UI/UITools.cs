@@ -4,10 +4,10 @@ using UnityEngine.UI;
 using gamedef;
 using SocialPlatform;
 
-public class UITools
+public static class UITools
 {
 
-    public static Transform AddChild(GameObject go, Transform parent, float scale = 1)
+    public static Transform AddChild(this GameObject go, Transform parent, float scale = 1)
     {
         go.transform.SetParent(parent);
         go.transform.localPosition = Vector3.zero;
