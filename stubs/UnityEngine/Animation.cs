@@ -4,6 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+
     public partial class RuntimeAnimatorController : Object
     {
     }
@@ -154,7 +156,10 @@ namespace UnityEngine
 
         public bool Play() { return clip != null && Play(clip.name); }
 
-        // Stops the other states; a state whose time lies outside its clip starts from its beginning (its end at negative speed).
+        // Stops the other states (one layer here, so both modes stop them all); a state whose time lies outside its clip
+        // starts from its beginning (its end at negative speed).
+        public bool Play(string animation, PlayMode mode) { return Play(animation); }
+
         public bool Play(string animation)
         {
             AnimationState state = this[animation];
