@@ -24,21 +24,20 @@ namespace Game.Tests
             Assert.True(finished);
         }
 
-        // Buying shop goods 10001 hands out its package: gold and diamonds to the purse, the item to the bag.
+        // The energy goods of the shop (as MainTownController buys them when energy runs short): the bag item they
+        // link to is the player's energy, so saving it to the bag raises the energy that the info bar shows.
         [Fact]
-        public void ShopPackageGivesItsRewards()
+        public void ShopEnergyGoodsRaiseTheEnergy()
         {
             LoadConfig();
-            ShopDefine shop = ShopConfigHelper.Instance.Get(10001);
+            ShopDefine shop = ShopConfigHelper.Instance.Get(91010);
+            SaveDataManager.Instance.Save(ConfigLoader.Config.GameConfig.Property[0].Energy, "Energy");
 
-            GoodsItem.SavePackage(shop);
+            SaveDataManager.Instance.SaveBagData(new SaveDataManager.BagData((int)shop.LinkID, shop.Count));
 
-            PackageDefine package = PackageConfigHelper.Instance.Get(shop.LinkID);
-            Assert.Equal("102/103/201", package.RewardID);
-            Assert.Equal(1000, SaveDataManager.Instance.Get<int>("Gold"));
-            Assert.Equal(20, SaveDataManager.Instance.Get<int>("Diamond"));
-            Assert.Equal(2, SaveDataManager.Instance.GetBagData(201).Count);
-            Assert.Null(SaveDataManager.Instance.GetBagData(209));
+            Assert.Equal(ConfigLoader.Config.GameConfig.Property[0].Energy + shop.Count, SaveDataManager.Instance.Get<int>("Energy"));
+            Assert.Null(SaveDataManager.Instance.GetBagData((int)shop.LinkID));
+            Assert.Equal(ConsumeType.Diamond, (ConsumeType)shop.ConsumeType);
         }
 
         // The player's progress is kept in the PlayerPrefs file: it is still there when the store is read again.

@@ -39,5 +39,41 @@ namespace Game.Tests
             Assert.True(face.GetBool("Idle"));
             Assert.False(face.GetBool("Howl"));
         }
+    
+
+        // The start button listens to the menus through EventManager: each event turns its card on the next frame,
+        // and once the button is destroyed its handlers are gone.
+        [Fact]
+        public void StartGameButtonTurnsItsCardOnMenuEvents()
+        {
+            Loop.Reset();
+            var go = new GameObject("StartGameButton");
+            go.SetActive(false);
+            var card = go.AddComponent<RotateCard>();
+            card.face = new GameObject("Face");
+            card.back = new GameObject("Back");
+            var button = go.AddComponent<StartGameButton>();
+            button.rotateCard = card;
+            button.showHideHelper = go.AddComponent<TweenPlayHelper>();
+            go.SetActive(true);
+
+            EventManager.InvokeEventDelegate("START_BUTTON_SHOPMENU_SHOW", null);
+            Loop.Frame(0.02f);
+            Loop.Frame(0.02f);
+            Assert.True(card.back.activeSelf);
+            Assert.False(card.face.activeSelf);
+
+            EventManager.InvokeEventDelegate("START_BUTTON_MAINMENU_SHOW");
+            Loop.Frame(0.02f);
+            Loop.Frame(0.02f);
+            Assert.True(card.face.activeSelf);
+
+            Object.Destroy(go);
+            Loop.Frame(0.02f);
+            EventManager.InvokeEventDelegate("START_BUTTON_SHOPMENU_SHOW", null);
+            Loop.Frame(0.02f);
+            Loop.Frame(0.02f);
+            Assert.True(card.face.activeSelf);
+        }
     }
 }

@@ -4,7 +4,6 @@ using DG.Tweening;
 using System.Collections.Generic;
 using System;
 using gamedef;
-using DG.Tweening.Plugins.Options;
 
 public class MainTownController : BaseSingleton<MainTownController>
 {

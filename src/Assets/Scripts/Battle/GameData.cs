@@ -26,14 +26,13 @@ public class GameData : MonoBehaviour
     public Dictionary<BaseEnemy.EnemyType, Dictionary<DamageActionType, int>> mainLineEnemyKilled = new Dictionary<BaseEnemy.EnemyType, Dictionary<DamageActionType, int>>();
     public Dictionary<SpecialItem.SpecialItemType, int> mainLineCollecttions = new Dictionary<SpecialItem.SpecialItemType, int>();
 
+    public int comboNumber;
+
     private int coinNumber;
-    private int comboNumber;
-    private int lastComboNumber;
     private int comboScore;
     private int energyScore;
     private int petSkillScore;
     private float distance;
-    private float comboStartDistance;
     private HintController.HintType hintInfor;
 
     private static GameData instance;
@@ -99,21 +98,25 @@ public class GameData : MonoBehaviour
         maxComboNumber = Mathf.Max(maxComboNumber, comboNumber);
     }
 
-    // 连击中断: 返回这次连击中前进的距离
+    // 连击中断: 返回中断的连击数
     public float ResetComboNumber()
     {
-        float comboDistance = distance - comboStartDistance;
-        comboStartDistance = distance;
-        lastComboNumber = comboNumber;
+        int combo = comboNumber;
         comboNumber = 0;
-        return comboDistance;
+        return combo;
     }
 
-    public void UpdateComboScore(float comboDistance)
+    // 连击数的得分
+    public float CalculateComboScore(int combo)
+    {
+        return combo * combo;
+    }
+
+    public void UpdateComboScore(float combo)
     {
         if (!isStopCalculateScore)
         {
-            comboScore += (int)(lastComboNumber * comboDistance);
+            comboScore += (int)CalculateComboScore((int)combo);
         }
     }
 

@@ -17,6 +17,12 @@ public class GameConfig : MonoBehaviour
     public float powerBoostAttack = 2f;
     public float shootAttack = 1f;
     public float skillDamage = 3f;
+    public float normalCounterAAttack = 1f;
+    public float normalCounterBAttack = 1.2f;
+    public float normalCounterCAttack = 1.5f;
+    public float perfectCounterAAttack = 2f;
+    public float perfectCounterBAttack = 2.5f;
+    public float perfectCounterCAttack = 3f;
 
     public float boostEnergyConsume = 10f;
     public float shootEnergyConsume = 20f;
@@ -53,6 +59,13 @@ public class GameConfig : MonoBehaviour
     public float PowerBoostAttack { get { return powerBoostAttack * WeaponAttack; } }
     public float ShootAttack { get { return shootAttack * WeaponAttack; } }
     public float SkillDamage { get { return skillDamage * WeaponAttack; } }
+    public float NormalCounterAAttack { get { return normalCounterAAttack * WeaponAttack; } }
+    public float NormalCounterBAttack { get { return normalCounterBAttack * WeaponAttack; } }
+    public float NormalCounterCAttack { get { return normalCounterCAttack * WeaponAttack; } }
+    public float PerfectCounterAAttack { get { return perfectCounterAAttack * WeaponAttack; } }
+    public float PerfectCounterBAttack { get { return perfectCounterBAttack * WeaponAttack; } }
+    public float PerfectCounterCAttack { get { return perfectCounterCAttack * WeaponAttack; } }
+    public float Armor { get { return gameSetting.armor; } }
 
     public float HP { get { return gameSetting.hp * gameSetting.hpScale; } }
     public float Energy { get { return gameSetting.energy; } }
@@ -76,6 +89,11 @@ public class GameConfig : MonoBehaviour
             }
             return level;
         }
+    }
+
+    public GameSetting.SceneSetting GetSceneSetting(LevelController.SceneType sceneType)
+    {
+        return sceneType == LevelController.SceneType.Boss ? gameSetting.sceneBoss : gameSetting.sceneForest;
     }
 
     public void AddModifier(IGameSettingModifier modifier)

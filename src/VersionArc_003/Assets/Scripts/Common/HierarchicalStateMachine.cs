@@ -47,7 +47,7 @@ public class HierarchicalStateMachine
         pendingState = firstState;
     }
 
-    public void ChangeState(string name, bool ignoreSame)
+    public void ChangeState(string name, bool ignoreSame = true)
     {
         if (ignoreSame && entered && currentState != null
             && (name == CurrentStateName || name == currentState.Name))

@@ -85,6 +85,7 @@ public class GameSetting
     public class SceneSetting
     {
         public float enemyAttackScale = 1f;
+        public float enemyDamageScale = 1f;
     }
 
     public float hp;
