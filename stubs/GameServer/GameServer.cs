@@ -53,8 +53,9 @@ public class GameServer
                 new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }
-        catch (SocketException)
+        catch (Exception)
         {
+            // the listener was stopped
         }
     }
 
@@ -96,6 +97,9 @@ public class GameServer
                 }
             }
             catch (IOException)
+            {
+            }
+            catch (ObjectDisposedException)
             {
             }
         }
