@@ -32,7 +32,7 @@ public class CapacityNotify : MonoBehaviour
         if (!sleeping)
         {
             sleeping = true;
-            sleepCapacity = DataManager.GetInstance().capacityControl.FightCapacity;
+            sleepCapacity = (int)DataManager.GetInstance().capacityControl.FightCapacity;
         }
     }
 
@@ -43,7 +43,7 @@ public class CapacityNotify : MonoBehaviour
             return;
         }
         sleeping = false;
-        int change = DataManager.GetInstance().capacityControl.FightCapacity - sleepCapacity;
+        int change = (int)DataManager.GetInstance().capacityControl.FightCapacity - sleepCapacity;
         if (change == 0)
         {
             return;

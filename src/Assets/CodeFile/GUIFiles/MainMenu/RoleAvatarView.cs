@@ -37,15 +37,17 @@ public class RoleAvatarView : MonoBehaviour
     {
         WWW www = new WWW(address);
         yield return www;
-        if (!string.IsNullOrEmpty(www.error) || www.texture == null || address != url)
+        if (!string.IsNullOrEmpty(www.error) || www.bytes == null || www.bytes.Length == 0 || address != url)
         {
             yield break;
         }
+        Texture2D texture = new Texture2D();
+        texture.name = address;
         if (isPlayer)
         {
-            playerAvatar = www.texture;
+            playerAvatar = texture;
         }
-        ShowAvatar(www.texture);
+        ShowAvatar(texture);
     }
 
     private void ShowAvatar(Texture texture)

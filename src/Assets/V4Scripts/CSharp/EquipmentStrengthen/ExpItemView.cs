@@ -50,7 +50,7 @@ public class ExpItemView : MonoBehaviour
 			{
 				materialItem = value;
 				selected = 0;
-				icon.spriteName = value.iconSpriteName;
+				icon.spriteName = value.iconName;
 				selectNumber.text = selected + "/" + value.number;
 			}
 		}

@@ -46,6 +46,11 @@ public class LevelNodeControl : MonoBehaviour
 
 	private bool animating;
 
+	private void Awake()
+	{
+		EventDelegate.Add(detailInfoButton.onClick, ClickDetailInfo);
+	}
+
 	/// <summary>
 	/// 按关卡数据刷新显示
 	/// </summary>
@@ -110,7 +115,10 @@ public class LevelNodeControl : MonoBehaviour
 		}
 	}
 
-	void OnClick()
+	/// <summary>
+	/// 点击节点：未解锁的钥匙关打开解锁面板，已解锁的打开关卡详情
+	/// </summary>
+	public void ClickDetailInfo()
 	{
 		if (owner == null || animating)
 		{
