@@ -147,6 +147,24 @@ public class TipsWindow : MonoBehaviour
 	public const string INIT_LOTTERYTIPS = "INIT_LOTTERYTIPS";
 	public const string LOTTERY_ITEM_TWEEN_FINISHED = "LOTTERY_ITEM_TWEEN_FINISHED";
 	public const string INIT_EXPAND_BAG = "INIT_EXPAND_BAG";
+	public const string INIT_TIPSWINDOW = INIT;
+
+	// Style masks under the names the callers pass with INIT_TIPSWINDOW
+	public const int TYPE_ERROR = TS_TITLEWITHOUTSUB | TS_WITHOUTCACELL;		// title and OK only
+	public const int TYPE_GET_COIN = TS_NOENOUGHGOLD | TS_WITHCANCELL;			// OK goes to the gold store
+	public const int TYPE_UPGRADE_SUCCESS = TS_LEVELUP_SUCCESS | TS_WITHOUTCACELL;
+	public const int TYPE_AWARD = TS_UPGRADE_SUCCESS | TS_WITHOUTCACELL;
+	public enum eBtnType { BtnOk = TYPE_ERROR, BtnYes = TYPE_ERROR, BtnYesNo = TS_TITLEWITHOUTSUB | TS_WITHCANCELL, BtnRecharge = TS_NOENOUGHDIAMOND | TS_WITHCANCELL }
+	public enum BtnFlag { BTN_CONFIRM = TYPE_ERROR }
+	public enum Type { CLOSE_TIPTIME = TYPE_ERROR, DOUBLECHOICE = TS_TITLEWITHOUTSUB | TS_WITHCANCELL }
+	public enum TipModeId { OkId = TYPE_ERROR }
+	public enum TipType { ONLY_OK_BUTTON = TYPE_ERROR, OK_CANCEL_BUTTON = TS_TITLEWITHOUTSUB | TS_WITHCANCELL }
+	public enum WindowMode { OKCancel = TS_TITLEWITHOUTSUB | TS_WITHCANCELL }
+	public enum TipWindowType { TWT_NotEnoughGold = TS_NOENOUGHGOLD | TS_WITHCANCELL, TWT_DiamondNotEnough = TS_NOENOUGHDIAMOND | TS_WITHCANCELL }
+	public enum FX_TYPE { STAMINA = FxContainer.FX_YELLOW_GLOW, NOT_ENOUGH_GOLD = TS_NOENOUGHGOLD | TS_WITHCANCELL, NOT_ENOUGH_DIAMOND = TS_NOENOUGHDIAMOND | TS_WITHCANCELL }
+	// Fx masks (TipWindowArgs.fxType, see FxContainer)
+	public enum fxType { moneyFx = FxContainer.FX_YELLOW_GLOW, lotteryFx = FxContainer.FX_FLASH_GLOW }
+	public enum FxType { SuccessType = FxContainer.FX_YELLOW_GLOW }
 
 	private System.Action OKActionHandler = null;
 	private System.Action cancellActionHandler = null;

@@ -894,7 +894,7 @@ public class MainCharacter : MonoBehaviour {
         }
     }
 
-	public void SetInvincible(float time, bool setColor) {
+	public void SetInvincible(float time, bool setColor = false) {
         isInvincible = true;
         invincibleTimer = time;
         if (setColor)

@@ -752,7 +752,7 @@ public class StoryModeStatistic : MonoBehaviour
         CreateEuqipIcon(baseEquipList);
         for (int i = 0; i < baseFragNum; i++)
         {
-            rewardIconName = new MaterialItem((int)(baseFragList[i].dwId), (int)(baseFragList[i].dwNum)).iconSpriteName;
+            rewardIconName = new Growth.MaterialItem((int)(baseFragList[i].dwId), (int)(baseFragList[i].dwNum)).iconSpriteName;
             CreateBaseRewardIcon(rewardIconName, (int)(baseFragList[i].dwNum), rewardMaxIoncIndex);
         }
         for (int i = 0; i < baseMoneyNum; i++)
@@ -800,7 +800,7 @@ public class StoryModeStatistic : MonoBehaviour
     public string GetFraIcon(DT_REWARD_FRA fraList)
     {
         string iconName = string.Empty;
-        MaterialItem initSlot = new MaterialItem((int)(fraList.dwId), (int)(fraList.dwNum));
+        Growth.MaterialItem initSlot = new Growth.MaterialItem((int)(fraList.dwId), (int)(fraList.dwNum));
 
         iconName = initSlot.iconSpriteName;
         return iconName;

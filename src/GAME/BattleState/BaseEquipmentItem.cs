@@ -768,7 +768,7 @@ public class BaseEquipmentItem
     //fragment
     //*****************************************************************
     public BaseEquipmentItem(OvRes.ResItem fragment){
-        itemType = (int)GrowthType.Fragment;
+        itemType = (int)GrowthType.Material;
         ID = fragment.iItemID;
         desc = TdrHelper.ConvertTDRString(fragment.szDesc);
         itemName = TdrHelper.ConvertTDRString(fragment.szItemName);

@@ -641,7 +641,7 @@ public class PlayerEquipmentBag
     /// </summary>
     public List<BaseEquipmentItem> GetAndDelSameGradeColorItem(BaseEquipmentItem targetItem, List<BaseEquipmentItem> neededList)
     {
-        PKGMETA.GRADE_TYPE curGradeColor = targetItem.gradeColor; //卡片颜色		
+        PKGMETA.GRADE_TYPE curGradeColor = (PKGMETA.GRADE_TYPE)targetItem.gradeColor; //卡片颜色		
         GrowthType itemType = (GrowthType)targetItem.itemType; //物品类型
         string curQuality = targetItem.quality;
 

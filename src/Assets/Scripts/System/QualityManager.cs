@@ -13,6 +13,7 @@ public class QualityManager: MonoBehaviour {
 	#endregion
 
 	#region Static ------------------------------------
+	public enum UiLayerOffset { NUM_30 = 30 }	// the layer the pet models are shown on
 	static QualityLevel currentQuality = QualityLevel.Normal;
 	public static QualityLevel CurrentQuality {
 		get {

@@ -76,7 +76,7 @@ public class AchieveTaskData
             ++count;
             if (count > dataContainer.Length)
                 break;
-            if ((int)itr == (int)AchieveTaskType.Max)
+            if ((int)itr == (int)AchieveTaskType.MaxNum)
                 break;
 
             dataContainer[(int)itr].dwTaskId   = (uint)(int)itr;

@@ -10,7 +10,7 @@ public class NewMaterialView : MonoBehaviour
     public UIGrid jumpGrid;
     public List<JumpDetailView> jumps;
 
-    public MaterialItem mat
+    public Growth.MaterialItem mat
     {
         set
         {

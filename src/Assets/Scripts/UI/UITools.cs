@@ -64,7 +64,7 @@ public static class UITools
     /// <param name="count">总数量</param>
     /// <param name="viewShowCount">控制节点数量</param>
     /// <param name="isHorizontal">设置横向</param>
-    public static void SetGridSizeDelta(Transform grid, int count,int viewShowCount, bool isHorizontal = true)
+    public static void SetGridSizeDelta(Transform grid, int count,int viewShowCount = 4, bool isHorizontal = true)
     {
         GridLayoutGroup layout = grid.GetComponent<GridLayoutGroup>();
         if (layout == null)

@@ -44,7 +44,7 @@ namespace Growth
                 return null;
             }
         }
-        public static Weapon GetWeaponByLevelID(int seq, int levelID, int skillNumber, uint[] skills)
+        public static Weapon GetWeaponByLevelID(int seq, int levelID, int skillNumber = 0, uint[] skills = null)
         {
             if (DataManager.GetInstance().resContainer.HasWeaponLevel(levelID))
             {

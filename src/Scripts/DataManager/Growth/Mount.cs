@@ -69,7 +69,7 @@ namespace Growth
             }
         }
 
-        public static Mount GetMountByLevelID(int seq, int levelID, int skillNumber, uint[] skills)
+        public static Mount GetMountByLevelID(int seq, int levelID, int skillNumber = 0, uint[] skills = null)
         {
             OvRes.MountLevel resMountLevel = DataManager.GetInstance().resContainer.GetMountLevel(levelID);
             int ID = resMountLevel.iMountID;

@@ -49,7 +49,7 @@ namespace Growth
             }
         }
 
-        public static Ornament GetOrnamentByLevelID(int seq, int levelID, int skillNumber, uint[] skills)
+        public static Ornament GetOrnamentByLevelID(int seq, int levelID, int skillNumber = 0, uint[] skills = null)
         {
             OrnamentLevel ornamentLevel = DataManager.GetInstance().resContainer.GetOrnamentLevel(levelID);
             int ID = ornamentLevel.iOrnamentID;

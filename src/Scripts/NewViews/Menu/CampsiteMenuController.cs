@@ -111,7 +111,7 @@ public class CampsiteMenuController : MonoBehaviour, IMenuAnimatorGetter
 
         EventManager.RegisterHandler("NEW_BAGMENU_UPDATE", ChangeCurrentAvatar);
         EventManager.RegisterHandler("HERO_STRENGTHEN_CHANGE", HeroChangeCallBack);
-        EventManager.RegisterHandler("BUY_HERO_SUCCESS_TIPS", ShowBuyHeroSuccessTips);
+        EventManager.RegisterHandler("BUY_HERO_SUCCESS_TIPS", new System.Action<object>(ShowBuyHeroSuccessTips));
 
         ObjectStorage.SetActive("MainLine", false);
         ObjectStorage.SetActive("PetButton", false);
@@ -136,7 +136,7 @@ public class CampsiteMenuController : MonoBehaviour, IMenuAnimatorGetter
     {
         EventManager.RemoveHandler("NEW_BAGMENU_UPDATE", ChangeCurrentAvatar);
         EventManager.RemoveHandler("HERO_STRENGTHEN_CHANGE", HeroChangeCallBack);
-        EventManager.RemoveHandler("BUY_HERO_SUCCESS_TIPS", ShowBuyHeroSuccessTips);
+        EventManager.RemoveHandler("BUY_HERO_SUCCESS_TIPS", new System.Action<object>(ShowBuyHeroSuccessTips));
 
         ObjectStorage.SetActive("MainLine", true);
         ObjectStorage.SetActive("PetButton", true);
@@ -330,8 +330,8 @@ public class CampsiteMenuController : MonoBehaviour, IMenuAnimatorGetter
         bool isWhite = false, isGreen = false, isBlue = false, isPurple = false;
         isWhite = color == BaseEquipmentItem.GradeColor.White_Grade;
         isGreen = color == BaseEquipmentItem.GradeColor.Green_Grade;
-        isBlue = color >= BaseEquipmentItem.GradeColor.Blue_Grade && color <= BaseEquipmentItem.GradeColor.BlueLv4_Grade;
-        isPurple = color >= BaseEquipmentItem.GradeColor.PurpleLv1_Grade && color <= BaseEquipmentItem.GradeColor.Purple_Grade;
+        isBlue = color >= BaseEquipmentItem.GradeColor.Blue_Grade && color <= BaseEquipmentItem.GradeColor.Blue_Grade3;
+        isPurple = color >= BaseEquipmentItem.GradeColor.Purple_Grade && color <= BaseEquipmentItem.GradeColor.Purple_Grade;
 
         //应用
         if (buySuccessNameWhite != null)

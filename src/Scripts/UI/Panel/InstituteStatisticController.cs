@@ -231,7 +231,7 @@ public class InstituteStatisticController : MonoBehaviour
 			NGUITools.SetActive (item.desc.gameObject, false);
 		}  
 
-		var descArray = resTitle.szCondDesc.ConvertTDRString ().Split ('，');
+		var descArray = TdrHelper.ConvertTDRString (resTitle.szCondDesc).Split ('，');
 		var conditions = taskData.conditionData.GetConditionDataList ();
 		int itemIndex = 0;
 		foreach (var condition in conditions) {

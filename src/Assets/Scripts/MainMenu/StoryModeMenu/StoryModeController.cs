@@ -34,6 +34,7 @@ public class StoryModeController : MonoBehaviour
     public enum RewardIconState
     {
         Normal = 0,
+        ConditionNotSatisfied = Normal,
         ConditionSatisfied = 1,
         RewardGot = 2
     }
@@ -41,6 +42,7 @@ public class StoryModeController : MonoBehaviour
     public enum StoryMode
     {
         Normal = 0,
+        NormalMode = Normal,
         HeroMode = 1,
     }
 

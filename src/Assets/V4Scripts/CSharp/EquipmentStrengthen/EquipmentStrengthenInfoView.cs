@@ -266,9 +266,9 @@ public class EquipmentStrengthenInfoView : MonoBehaviour {
 				v.equipExp.enableSelect = EnableSelect;
 				v.EquipExp.deleteCallBack = DeletEquipment;
 			}
-			else if ( m is MaterialItem)
+			else if ( m is Growth.MaterialItem)
 			{
-				v.MatExp.MaterialItem = m as MaterialItem;
+				v.MatExp.MaterialItem = m as Growth.MaterialItem;
 				v.MatExp.addCallBack = AddMaterial;
 				v.MatExp.deleteCallBack = DeletMaterial;
 			}

@@ -41,9 +41,9 @@ public class ExpItemView : MonoBehaviour
 		public Func<int, int, bool> addCallBack;
 		public Func<int, int, bool> deleteCallBack;
 		internal int selected;
-		private MaterialItem materialItem;
+		private Growth.MaterialItem materialItem;
 
-		public MaterialItem MaterialItem
+		public Growth.MaterialItem MaterialItem
 		{
 			get { return materialItem; }
 			set

@@ -662,8 +662,8 @@ public class BagMenuController : MonoBehaviour
         bool colorPurple = false;
         colorWhite = itemGrade == BaseEquipmentItem.GradeColor.White_Grade;
         colorGreen = itemGrade == BaseEquipmentItem.GradeColor.Green_Grade;
-        colorBlue = itemGrade >= BaseEquipmentItem.GradeColor.Blue_Grade && itemGrade <= BaseEquipmentItem.GradeColor.Superb_Blue;
-        colorPurple = itemGrade >= BaseEquipmentItem.GradeColor.Purple_Grade && itemGrade <= BaseEquipmentItem.GradeColor.Superb_Purple;
+        colorBlue = itemGrade >= BaseEquipmentItem.GradeColor.Blue_Grade && itemGrade <= BaseEquipmentItem.GradeColor.Blue_Grade3;
+        colorPurple = itemGrade >= BaseEquipmentItem.GradeColor.Purple_Grade && itemGrade <= BaseEquipmentItem.GradeColor.Purple_Grade3;
 
         if (successRayFX.SuccessNameWhite != null)
         {

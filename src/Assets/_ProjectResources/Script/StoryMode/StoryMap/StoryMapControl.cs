@@ -534,7 +534,7 @@ public class StoryMapControl : MonoBehaviour
 		{
 			return;
 		}
-		controller.OnChangeChapter(1, forceChange: false);
+		controller.OnChangeChapter(1, ignoreUpdateView: false);
 		levelNodeControl.ResetView();
 		if ((bool)levelNodeControl.previousLineControl)
 		{

@@ -143,7 +143,7 @@ public class EvolutionDataMgr : MonoBehaviour {
         AP_Word.SetActive(false);
         AP_After_Word.SetActive(false);
 
-        if (PlayerUpgrade.Instance.ItemCurrentHanle.itemType == (int)BaseEquipmentItem.ItemType.Hero)
+        if (PlayerUpgrade.Instance.ItemCurrentHanle.itemType == (int)GrowthType.Hero)
         {
             if (!PlayerEquipmentBag.heroLevelMap.ContainsKey(PlayerUpgrade.Instance.ItemCurrentHanle.startID + (int)PlayerUpgrade.Instance.ItemCurrentHanle.Level - 1)
                 || !PlayerEquipmentBag.heroLevelMap.ContainsKey((PlayerUpgrade.Instance.ItemCurrentHanle.startID + PlayerUpgrade.Instance.ItemCurrentHanle.curColorMaxLevel - 1) + 1)
@@ -165,7 +165,7 @@ public class EvolutionDataMgr : MonoBehaviour {
             nextLevelShow = nextHeroLevelRES.iViewLevel.ToString();
             bonusPercentShow = nextHeroLevelRES.dwScoreScale.ToString();
         }
-        else if (PlayerUpgrade.Instance.ItemCurrentHanle.itemType == (int)BaseEquipmentItem.ItemType.Mount)
+        else if (PlayerUpgrade.Instance.ItemCurrentHanle.itemType == (int)GrowthType.Mount)
         {
             if (!PlayerEquipmentBag.mountLevelMap.ContainsKey(PlayerUpgrade.Instance.ItemCurrentHanle.startID + (int)PlayerUpgrade.Instance.ItemCurrentHanle.Level - 1)
                 || !PlayerEquipmentBag.mountLevelMap.ContainsKey((PlayerUpgrade.Instance.ItemCurrentHanle.startID + PlayerUpgrade.Instance.ItemCurrentHanle.curColorMaxLevel - 1) + 1))
@@ -182,7 +182,7 @@ public class EvolutionDataMgr : MonoBehaviour {
             nextLevelShow = nextmntLevelRES.iShowLevel.ToString();
             bonusPercentShow = nextmntLevelRES.dwScoreScale.ToString();
         }
-        else if (PlayerUpgrade.Instance.ItemCurrentHanle.itemType == (int)BaseEquipmentItem.ItemType.Weapon)
+        else if (PlayerUpgrade.Instance.ItemCurrentHanle.itemType == (int)GrowthType.Weapon)
         {
             if (!PlayerEquipmentBag.weaponLevelMap.ContainsKey(PlayerUpgrade.Instance.ItemCurrentHanle.startID + (int)PlayerUpgrade.Instance.ItemCurrentHanle.Level - 1)
                 || !PlayerEquipmentBag.weaponLevelMap.ContainsKey((PlayerUpgrade.Instance.ItemCurrentHanle.startID + PlayerUpgrade.Instance.ItemCurrentHanle.curColorMaxLevel - 1) + 1))
@@ -199,7 +199,7 @@ public class EvolutionDataMgr : MonoBehaviour {
             nextLevelShow = nextweaponLevelRES.iViewLevel.ToString();
             bonusPercentShow = nextweaponLevelRES.dwScoreScale.ToString();
         }
-        else if (PlayerUpgrade.Instance.ItemCurrentHanle.itemType == (int)BaseEquipmentItem.ItemType.Pet)
+        else if (PlayerUpgrade.Instance.ItemCurrentHanle.itemType == (int)GrowthType.Pet)
         {
             if (!PlayerEquipmentBag.petLevelMap.ContainsKey(PlayerUpgrade.Instance.ItemCurrentHanle.startID + (int)PlayerUpgrade.Instance.ItemCurrentHanle.Level - 1)
                 || !PlayerEquipmentBag.petLevelMap.ContainsKey((PlayerUpgrade.Instance.ItemCurrentHanle.startID + PlayerUpgrade.Instance.ItemCurrentHanle.curColorMaxLevel - 1) + 1))
@@ -231,7 +231,7 @@ public class EvolutionDataMgr : MonoBehaviour {
         Level_Label.text = curLevelShow + "/" + curMaxLevelShow;
         Level_After_Label.text = nextLevelShow + "/" + nextMaxLevelShow;
 
-        if (PlayerUpgrade.Instance.ItemCurrentHanle.itemType != (int)BaseEquipmentItem.ItemType.Pet)
+        if (PlayerUpgrade.Instance.ItemCurrentHanle.itemType != (int)GrowthType.Pet)
         {
             Bonus_Word.SetActive(true);
             Bonus_Word_After.SetActive(true);

@@ -87,7 +87,7 @@ public static class AttackHelper
     {
       damage = config.HP * args.damage;
     }
-    else if (args.algorithm == DamageAlgorithm.DirectValue)
+    else if (args.algorithm == DamageAlgorithm.Subtraction)
     {
       damage = Mathf.Max(1, args.damage);
     }

@@ -743,7 +743,7 @@ public class PlayerBag
 		for( int i = 0 ; i < newPlayerPkg.dwPkgFraNum ; ++i )
 		{
 			PKGMETA.DT_NEW_FRAGMENT material = newPlayerPkg.astFraList[i];
-			playerBagManager.materialContainer.Add( new MaterialItem( (int)material.dwFraId , (int)material.dwFraNum ) );
+			playerBagManager.materialContainer.Add( new Growth.MaterialItem( (int)material.dwFraId , (int)material.dwFraNum ) );
 		}
 
 	}

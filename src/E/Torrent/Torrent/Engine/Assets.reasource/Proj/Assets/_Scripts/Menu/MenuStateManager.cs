@@ -54,7 +54,7 @@ public class MenuStateManager : MonoBehaviour
 			}
 			if (MenuSceneController.GetInstance() != null)
 			{
-				MenuSceneController.GetInstance().SwitchTarget(DataManager.GetInstance().cameraNodeIndex, instant: true);
+				MenuSceneController.GetInstance().SwitchTarget(DataManager.GetInstance().cameraNodeIndex, snap: true);
 			}
 		}
 	}
@@ -177,7 +177,7 @@ public class MenuStateManager : MonoBehaviour
 		{
 			TipsWindow.TipWindowArgs tipWindowArgs = new TipsWindow.TipWindowArgs();
 			tipWindowArgs.title = Localization.Get("NoMoreStamina");
-			EventManager.InvokeEventDelegate("INIT_TIPSWINDOW", tipWindowArgs, 260, delegate
+			EventManager.InvokeEventDelegate("INIT_TIPSWINDOW", tipWindowArgs, 260, (System.Action)delegate
 			{
 				if (fullScreenCollider != null)
 				{
@@ -288,6 +288,6 @@ public class MenuStateManager : MonoBehaviour
 
 	private void ReadyTobuyWindowOkClick()
 	{
-		DataManager.GetInstance().shop.SendStaminaPurchase(1u);
+		DataManager.GetInstance().shop.SendStaminaPurchase(1);
 	}
 }

@@ -11,7 +11,7 @@ public class MoviePlay : MonoBehaviour
 
 	private void OnDisable()
 	{
-		DataManager.GetInstance().playerSetting.SetOpAnimation(flag: false);
+		DataManager.GetInstance().playerSetting.SetOpAnimation(b: false);
 	}
 
 	public void OnClickSkip()
