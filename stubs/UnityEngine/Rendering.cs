@@ -8,6 +8,8 @@ namespace UnityEngine
     {
         public Color color = Color.white;
         public int renderQueue = 2000;
+        readonly System.Collections.Generic.Dictionary<string, float> m_Floats = new System.Collections.Generic.Dictionary<string, float>();
+        public void SetFloat(string name, float value) { m_Floats[name] = value; }
     }
 
     public partial class Texture : Object
