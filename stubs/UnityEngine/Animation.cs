@@ -12,8 +12,6 @@ namespace UnityEngine
 
     public partial class AnimatorOverrideController : RuntimeAnimatorController
     {
-        public RuntimeAnimatorController runtimeAnimatorController;
-
     }
 
     public partial class AnimationClip : Object
