@@ -68,6 +68,7 @@ namespace UnityEngine
         public void ResetTrigger(int id) { parameters[id] = false; }
         public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
         public void SetBool(int id, bool value) { parameters[id] = value; }
+        public bool GetBool(string name) { object value; return parameters.TryGetValue(StringToHash(name), out value) && (bool)value; }
         public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
         public void SetInteger(int id, int value) { parameters[id] = value; }
         public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
