@@ -41,16 +41,16 @@ public class ExpItemView : MonoBehaviour
 		public Func<int, int, bool> addCallBack;
 		public Func<int, int, bool> deleteCallBack;
 		internal int selected;
-		private MaterialItem materialItem;
+		private Growth.MaterialItem materialItem;
 
-		public MaterialItem MaterialItem
+		public Growth.MaterialItem MaterialItem
 		{
 			get { return materialItem; }
 			set
 			{
 				materialItem = value;
 				selected = 0;
-				icon.spriteName = value.iconSpriteName;
+				icon.spriteName = value.iconName;
 				selectNumber.text = selected + "/" + value.number;
 			}
 		}
