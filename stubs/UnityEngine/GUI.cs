@@ -39,7 +39,6 @@ namespace UnityEngine
     public static partial class GUILayout
     {
         public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 
         public static bool Button(string text, params GUILayoutOption[] options) { return false; }
         public static bool Button(GUIContent content, params GUILayoutOption[] options) { return false; }
@@ -65,6 +64,7 @@ namespace UnityEngine
     public static partial class Gizmos
     {
         public static Color color = Color.white;
+        public static Matrix4x4 matrix;
 
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }

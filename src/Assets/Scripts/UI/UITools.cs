@@ -4,10 +4,10 @@ using UnityEngine.UI;
 using gamedef;
 using SocialPlatform;
 
-public class UITools
+public static class UITools
 {
 
-    public static Transform AddChild(GameObject go, Transform parent, float scale = 1)
+    public static Transform AddChild(this GameObject go, Transform parent, float scale = 1)
     {
         go.transform.SetParent(parent);
         go.transform.localPosition = Vector3.zero;
@@ -64,7 +64,7 @@ public class UITools
     /// <param name="count">总数量</param>
     /// <param name="viewShowCount">控制节点数量</param>
     /// <param name="isHorizontal">设置横向</param>
-    public static void SetGridSizeDelta(Transform grid, int count,int viewShowCount, bool isHorizontal = true)
+    public static void SetGridSizeDelta(Transform grid, int count,int viewShowCount = 4, bool isHorizontal = true)
     {
         GridLayoutGroup layout = grid.GetComponent<GridLayoutGroup>();
         if (layout == null)
