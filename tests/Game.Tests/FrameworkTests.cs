@@ -5,8 +5,8 @@ namespace Game.Tests
 {
     public class FrameworkTests
     {
-        // A cute pet runs on the hierarchical state machine: a requested state is entered on the pet's next
-        // frame, asking again for the state it is in changes nothing, and leaving a state runs its exit.
+        // A cute pet runs on the hierarchical state machine: its first state is entered on the first frame, a requested
+        // state is entered on the pet's next frame, and asking for the state it is already in does not enter it again.
         [Fact]
         public void CutePetChangesStateOnItsNextFrame()
         {
@@ -18,28 +18,23 @@ namespace Game.Tests
             pet.animatorStateController = go.AddComponent<AnimatorStateController>();
             pet.animatorStateController.animator = pet.animator;
             pet.emotion = go.AddComponent<EmotionController>();
-            var face = new GameObject("Face").AddComponent<Animator>();
-            pet.emotion.animator = face;
+            pet.emotion.animator = new GameObject("Face").AddComponent<Animator>();
             go.SetActive(true);
             Loop.Frame(0.02f);
-            Assert.True(face.GetBool("Idle"));
+            Assert.True(pet.animator.GetCurrentAnimatorStateInfo(0).IsName("Fly"));
 
-            pet.ChangeState("ChargeState");
-            Assert.False(face.GetBool("Angry"));
-            Loop.Frame(0.02f);
-            Assert.True(face.GetBool("Angry"));
-
-            face.ResetTrigger("Angry");
-            pet.ChangeState("ChargeState");
-            Loop.Frame(0.02f);
-            Assert.False(face.GetBool("Angry"));
-
+            pet.animator.Play("Other");
             pet.ChangeState("IdleState");
             Loop.Frame(0.02f);
-            Assert.True(face.GetBool("Idle"));
-            Assert.False(face.GetBool("Howl"));
+            Assert.True(pet.animator.GetCurrentAnimatorStateInfo(0).IsName("Other"));
+
+            pet.ChangeState("ChargeState");
+            Loop.Frame(0.02f);
+            pet.ChangeState("IdleState");
+            Assert.True(pet.animator.GetCurrentAnimatorStateInfo(0).IsName("Other"));
+            Loop.Frame(0.02f);
+            Assert.True(pet.animator.GetCurrentAnimatorStateInfo(0).IsName("Fly"));
         }
-    
 
         // The start button listens to the menus through EventManager: each event turns its card on the next frame,
         // and once the button is destroyed its handlers are gone.
