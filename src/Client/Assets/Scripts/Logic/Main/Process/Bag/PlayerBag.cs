@@ -743,7 +743,7 @@ public class PlayerBag
 		for( int i = 0 ; i < newPlayerPkg.dwPkgFraNum ; ++i )
 		{
 			PKGMETA.DT_NEW_FRAGMENT material = newPlayerPkg.astFraList[i];
-			playerBagManager.materialContainer.Add( new MaterialItem( (int)material.dwFraId , material.dwFraNum , 0 ) );
+			playerBagManager.materialContainer.Add( new TinyMaterialData( (int)material.dwFraId , (int)material.dwFraNum ) );
 		}
 
 	}
