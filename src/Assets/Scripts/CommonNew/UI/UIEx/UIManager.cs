@@ -50,7 +50,7 @@ public class UIManager : BaseSingleton<UIManager>
         GameObject ui = Instantiate(prefab);
         ui.name = name;
         ui.AddComponent<UIContext>().Args = args;
-        UITools.AddChild(ui, canvas.transform);
+        ui.transform.SetParent(canvas.transform, false);
         openUIs.Add(ui);
         GlobalEvent.DispatchOpenUI(name);
         return ui;
