@@ -894,7 +894,7 @@ public class MainCharacter : MonoBehaviour {
         }
     }
 
-	public void SetInvincible(float time, bool setColor) {
+	public void SetInvincible(float time, bool setColor = false) {
         isInvincible = true;
         invincibleTimer = time;
         if (setColor)
@@ -2262,7 +2262,7 @@ public class MainCharacter : MonoBehaviour {
             else
             {
                 owner.customizationController.CurrentKnightCustomization.weaponMount.GetChild(0).gameObject.SetActive(true);
-                owner.customizationController.CurrentKnightCustomization.weaponBackMount.GetChild(0).gameObject.SetActive(false);
+                owner.customizationController.CurrentKnightCustomization.backWeapon.GetChild(0).gameObject.SetActive(false);
             }
 
 			owner.dashData.attackBox.gameObject.SetActive(true);
@@ -2310,7 +2310,7 @@ public class MainCharacter : MonoBehaviour {
             else
             {
                 owner.customizationController.CurrentKnightCustomization.weaponMount.GetChild(0).gameObject.SetActive(false);
-                owner.customizationController.CurrentKnightCustomization.weaponBackMount.GetChild(0).gameObject.SetActive(true);
+                owner.customizationController.CurrentKnightCustomization.backWeapon.GetChild(0).gameObject.SetActive(true);
             }
             
             owner.dashData.attackBox.gameObject.SetActive(false);

@@ -665,7 +665,7 @@ public partial class Knight : MonoBehaviour
 		enableComboC = enabled;
 	}
 
-	public void EnableSmash(bool enabled, GameObject target)
+	public void EnableSmash(bool enabled, GameObject target = null)
 	{
 		if (enabled)
 		{

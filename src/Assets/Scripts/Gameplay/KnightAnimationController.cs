@@ -38,6 +38,16 @@ public class KnightAnimationController : BaseSingleton<KnightAnimationController
         animator.ResetTrigger(name);
     }
 
+    public void SetBool(string name, bool value)
+    {
+        animator.SetBool(name, value);
+    }
+
+    public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime)
+    {
+        animator.CrossFade(stateName, transitionDuration, layer, normalizedTime);
+    }
+
     public void SetFloat(string name, float value)
     {
         animator.SetFloat(name, value);

@@ -130,7 +130,7 @@ public class HintGUI : MonoBehaviour {
         }
     }
 
-    public void SetAutoDisableHint(string name, bool enabled, float duration, int group) {
+    public void SetAutoDisableHint(string name, bool enabled, float duration, int group = 0) {
         if (!nameDictionary.ContainsKey(name)) {
             return;
         }

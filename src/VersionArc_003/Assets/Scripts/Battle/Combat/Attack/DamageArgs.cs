@@ -17,6 +17,7 @@ public enum DamageAlgorithm
 {
     Subtraction,
     Percentage,
+    DirectValue,
 }
 
 [System.Flags]
