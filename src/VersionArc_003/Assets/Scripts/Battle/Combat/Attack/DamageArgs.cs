@@ -17,7 +17,6 @@ public enum DamageAlgorithm
 {
     Subtraction,
     Percentage,
-    DirectValue,
 }
 
 [System.Flags]
