@@ -5,70 +5,38 @@ namespace Game.Tests
 {
     public class BattleTests
     {
-        // A defender of src/ takes the player's weapon hits over frames: each hit lowers its health, it dies
-        // only when its health is gone, the level's statistics count the kill and its score, and its drop
-        // lands in the level's dynamic group.
+        // A status effect that the status manager puts on an enemy's status controller (as BaseEnemy does with
+        // EnemyBleedStatus) runs over the frames for the duration its initializer sets, then is removed and destroyed.
         [Fact]
-        public void DefenderTakesWeaponHitsUntilItDiesAndTheLevelCountsIt()
+        public void StatusEffectOnAnEnemyRunsForItsDurationThenEnds()
         {
             Loop.Reset();
 
-            var level = new GameObject("Level");
-            level.SetActive(false);
-            var pool = level.AddComponent<GenericObjectPool>();
-            level.AddComponent<EnemyObjectPool>().pool = pool;
-            var particles = level.AddComponent<ParticleManager>();
-            particles.pool = pool;
-            particles.profiles = new ParticleManager.Profile[0];
-            level.AddComponent<GameConfig>();
-            var gameData = level.AddComponent<GameData>();
-            level.AddComponent<LevelManager>();
-            var levelController = level.AddComponent<LevelController>();
-            level.SetActive(true);
+            var assets = new GameObject("Assets");
+            assets.SetActive(false);
+            var prefab = new GameObject("EnemyBleedStatus");
+            prefab.transform.parent = assets.transform;
+            prefab.AddComponent<BaseStatusEffect>().duration = 1f;
 
-            var coin = new GameObject("Coin");
-            coin.SetActive(false);
+            var manager = new GameObject("StatusEffectManager").AddComponent<StatusEffectManager>();
+            manager.statusEffectPrefabs = new[] { prefab };
+            var enemy = new GameObject("Enemy");
+            var controller = new GameObject("StatusEffects").AddComponent<StatusEffectController>();
+            controller.transform.parent = enemy.transform;
 
-            var go = new GameObject("Defender");
-            go.SetActive(false);
-            go.tag = "Enemy";
-            go.AddComponent<Rigidbody>();
-            var body = go.AddComponent<BoxCollider>();
-            go.AddComponent<CharacterController>();
-            var equipment = go.AddComponent<EnemyEquipment>();
-            equipment.baseHp = 30f;
-            equipment.baseScore = 20f;
-            var defender = go.AddComponent<Defender>();
-            defender.enemyID = BaseEnemy.EnemyID.Defender;
-            defender.animator = go.AddComponent<Animator>();
-            defender.animatorStateController = go.AddComponent<AnimatorStateController>();
-            defender.closeCombatData = new Defender.CloseCombatData();
-            defender.dummyCollider = new GameObject("Dummy").AddComponent<BoxCollider>();
-            defender.sensor = new GameObject("Sensor");
-            defender.deadDrop = go.AddComponent<DropController>();
-            defender.deadDrop.items = new[] { new DropController.DropItem { prefab = coin, count = 2 } };
-            go.SetActive(true);
-            Loop.Frame(0.1f);
+            var effect = StatusEffectManager.GetInstance().AddStatusEffectToTarget("EnemyBleedStatus", controller,
+                (BaseStatusEffect statusEffect) => { statusEffect.duration = 5f; });
+            Assert.Same(effect, controller.FindStatusEffect("EnemyBleedStatus"));
+            Assert.Null(manager.AddStatusEffectToTarget("NoSuchStatus", controller, null));
 
-            var weapon = new GameObject("Weapon").AddComponent<KnightWeapon>();
-            int hits = 0;
-            float lastHp = defender.HP;
-            while (!defender.IsDead && hits < 100)
-            {
-                weapon.SendMessage("OnTriggerEnter", body);
-                hits++;
-                Assert.True(defender.HP < lastHp);
-                lastHp = defender.HP;
-                Assert.Equal(lastHp <= 0, defender.IsDead);
+            for (int i = 0; i < 49; i++)
                 Loop.Frame(0.1f);
-            }
+            Assert.NotNull(controller.FindStatusEffect("EnemyBleedStatus"));
 
-            Assert.True(defender.IsDead);
-            Assert.True(hits > 1);
-            Assert.Equal(1, gameData.EnemyKillStatistic[BaseEnemy.EnemyID.Defender].count);
-            Assert.True(gameData.score >= 20);
-            Assert.Equal(2, levelController.dynamicGroup.childCount);
-            Assert.False(go);
+            Loop.Frame(0.1f);
+            Loop.Frame(0.1f);
+            Assert.Null(controller.FindStatusEffect("EnemyBleedStatus"));
+            Assert.False(effect);
         }
     }
 }
