@@ -50,7 +50,7 @@ public class ExpItemView : MonoBehaviour
 			{
 				materialItem = value;
 				selected = 0;
-				icon.spriteName = value.iconName;
+				icon.spriteName = value.iconSpriteName;
 				selectNumber.text = selected + "/" + value.number;
 			}
 		}
