@@ -1,3 +1,4 @@
+using PKGMETA;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -15,20 +15,20 @@ public class LegacyAnimationPlayer : MonoBehaviour
         get { return animationTarget != null ? animationTarget : GetComponent<Animation>(); }
     }
 
-    public void PlayForward(string clipName)
+    public void PlayForward(string clipName, PlayMode mode = PlayMode.StopSameLayer)
     {
         AnimationState state = Target[clipName];
         state.time = 0f;
         state.speed = 1f;
-        Target.Play(clipName);
+        Target.Play(clipName, mode);
     }
 
-    public void PlayRevert(string clipName)
+    public void PlayRevert(string clipName, PlayMode mode = PlayMode.StopSameLayer)
     {
         AnimationState state = Target[clipName];
         state.time = state.length;
         state.speed = -1f;
-        Target.Play(clipName);
+        Target.Play(clipName, mode);
         StartCoroutine(WaitRevert(state.length));
     }
 

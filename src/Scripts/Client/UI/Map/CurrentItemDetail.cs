@@ -1,3 +1,4 @@
+using PKGMETA;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
@@ -144,7 +145,7 @@ public class CurrentItemDetail : MonoBehaviour {
             upedAbilityA.text = string.Empty;
             bonusPointsAfter.text = string.Empty;
             switch(PlayerUpgrade.Instance.ItemCurrentHanle.itemType) {
-                case (int)ITEMTYPE.ITEM_TYPE_HERO:
+                case (int)ITEM_TYPE.ITEM_TYPE_HERO:
                     HeroItem hero = ((HeroItem)PlayerUpgrade.Instance.ItemCurrentHanle);
                     abilityA.text = hero.healthyPoint.ToString();
                     uint heroUpExp = PlayerUpgrade.Instance.GetMaterialExp();
@@ -160,7 +161,7 @@ public class CurrentItemDetail : MonoBehaviour {
                     mountAbilityWord.SetActive(false);
                     weaponAbilityWord.SetActive(false);
                     break;
-                case (int)ITEMTYPE.ITEM_TYPE_HORSE:
+                case (int)ITEM_TYPE.ITEM_TYPE_HORSE:
                     MountItem mount = ((MountItem)PlayerUpgrade.Instance.ItemCurrentHanle);
                     abilityA.text = mount.attackPoint.ToString();
                     uint mountUpExp = PlayerUpgrade.Instance.GetMaterialExp();
@@ -176,7 +177,7 @@ public class CurrentItemDetail : MonoBehaviour {
                     mountAbilityWord.SetActive(true);
                     weaponAbilityWord.SetActive(false);
                     break;
-                case (int)ITEMTYPE.ITEM_TYPE_WEAPON:
+                case (int)ITEM_TYPE.ITEM_TYPE_WEAPON:
                     WeaponItem weapon = ((WeaponItem)PlayerUpgrade.Instance.ItemCurrentHanle);
                     abilityA.text = weapon.attackPoint.ToString();
                     uint weaponUpExp = PlayerUpgrade.Instance.GetMaterialExp();
@@ -192,7 +193,7 @@ public class CurrentItemDetail : MonoBehaviour {
                     mountAbilityWord.SetActive(false);
                     weaponAbilityWord.SetActive(true);
                     break;
-                case (int)ITEMTYPE.ITEM_TYPE_PET:
+                case (int)ITEM_TYPE.ITEM_TYPE_PET:
                     PetItem pet = ((PetItem)PlayerUpgrade.Instance.ItemCurrentHanle);
                     abilityA.text = pet.attackPoint.ToString();
                     uint petUpExp = PlayerUpgrade.Instance.GetMaterialExp();

@@ -62,5 +62,6 @@ namespace PKGMETA
         RMB,
         STAMINA,
         WEAPON,
+        ITEM_TYPE_HORSE = ITEM_TYPE_MOUNT, // CurrentItemDetail 的坐骑
     }
 }

@@ -1,6 +1,0 @@
-namespace PKGMETA
-{
-    public enum ITEMTYPE
-    {
-    }
-}
