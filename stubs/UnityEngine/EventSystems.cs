@@ -18,13 +18,24 @@ namespace UnityEngine.EventSystems
 
     public partial class EventSystem : UIBehaviour
     {
-        // Stand-in's own call (the host's touch on a uGUI object): down, up and click to the object's handlers, as the input module sends them.
+        // Stand-in's own call (the host's touch on a uGUI object): down, up and click, each to the nearest object
+        // from the touched one up through its parents that handles it, as the input module sends them.
         public static void Click(GameObject target)
         {
             PointerEventData data = new PointerEventData();
-            foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
-            foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
-            foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+            foreach (IPointerDownHandler h in Handlers<IPointerDownHandler>(target)) h.OnPointerDown(data);
+            foreach (IPointerUpHandler h in Handlers<IPointerUpHandler>(target)) h.OnPointerUp(data);
+            foreach (IPointerClickHandler h in Handlers<IPointerClickHandler>(target)) h.OnPointerClick(data);
+        }
+
+        static T[] Handlers<T>(GameObject target)
+        {
+            for (Transform t = target.transform; t != null; t = t.parent)
+            {
+                T[] found = t.GetComponents<T>();
+                if (found.Length > 0) return found;
+            }
+            return new T[0];
         }
     }
 }
