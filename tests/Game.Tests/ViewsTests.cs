@@ -1,47 +1,58 @@
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
     public class ViewsTests
     {
+        // GameMain's start adds UIManager once the tables are loaded; the launcher's "network failed" dialog opens through it,
+        // shows its text, and a click on its OK runs the caller's action, which closes the dialog.
         [Fact]
-        public void ViewsOpenOnTheCanvasWithTheirArgsAndCloseByNameOrFromTheTop()
+        public void DialogOpenedThroughUIManagerRunsTheCallersActionOnOkAndCloses()
         {
             Loop.Reset();
-            Canvas canvas = new GameObject("Canvas").AddComponent<Canvas>();
-            UIManager manager = new GameObject("GameMain").AddComponent<UIManager>();
-            string opened = null, closed = null;
-            Action<string> onOpen = name => opened = name;
+            PlayerPrefs.DeleteAll();
+            new GameObject("Canvas").AddComponent<Canvas>();
+            new GameObject("SDKManager").AddComponent<SDKManager>();
+            var main = new GameObject("GameMain");
+            main.SetActive(false);
+            main.AddComponent<GameMain>().audioObj = new GameObject("Audio");
+            main.SetActive(true);
+            main.AddComponent<ResourcesManager>();
+            for (int i = 0; i < 3 && UIManager.Instance == null; i++)
+                Loop.Frame(0.02f);
+            string closed = null;
             Action<string> onClose = name => closed = name;
-            GlobalEvent.OpenUI += onOpen;
             GlobalEvent.CloseUI += onClose;
             try
             {
-                GameObject register = manager.OpenUI("Register", 80005);
-                GameObject setting = manager.OpenUI("Setting");
-                Assert.Equal("Setting", opened);
-                Assert.Same(canvas.transform, register.transform.parent);
-                Assert.Equal(80005, register.GetComponent<UIContext>().Args[0]);
-                Assert.Equal("Setting", manager.CurrentUIName);
-                Assert.Null(manager.OpenUI(""));
-
-                manager.Close("Register");
+                GameObject dialog = UIManager.Instance.OpenUI("Dialog");
                 Loop.Frame(0.02f);
-                Assert.Equal("Register", closed);
-                Assert.True(register == null);
-                Assert.Equal("Setting", manager.CurrentUIName);
+                Assert.Same(UIManager.Instance.canvas.transform, dialog.transform.parent);
+                bool ok = false, cancelled = false;
+                dialog.GetComponent<AllDialog>().Show("请检查Wifi", AllDialog.DialogType.Normal, () =>
+                {
+                    ok = true;
+                    UIManager.Instance.Close();
+                }, AllDialog.BtnType.Sure, "网络连接失败", () => cancelled = true, false);
+                Assert.Equal("请检查Wifi", dialog.transform.Find("Text").GetComponent<Text>().text);
+                Assert.Equal("网络连接失败", dialog.transform.Find("Title").GetComponent<Text>().text);
+                Assert.Equal("Dialog", UIManager.Instance.CurrentUIName);
 
-                manager.Close();
+                EventSystem.Click(dialog.transform.Find("OK/Sure").gameObject);
                 Loop.Frame(0.02f);
-                Assert.Equal("Setting", closed);
-                Assert.True(setting == null);
-                Assert.Equal("MainUI", manager.CurrentUIName);
+
+                Assert.True(ok);
+                Assert.False(cancelled);
+                Assert.Equal("Dialog", closed);
+                Assert.True(dialog == null);
+                Assert.Equal("MainUI", UIManager.Instance.CurrentUIName);
             }
             finally
             {
-                GlobalEvent.OpenUI -= onOpen;
                 GlobalEvent.CloseUI -= onClose;
             }
         }
