@@ -8,7 +8,7 @@ namespace Game.Tests
     public class ConfigTests
     {
         // Loads the tables the way the game's start does: ResourcesManager starts ConfigLoader, which raises ConfigLoadFinish.
-        static void LoadConfig()
+        internal static void LoadConfig()
         {
             Loop.Reset();
             PlayerPrefs.DeleteAll();

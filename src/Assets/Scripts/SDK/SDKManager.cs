@@ -188,7 +188,11 @@ public class SDKManager : BaseSingleton<SDKManager>
     public void Pay(int index, System.Action<PayResultEnum> call)
     {
         PayFinishEvent = call;
+#if UNITY_ANDROID
         CallToAndroid("Pay", index);
+#else
+        OnPayFinish("0");   //非安卓包没有计费SDK, 按支付失败回调
+#endif
         
     }
 
