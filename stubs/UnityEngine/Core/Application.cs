@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         static string s_PersistentDataPath;
 
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
         public static string version { get { return "1.0"; } }
