@@ -11,7 +11,18 @@ static class Program
 {
     static void Main()
     {
-        SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("scene loaded: " + scene.name);
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            Console.WriteLine("scene loaded: " + scene.name);
+            if (scene.name != "LoaderScene") return;
+            // The loading scene's object: SceneLoader with its progress group.
+            GameObject loader = new GameObject("SceneLoader");
+            loader.SetActive(false);
+            GameObject progressGroup = new GameObject("ProgressGroup");
+            progressGroup.transform.SetParent(loader.transform);
+            loader.AddComponent<SceneLoader>().progressGroup = progressGroup;
+            loader.SetActive(true);
+        };
 
         // Prefab assets that the scene's inspectors point at: held under an inactive object, out of the scene's play.
         GameObject assets = new GameObject("Assets");
@@ -73,10 +84,9 @@ static class Program
                 EventSystem.Click(labelBg);
                 clicked = true;
             }
-            if (clicked && SceneManager.GetActiveScene().name == "LoaderScene")
+            if (clicked && SceneManager.GetActiveScene().name == BaseSingletonClass<LoadingController>.Instance.sceneName)
             {
-                Loop.Frame(1f / 30f);
-                Console.WriteLine("active scene: " + SceneManager.GetActiveScene().name + ", next: " + BaseSingletonClass<LoadingController>.Instance.sceneName);
+                Console.WriteLine("active scene: " + SceneManager.GetActiveScene().name);
                 return;
             }
         }
