@@ -29,6 +29,10 @@ public class GameServer
 
     readonly TcpListener listener;
     public readonly int Port;
+    // The client keeps one send packet across its connections (dir server, then game server): the last request is kept
+    // across them too.
+    readonly Dictionary<ushort, FieldInfo> members = new Dictionary<ushort, FieldInfo>();
+    CSPkg last;
 
     public GameServer(int port = 0)
     {
@@ -61,8 +65,6 @@ public class GameServer
 
     void Serve(TcpClient client)
     {
-        var members = new Dictionary<ushort, FieldInfo>();
-        CSPkg last = null;
         using (client)
         {
             NetworkStream stream = client.GetStream();
@@ -112,7 +114,7 @@ public class GameServer
         foreach (FieldInfo f in typeof(CSPkgBody).GetFields())
         {
             object value = f.GetValue(request.stBody);
-            if (value != null && (last == null || !Packed(value).AsSpan().SequenceEqual(Packed(f.GetValue(last.stBody)))))
+            if (value != null && (last == null || f.GetValue(last.stBody) == null || !Packed(value).AsSpan().SequenceEqual(Packed(f.GetValue(last.stBody)))))
             {
                 found = f;
             }
@@ -145,7 +147,7 @@ public class GameServer
         switch (id)
         {
             case (ushort)MessageLogin.DIR_GET_THIRD_LOGIN_ADDR_REQ:
-                answer.stBody.stDirLoginRsp.szURL = Encoding.UTF8.GetBytes("tcp://127.0.0.1:" + Port + "?zone=1");
+                answer.stBody.stDirLoginRsp = new SC_PKG_DIR_LOGIN_RSP { szURL = Encoding.UTF8.GetBytes("tcp://127.0.0.1:" + Port + "?zone=1") };
                 break;
             case MSGID.MSG_ACCOUNT_LOGIN:
                 answer.stBody.stAccountLoginRsp.ullUin = Uin(request.stBody.stAccountLoginReq.szAccountName);
@@ -227,7 +229,8 @@ public class GameServer
         info.stHP.dwHPValue = 30;
         role.stRoleInfoBlob.szData = Packed(info);
         role.stRoleInfoBlob.iLen = role.stRoleInfoBlob.szData.Length;
-        role.stMiscInfoBlob.szData = Packed(new DT_MISC_INFO());
+        // A new role that has seen the opening movie (tutorial RESET_MAP, 34): the login goes on to the menu.
+        role.stMiscInfoBlob.szData = Packed(new DT_MISC_INFO { ullTutorialRecordBmp = 1UL << 34 });
         role.stMiscInfoBlob.iLen = role.stMiscInfoBlob.szData.Length;
         var share = new DT_PLAYER_SHARE_DATA { ullUin = uin, szName = Encoding.UTF8.GetBytes("Knight\0"), szPic = new byte[] { 0 } };
         role.stShareDataBlob.szData = Packed(share);
@@ -240,6 +243,21 @@ public class GameServer
         bag.astHeroList[0].iLevel = 1;
         bag.stPkgInfo.dwPkgCapacity = 50;
         bag.stPkgInfo.dwSelectedHeroSeq = 1;
+        bag.dwPkgWeaponNum = 1;
+        bag.astWeaponList[0].dwId = 1;
+        bag.astWeaponList[0].dwSeq = 2;
+        bag.astWeaponList[0].iLevel = 1;
+        bag.stPkgInfo.dwSelectedWeaponSeq = 2;
+        bag.dwPkgMountNum = 1;
+        bag.astMountList[0].dwId = 1;
+        bag.astMountList[0].dwSeq = 3;
+        bag.astMountList[0].iLevel = 1;
+        bag.stPkgInfo.dwSelectedMountSeq = 3;
+        bag.dwPkgTrinketNum = 1;
+        bag.astTrinketList[0].dwId = 1;
+        bag.astTrinketList[0].dwSeq = 4;
+        bag.astTrinketList[0].iLevel = 1;
+        bag.stPkgInfo.dwSelectedTrinketSeq = 4;
         role.stPlayerNewPkgBlob.szData = Packed(bag);
         role.stPlayerNewPkgBlob.iLen = role.stPlayerNewPkgBlob.szData.Length;
         return reply;

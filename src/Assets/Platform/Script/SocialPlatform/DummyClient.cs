@@ -1,33 +1,42 @@
-// Stand-in for the platform SDK on a host without one: sign-in answers as a stand-in, every charge answers unpaid.
+// Stand-in for the platform SDK on a host without one: sign-in answers signed in with a stand-in identity (the user id
+// it reports) for the platform asked; every charge answers unpaid.
 using System;
 
 namespace SocialPlatform
 {
     public class DummyClient : PlatformNotify, ITencentClient
     {
+        private PlatformType platform;
+
         public LoginData LoginData
         {
-            get { return new LoginData(); }
+            get
+            {
+                return new LoginData { platform = platform, openId = GetUserId(), pf = "DummyPf", pfKey = "DummyPfKey",
+                    qqAccessToken = "DummyToken", payToken = "DummyToken", wxAccessToken = "DummyToken" };
+            }
         }
 
         public void Authenticate(PlatformType loginPlatform, Action<bool, int> callback)
         {
             LogUsage();
+            platform = loginPlatform;
             if (callback != null)
             {
-                callback(false, 0);
+                callback(true, (int)loginPlatform);
             }
         }
 
         public bool IsAuthenticated()
         {
             LogUsage();
-            return false;
+            return platform != PlatformType.None;
         }
 
         public void SignOut()
         {
             LogUsage();
+            platform = PlatformType.None;
         }
 
         public string GetUserId()

@@ -2,9 +2,11 @@ namespace PKGMETA
 {
     public enum ERROR_CODE
     {
+        ERR_SUCCESS,
+        ERROR_SUCCEED = ERR_SUCCESS,
+        SUCCEED = ERR_SUCCESS,
         ERROR_BAG_IS_FULL,
         ERROR_OPEN_BOX_FAIL,
-        ERROR_SUCCEED,
         ERR_BAG_FULL,
         ERR_BAG_ITEM_NOT_FOUND,
         ERR_EXP_MAX_LV,
@@ -19,14 +21,12 @@ namespace PKGMETA
         ERR_NUMBER_OUT_OF_RANGE,
         ERR_PASSWD,
         ERR_ROLE_ALREADY_LOGIN,
-        ERR_SUCCESS,
         ERR_TOP_LIMIT_DIAMOND,
         ERR_TOP_LIMIT_STRENGTH_VALUE,
         LEVEL_NOT_EXIST,
         LEVEL_NOT_UNLOCK,
         PACKET_FULL,
         STAMINA_NOT_ENOUGH,
-        SUCCEED,
         SVRET_ERROR,
     }
 }
