@@ -1,4 +1,4 @@
-// Stand-in for uGUI's controls (UnityEngine.UI): Button, Toggle, Slider, Scrollbar, ScrollRect keep their values; a click fires Button's and Toggle's events.
+// Stand-in for uGUI's controls (UnityEngine.UI): Button, Toggle (and its ToggleGroup), Slider, Scrollbar, ScrollRect keep their values; a click fires Button's and Toggle's events.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -23,6 +23,7 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] bool m_IsOn;
+        [SerializeField] internal ToggleGroup m_Group;
 
         public bool isOn
         {
@@ -30,7 +31,12 @@ namespace UnityEngine.UI
             set
             {
                 if (m_IsOn == value) return;
+                // In a group one toggle is on: switching one on switches the others off; the last one on stays on
+                // unless the group allows none.
+                bool grouped = m_Group != null && IsActive();
+                if (grouped && !value && !m_Group.allowSwitchOff && !m_Group.AnyOn(this)) return;
                 m_IsOn = value;
+                if (grouped && value) m_Group.SwitchOff(this);
                 onValueChanged.Invoke(value);
             }
         }
@@ -38,6 +44,23 @@ namespace UnityEngine.UI
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (IsActive()) isOn = !isOn;
+        }
+    }
+
+    // The toggles whose group it is (active ones): at most one on.
+    public partial class ToggleGroup : UIBehaviour
+    {
+        public bool allowSwitchOff;
+
+        internal void SwitchOff(Toggle except)
+        {
+            foreach (Toggle t in FindObjectsOfType<Toggle>()) if (t != except && t.m_Group == this) t.isOn = false;
+        }
+
+        internal bool AnyOn(Toggle except)
+        {
+            foreach (Toggle t in FindObjectsOfType<Toggle>()) if (t != except && t.m_Group == this && t.isOn) return true;
+            return false;
         }
     }
 
