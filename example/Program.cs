@@ -29,12 +29,16 @@ static class Program
         assets.SetActive(false);
         GameObject audioObj = new GameObject("AudioObj");
         audioObj.transform.SetParent(assets.transform);
-        audioObj.AddComponent<AudioController>().clips = new AudioClip[0];
+        // AudioController finds a clip by its SoundType's name: one blank placeholder clip per SoundType (no art here).
+        var clips = new System.Collections.Generic.List<AudioClip>();
+        foreach (string type in Enum.GetNames(typeof(AudioController.SoundType))) clips.Add(new AudioClip { name = type });
+        audioObj.AddComponent<AudioController>().clips = clips.ToArray();
 
-        // GameMain, kept across scenes.
+        // GameMain, kept across scenes, with the SDK bridge (SDKManager) on its object.
         GameObject main = new GameObject("GameMain");
         main.SetActive(false);
         main.AddComponent<GameMain>().audioObj = audioObj;
+        main.AddComponent<SDKManager>();
         main.SetActive(true);
 
         // The launcher's canvas: the fading group, the label on its background (shown once the tables load), the waiting circle.
