@@ -165,6 +165,12 @@ public class GameServer
                 // Payment: no charge is ever made here, so the answer is always "not paid".
                 answerMember.FieldType.GetField("iRet").SetValue(answerMember.GetValue(answer.stBody), (int)ERROR_CODE.SVRET_ERROR);
                 break;
+            case (ushort)NetworkManager.C_MESSID.PVPStartMatchREQ:
+                answer.stBody.stPvpStartMatchRsp.szPeerName = Opponent(request.stBody.stPvpStartMatchReq.bType);
+                break;
+            case (ushort)NetworkManager.C_MESSID.PVPEndGameREQ:
+                EndGame(request.stBody.stPvpEndGameReq, answer.stBody.stPvpEndGameRsp);
+                break;
             case MSGID.MSG_LOGOUT_REQ:
             case 1191:
                 return null;
@@ -196,6 +202,24 @@ public class GameServer
                 Fill(nested, request);
             }
         }
+    }
+
+    // PVP: the opponent matched on the ground the request names.
+    static byte[] Opponent(byte ground)
+    {
+        return Encoding.UTF8.GetBytes("Rival" + ground + "\0");
+    }
+
+    // A PVP game's end: the opponent, of the player's own fight capacity, finished with that capacity as its score;
+    // the player wins with a finished run that scored more.
+    static void EndGame(CS_PKG_PVP_ENDGAME_REQ request, SC_PKG_PVP_ENDGAME_RSP reply)
+    {
+        DT_PVP_RESULT result = request.stResult;
+        reply.bIsPeerFinish = 1;
+        reply.bIsWin = (byte)(result.bIsFinished == 1 && result.dwScore > result.dwZdl ? 1 : 0);
+        reply.stGameResult.astPlayers[0].dwScore = result.dwScore;
+        reply.stGameResult.astPlayers[1].dwScore = result.dwZdl;
+        reply.stGameResult.astPlayers[1].szAccName = Opponent(request.bType);
     }
 
     static FieldInfo AnswerMember(string request)
