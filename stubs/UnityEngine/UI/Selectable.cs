@@ -95,5 +95,6 @@ namespace UnityEngine.UI
 
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         public Scrollbar verticalScrollbar;
+        public RectTransform content;
     }
 }
