@@ -49,7 +49,10 @@ public class UIManager : BaseSingleton<UIManager>
         }
         GameObject ui = Instantiate(prefab);
         ui.name = name;
-        ui.AddComponent<UIContext>().Args = args;
+        if (args != null)
+        {
+            ui.AddComponent<UIContext>().Args = args;
+        }
         ui.transform.SetParent(canvas.transform, false);
         openUIs.Add(ui);
         GlobalEvent.DispatchOpenUI(name);
