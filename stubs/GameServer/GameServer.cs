@@ -12,7 +12,7 @@ using System.Threading;
 using PKGMETA;
 using tsf4g_tdr_csharp;
 
-public class GameServer
+public partial class GameServer
 {
     public const uint Gold = 10000;
     public const uint Diamond = 100;
@@ -90,12 +90,17 @@ public class GameServer
                     SCPkg answer = Answer(request, member);
                     if (answer != null)
                     {
+                        notices.Insert(0, answer);
+                    }
+                    foreach (SCPkg reply in notices)
+                    {
                         byte[] buffer = new byte[1 << 20];
-                        answer.pack(ref buffer, buffer.Length, ref used, 0);
+                        reply.pack(ref buffer, buffer.Length, ref used, 0);
                         Array.Resize(ref buffer, used);
                         buffer = plain ? buffer : Crypt(buffer, SCHeadLen, "tea_encrypt");
                         stream.Write(buffer, 0, buffer.Length);
                     }
+                    notices.Clear();
                 }
             }
             catch (IOException)
@@ -153,7 +158,31 @@ public class GameServer
                 answer.stBody.stAccountLoginRsp.ullUin = Uin(request.stBody.stAccountLoginReq.szAccountName);
                 break;
             case MSGID.MSG_ROLE_LOGIN:
-                answer.stBody.stRoleLoginRsp = RoleLogin(request.stBody.stRoleLoginReq.ullUin);
+                current = request.stBody.stRoleLoginReq.ullUin;
+                answer.stBody.stRoleLoginRsp = RoleLogin(current);
+                SignNotice();
+                break;
+            case 1140:
+                answer.stBody.stDailySignRsp = Sign();
+                break;
+            case (ushort)CS_Item.CS_PKG_HP_DEL_REQ:
+                answer.stBody.stHPDelRsp = SpendStamina(request.stBody.stHPDelReq.iHPDelNum);
+                break;
+            case (ushort)CS_Item.CS_PKG_HP_QUERY_REQ:
+                answer.stBody.stHPQueryRSP = new SC_PKG_HP_QUERY_RSP { iHPLeft = RoleOf(request.stBody.stHPQueryReq.ullUin).Stamina };
+                break;
+            case MSGID.MSG_ADD_FRIEND_REQ:
+                answer.stBody.stAddFriendRsp = AddFriend(request.stBody.stAddFriendReq.szAddedName);
+                break;
+            case MSGID.MSG_GET_FRIEND_LIST_REQ:
+                answer.stBody.stGetFriendInfoRsq = FriendList();
+                break;
+            case (ushort)CS_Item.CS_PKG_SEND_MAIL_REQ:
+                SendMail(request.stBody.stAddMailReq);
+                answer.stBody.stAddMailRsp = new SC_PKG_ADD_MAIL_RSP();
+                break;
+            case (ushort)CS_Item.CS_PKG_GET_MAIL_ALL_REQ:
+                answer.stBody.stGetMailAllRsp = MailBox(request.stBody.stGetMailAllReq.ullUin);
                 break;
             case MSGID.MSG_HEART_BEAT:
                 answer.stHead.wMsgID = id;
@@ -242,7 +271,7 @@ public class GameServer
         return null;
     }
 
-    static COMMON_PKG_ROLE_LOGIN_RSP RoleLogin(ulong uin)
+    COMMON_PKG_ROLE_LOGIN_RSP RoleLogin(ulong uin)
     {
         var reply = new COMMON_PKG_ROLE_LOGIN_RSP();
         reply.stServerTime.llSec = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -250,13 +279,13 @@ public class GameServer
         role.stBaseInfo.bLevel = 1;
 
         var info = new DT_ROLE_INFO { dwGold = Gold, dwDiamond = Diamond };
-        info.stHP.dwHPValue = 30;
+        info.stHP.dwHPValue = (uint)RoleOf(uin).Stamina;
         role.stRoleInfoBlob.szData = Packed(info);
         role.stRoleInfoBlob.iLen = role.stRoleInfoBlob.szData.Length;
         // A new role that has seen the opening movie (tutorial RESET_MAP, 34): the login goes on to the menu.
         role.stMiscInfoBlob.szData = Packed(new DT_MISC_INFO { ullTutorialRecordBmp = 1UL << 34 });
         role.stMiscInfoBlob.iLen = role.stMiscInfoBlob.szData.Length;
-        var share = new DT_PLAYER_SHARE_DATA { ullUin = uin, szName = Encoding.UTF8.GetBytes("Knight\0"), szPic = new byte[] { 0 } };
+        DT_PLAYER_SHARE_DATA share = Share(uin, "Knight");
         role.stShareDataBlob.szData = Packed(share);
         role.stShareDataBlob.iLen = role.stShareDataBlob.szData.Length;
 
