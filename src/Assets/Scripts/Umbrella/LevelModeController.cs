@@ -6,6 +6,7 @@ public class LevelMode : MonoBehaviour
     void Start()
     {
         UIEventListenerForUGUI.Get(levelEntrance).onClick = OnClickEntrance;
+        UIEventListenerForUGUI.Get(UITools.RecursiveSearch(transform, "Image_Back").gameObject).onClick = go => BaseSingleton<UIManager>.Instance.Close();
     }
     void OnClickEntrance(GameObject go)
     {

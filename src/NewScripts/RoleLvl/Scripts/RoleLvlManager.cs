@@ -92,6 +92,10 @@ namespace UIRole
             {
                 BaseSingleton<MainTownController>.Instance.DispatchOnClickArrow(MainTownController.Direction.Right);
             };
+            UIEventListenerForUGUI.Get(UITools.RecursiveSearch(transform, "Image_Back").gameObject).onClick = (p) =>
+            {
+                BaseSingleton<UIManager>.Instance.Close();
+            };
 
             GlobalEvent.MainTownCurrent += SetCurrent;
 
