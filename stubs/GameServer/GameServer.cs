@@ -186,6 +186,7 @@ public partial class GameServer
                 break;
             case MSGID.MSG_HEART_BEAT:
                 answer.stHead.wMsgID = id;
+                answer.stBody.stHeartBeat = new SC_PKG_HEARTBEAT();
                 break;
             case MSGID.CS_PKG_ID_TASK_LIST_REQ:
                 answer.stHead.wMsgID = MSGID.SC_PKG_ID_TASK_LIST_NOTIFY;
