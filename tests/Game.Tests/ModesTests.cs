@@ -69,6 +69,7 @@ namespace Game.Tests
             finally
             {
                 NetworkManager.Instance.CloseSocket();
+                NetworkManager.Instance.sendPkg = new PKGMETA.CSPkg();   // the next test's server sees none of these requests
                 server.Stop();
             }
         }
