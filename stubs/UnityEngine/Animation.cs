@@ -81,6 +81,7 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
+            stateName = stateName ?? "";   // an unset state name plays no state, as Unity only warns
             int dot = stateName.LastIndexOf('.');
             Enter(layer, dot < 0 ? StringToHash("Base Layer." + stateName) : StringToHash(stateName),
                 StringToHash(stateName.Substring(dot + 1)), normalizedTime);

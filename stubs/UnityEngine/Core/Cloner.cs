@@ -106,6 +106,39 @@ namespace UnityEngine
             }
         }
 
+        // Unity's serializer on a new game script: a serialized array or List left null becomes empty, a serialized
+        // plain [Serializable] class (and an AnimationCurve) gets an instance, as a scene or AddComponent gives them.
+        internal static void InitDefaults(object target, int depth)
+        {
+            if (target.GetType().Assembly.GetName().Name != "Assembly-CSharp" || depth >= MaxDepth) return;
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                if (f.GetValue(target) != null || !Serialized(f.FieldType)) continue;
+                Type t = f.FieldType;
+                if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType) f.SetValue(target, Activator.CreateInstance(t));
+                else if (!typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                {
+                    object v = Activator.CreateInstance(t, true);
+                    InitDefaults(v, depth + 1);
+                    f.SetValue(target, v);
+                }
+            }
+        }
+
+        static bool Serialized(Type t)
+        {
+            if (t.IsArray) return t.GetArrayRank() == 1 && Element(t.GetElementType());
+            if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && Element(t.GetGenericArguments()[0]);
+            return t == typeof(AnimationCurve) || (!t.IsValueType && (t.Attributes & TypeAttributes.Serializable) != 0 && (t.Namespace == null || !t.Namespace.StartsWith("System")));
+        }
+
+        static bool Element(Type t)
+        {
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsValueType && t.Namespace == "UnityEngine"
+                || (!t.IsArray && !t.IsGenericType && (t.Attributes & TypeAttributes.Serializable) != 0 && (t.Namespace == null || !t.Namespace.StartsWith("System")));
+        }
+
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
         {
             foreach (FieldInfo f in SerializedFields(src.GetType()))

@@ -57,6 +57,7 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type)) return ReplaceTransform(type);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
+            Cloner.InitDefaults(c, 0);
             m_Components.Add(c);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null && !m_IsAsset) Loop.s_Behaviours.Add(mb);

@@ -48,6 +48,26 @@ public class GameInput : MonoBehaviour
         Press(Button.Attack);
     }
 
+    public void OnJumpKeyPressed()
+    {
+        Press(Button.Jump);
+    }
+
+    public void OnShootKeyPressed()
+    {
+        Press(Button.Shoot);
+    }
+
+    public void OnBoostKeyPressed()
+    {
+        Press(Button.Boost);
+    }
+
+    public void OnSkillKeyPressed()
+    {
+        Press(Button.Skill);
+    }
+
     public void SetTutorialMode(bool enable)
     {
         tutorialMode = enable;
