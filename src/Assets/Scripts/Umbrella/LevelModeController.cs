@@ -9,6 +9,8 @@ public class LevelMode : MonoBehaviour
     }
     void OnClickEntrance(GameObject go)
     {
+        BaseSingleton<MainTownController>.Instance.SetData();
+        LocalMode.Instance.Level = LevelType.LevelIn;
         Loader.LoadScene("Storylevel02-08");
     }
 
