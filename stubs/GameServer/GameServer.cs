@@ -155,7 +155,7 @@ public partial class GameServer
                 answer.stBody.stDirLoginRsp = new SC_PKG_DIR_LOGIN_RSP { szURL = Encoding.UTF8.GetBytes("tcp://127.0.0.1:" + Port + "?zone=1") };
                 break;
             case MSGID.MSG_ACCOUNT_LOGIN:
-                answer.stBody.stAccountLoginRsp.ullUin = Uin(request.stBody.stAccountLoginReq.szAccountName);
+                answer.stBody.stAccountLoginRsp = new SC_PKG_ACCOUNT_LOGIN_RSP { ullUin = Uin(request.stBody.stAccountLoginReq.szAccountName) };
                 break;
             case MSGID.MSG_ROLE_LOGIN:
                 current = request.stBody.stRoleLoginReq.ullUin;
@@ -176,6 +176,9 @@ public partial class GameServer
                 break;
             case MSGID.MSG_GET_FRIEND_LIST_REQ:
                 answer.stBody.stGetFriendInfoRsq = FriendList();
+                break;
+            case MSGID.MSG_UPPER_LOWER_RANKING_REQ:
+                answer.stBody.stGetEndlessRankRsp = Ranking();
                 break;
             case (ushort)CS_Item.CS_PKG_SEND_MAIL_REQ:
                 SendMail(request.stBody.stAddMailReq);
@@ -286,7 +289,7 @@ public partial class GameServer
         // A new role that has seen the opening movie (tutorial RESET_MAP, 34): the login goes on to the menu.
         role.stMiscInfoBlob.szData = Packed(new DT_MISC_INFO { ullTutorialRecordBmp = 1UL << 34 });
         role.stMiscInfoBlob.iLen = role.stMiscInfoBlob.szData.Length;
-        DT_PLAYER_SHARE_DATA share = Share(uin, "Knight");
+        DT_PLAYER_SHARE_DATA share = Share(uin, RoleOf(uin).Name);
         role.stShareDataBlob.szData = Packed(share);
         role.stShareDataBlob.iLen = role.stShareDataBlob.szData.Length;
 

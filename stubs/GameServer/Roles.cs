@@ -11,6 +11,7 @@ public partial class GameServer
 {
     class Role
     {
+        public string Name = "Knight";
         public int Stamina = 30;
         public int SignedDays;
         public DateTime SignedOn;
@@ -109,6 +110,19 @@ public partial class GameServer
         foreach (string friend in Current.Friends)
         {
             reply.astShareDataBlob[reply.wCount++] = ShareBlob(Uin(Encoding.UTF8.GetBytes(friend)), friend);
+        }
+        return reply;
+    }
+
+    // The ranking around the role: the role and its friends.
+    SC_PKG_GET_ENDLESS_RANK_RSP Ranking()
+    {
+        var reply = new SC_PKG_GET_ENDLESS_RANK_RSP();
+        DT_ENDLESS_RANK rank = reply.stRankItem;
+        rank.astItems[rank.wNum++] = Share(current, Current.Name);
+        foreach (string friend in Current.Friends)
+        {
+            rank.astItems[rank.wNum++] = Share(Uin(Encoding.UTF8.GetBytes(friend)), friend);
         }
         return reply;
     }

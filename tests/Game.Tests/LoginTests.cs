@@ -1,0 +1,191 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using PKGMETA;
+using SocialPlatform;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The login scene's DataManager and the game's login, mail, friend and sign classes against the server stand-in.
+    public class LoginTests : IDisposable
+    {
+        GameServer server;
+
+        static bool Wait(Func<bool> done)
+        {
+            for (int i = 0; i < 3000 && !done(); i++)
+            {
+                Thread.Sleep(1);
+                Loop.Frame(0.02f);
+            }
+            return done();
+        }
+
+        // The role's bag (PlayerCharacters holds it as an internal member).
+        static PlayerBag Bag()
+        {
+            return (PlayerBag)typeof(PlayerCharacters).GetProperty("PlayerBag", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PlayerCharacters.Instance);
+        }
+
+        // The login scene's DataManager, then the QQ sign-in of TencentLoginMenu through the sign-in stand-in.
+        void LogInWithQQ()
+        {
+            Start(0);
+            Configuration.Instance.DirServer_Port_QQ = server.Port;
+            new GameObject("TencentLogin").AddComponent<TencentLoginMenu>().AuthenticateQQ();
+            Assert.True(Wait(() => LoginLogic.Instance.CurrentState == LoginLogic.LoginProcessState.LoginSuccess));
+        }
+
+        void Start(int port)
+        {
+            Loop.Reset();
+            server = new GameServer(port);
+            var go = new GameObject("DataManager");
+            go.AddComponent<DataStatistics>();
+            go.AddComponent<DataManager>();
+        }
+
+        public void Dispose()
+        {
+            NetworkManager.Instance.CloseSocket();
+            TencentPlatform.Instance.SignOut();
+            server.Stop();
+        }
+
+        [Fact]
+        public void AccountLoginGetsTheRoleAndGoesOnToTheMenu()
+        {
+            Start(6298);   // the port LoginLogic.Login dials
+            TencentPlatform.Instance.SignOut();
+            LoginLogic.Instance.Login(LOGIN_TYPE.REGISTER, "knight01", "secret1", "127.0.0.1");
+
+            Assert.True(Wait(() => LoginLogic.Instance.CurrentState == LoginLogic.LoginProcessState.LoginSuccess));
+            Assert.Equal("knight01", PlayerCharacters.Instance.loginID);
+            Assert.Equal(GameServer.Gold, Bag().RoleMoney);
+            Assert.Equal(GameServer.Diamond, Bag().RoleDiamond);
+            Assert.Equal(2, Growth.PlayerBagManager.GetInstance().currentWeapon.seq);
+            Assert.Equal("MainMenu", BaseSingletonClass<LoadingController>.Instance.sceneName);
+        }
+
+        [Fact]
+        public void QQSignInLogsInWithThePlatformIdentity()
+        {
+            LogInWithQQ();
+            LoginData signedIn = TencentPlatform.Instance.Client.LoginData;
+            Assert.Equal(PlatformType.QQ, signedIn.platform);
+            Assert.Equal("DummyID", signedIn.openId);
+            Assert.Equal(GameServer.Gold, Bag().RoleMoney);
+        }
+
+        [Fact]
+        public void MailListShowsTheMailSentToTheRole()
+        {
+            LogInWithQQ();
+            PlayerMail mail = DataManager.GetInstance().mail;
+            ulong me = PlayerCharacters.Instance.RoleullUin;
+            mail.SendStaminaREQ("Percival", 42, PlayerCharacters.Instance.RoleName, me);
+            Assert.True(Wait(() => mail.mailSendReplyed));
+            mail.SendGetMailList();
+
+            Assert.True(Wait(() => mail.friendMails.Count == 1));
+            MailCell cell = mail.friendMails.Values.Single();
+            Assert.Equal(1u, mail.newFriendMail);
+            Assert.Empty(mail.sysMails);
+            Assert.Equal(1u, cell.itemNum);
+            Assert.Equal("button_icon_mati", cell.iconName);
+        }
+
+        [Fact]
+        public void FriendsAddedByNameAreListed()
+        {
+            LogInWithQQ();
+            PlayerCharacters me = PlayerCharacters.Instance;
+            Assert.True(Wait(() => me.Friends.Count == 1));   // the list the login asked for: the role itself
+            me.SendAddFriendREQ("Percival");
+            Assert.True(Wait(() => me.Friends.Count == 2));
+            me.SendAddFriendREQ("Gawain");
+            Assert.True(Wait(() => me.Friends.Count == 3));
+
+            me.friendInfoUpdated = false;
+            me.SendFriendListREQ();
+            Assert.True(Wait(() => me.friendInfoUpdated));
+            Assert.Equal(new[] { "Gawain", "Knight", "Percival" }, me.Friends.Select(f => f.name.TrimEnd('\0')).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void AddingNoNameIsRefused()
+        {
+            LogInWithQQ();
+            var tips = new System.Collections.Generic.List<string>();
+            Action<object> show = a => tips.Add(((TipsWindow.TipWindowArgs)a).title);
+            EventManager.RegisterHandler("INIT_TIPSWINDOW", show);
+            try
+            {
+                PlayerCharacters.Instance.SendAddFriendREQ("");
+                Assert.True(Wait(() => tips.Contains(Localization.Get("PlayerNotExist"))), string.Join(", ", tips));
+            }
+            finally
+            {
+                EventManager.RemoveHandler("INIT_TIPSWINDOW", show);
+            }
+            Assert.Single(PlayerCharacters.Instance.Friends);
+        }
+
+        static SignMenu SignPanel()
+        {
+            var p = new GameObject(SignMenu.MENU_NAME);
+            p.SetActive(false);
+            SignMenu menu = p.AddComponent<SignMenu>();
+            menu.items = new SignItem[SignMenu.MAX_SIGNINDEX];
+            for (int i = 0; i < menu.items.Length; i++)
+            {
+                var it = new GameObject("Item" + i);
+                it.transform.SetParent(p.transform);
+                SignItem item = it.AddComponent<SignItem>();
+                item.signed = new GameObject("Signed");
+                item.mask = new GameObject("Mask");
+                item.icon = new GameObject("Icon").AddComponent<UISprite>();
+                item.desc = new GameObject("Desc").AddComponent<UILabel>();
+                var anim = new GameObject("Anim");
+                anim.AddComponent<Animator>();
+                item.anim = anim.AddComponent<SignedAnimation>();
+                menu.items[i] = item;
+            }
+            menu.sign = new GameObject("SignRequest");
+            menu.signed = new GameObject("Signed");
+            p.SetActive(true);
+            return menu;
+        }
+
+        [Fact]
+        public void SigningTodayGrantsDayOneOnce()
+        {
+            LogInWithQQ();
+            Assert.True(Wait(() => PlayerCharacters.Instance.isNeedSigned));
+            SignMenu menu = SignPanel();
+            Assert.False(menu.IsSigned);
+            Assert.Equal("金币x1000", menu.items[0].desc.text);
+            Assert.Equal("钻石x50", menu.items[6].desc.text);
+            uint gold = Bag().RoleMoney;
+
+            menu.SendSignRequest();
+            Assert.True(Wait(() => menu.IsSigned));
+            Assert.Equal(1, PlayerPrefs.GetInt("SignIndex"));
+            Assert.True(menu.items[0].signed.activeSelf);
+            Assert.False(menu.items[1].signed.activeSelf);
+            Assert.Equal(gold + 1000, Bag().RoleMoney);
+
+            menu.SendSignRequest();
+            for (int i = 0; i < 20; i++)
+            {
+                Thread.Sleep(5);
+                Loop.Frame(0.02f);
+            }
+            Assert.Equal(1, PlayerPrefs.GetInt("SignIndex"));
+            Assert.Equal(gold + 1000, Bag().RoleMoney);
+        }
+    }
+}
