@@ -46,15 +46,15 @@ namespace Game.Tests
         {
             LoadConfig();
             SaveDataManager.Instance.SaveTaskData(new SaveDataManager.TaskData(2001, SaveDataManager.TaskData.TaskState.Complete));
-            SaveDataManager.Instance.SaveEquipData(new SaveDataManager.EquipData(1005101, (int)EquipType.OnUse));
-            SaveDataManager.Instance.SaveEquipData(new SaveDataManager.EquipData(1005501, (int)EquipType.OnBag));
+            SaveDataManager.Instance.SaveEquipData(new SaveDataManager.EquipData(3001001, (int)EquipType.OnUse));
+            SaveDataManager.Instance.SaveEquipData(new SaveDataManager.EquipData(3001101, (int)EquipType.OnBag));
 
             typeof(PlayerPrefs).GetField("s_Values", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
             Assert.Equal(SaveDataManager.TaskData.TaskState.Complete, SaveDataManager.Instance.GetTaskData(2001).state);
             Assert.Null(SaveDataManager.Instance.GetTaskData(2002));
-            Assert.Equal(1005101, SaveDataManager.Instance.GetUsedEquipData(1005).ID);
-            Assert.Equal(1005501, SaveDataManager.Instance.GetEquipData("10055").ID);
+            Assert.Equal(3001001, SaveDataManager.Instance.GetUsedEquipData(1005).ID);
+            Assert.Equal(3001101, SaveDataManager.Instance.GetEquipData("10055").ID);
         }
     }
 }

@@ -72,5 +72,6 @@ namespace UnityEngine.UI
 
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         public Scrollbar verticalScrollbar;
+        public RectTransform content;
     }
 }

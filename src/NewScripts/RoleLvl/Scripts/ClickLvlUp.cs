@@ -5,7 +5,7 @@ using gamedef;
 namespace UIRole
 {
     /// <summary>
-    /// 角色升级按钮：显示升一级与升满级的花费
+    /// 角色升级按钮：显示升一级与升满级的花费，花费后升一级或升满级
     /// </summary>
     public class ClickLvlUp : MonoBehaviour
     {
@@ -21,6 +21,35 @@ namespace UIRole
         void Start()
         {
             UpdateProperty();
+            UIEventListenerForUGUI.Get(UITools.RecursiveSearch(transform, "Button_LevelUp").gameObject).onClick = UpOne;
+            UIEventListenerForUGUI.Get(UITools.RecursiveSearch(transform, "Button_LevelUpMax").gameObject).onClick = UpMax;
+        }
+
+        void UpOne(GameObject go)
+        {
+            int roleLvlId = RoleLvlManager.Instance.GetRoleLvlID(RoleLvlManager.Instance.GetRoleId());
+            RoleLevelDefine levelDefine = RoleLevelConfigHelper.Instance.Get(roleLvlId.ToString());
+            ShopController.CheckBuy(null, levelDefine.CostValue, (ConsumeType)levelDefine.Cost, () =>
+            {
+                RoleLvlManager.Instance.SaveRoleLvlID(roleLvlId + 1);
+                LevelUpDone();
+            }, false);
+        }
+
+        void UpMax(GameObject go)
+        {
+            RoleLevelDefine levelDefine = RoleLevelConfigHelper.Instance.Get(RoleLvlManager.Instance.GetRoleLvlID(RoleLvlManager.Instance.GetRoleId()).ToString());
+            ShopController.CheckBuy(null, levelDefine.CostMax, (ConsumeType)levelDefine.CostMaxType, () =>
+            {
+                RoleLvlManager.Instance.SaveRoleLvlID(RoleLvlManager.Instance.GetMaxLevelId());
+                LevelUpDone();
+            }, false);
+        }
+
+        void LevelUpDone()
+        {
+            RoleLvlManager.Instance.UpdateAllData();
+            RoleLvlManager.Instance.UpdateLevelState();
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ public class WeaponLevelUp : MonoBehaviour {
         equipId += 1;
         equip_data.ID = equipId;
         BaseSingleton<SaveDataManager>.Instance.SaveEquipData(equip_data);
-        int level = def.Level;
+        int level = def.Level + 1;
         upOneLvl_.text = def.CostValue.ToString();
         upMax_.text = ShopController.GetItemPrice(define).ToString();
         main.ShowMainPro(main.SelectWpID());

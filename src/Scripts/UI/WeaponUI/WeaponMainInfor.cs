@@ -32,14 +32,14 @@ public class WeaponMainInfor : BaseSingleton<WeaponMainInfor> {
     {
         for (int i = 0; i < weaponGrid.childCount; i++)
         {
-            int wpId = i;
+            int wpId = i + 1;
             UIEventListenerForUGUI.Get(weaponGrid.GetChild(i).gameObject).onClick = go => ShowMainPro(wpId);
         }
-        ShowMainPro(0);
+        ShowMainPro(1);
     }
 
     /// <summary>
-    /// 当前选中的武器序号
+    /// 当前选中的武器序号(从1开始)
     /// </summary>
     public int SelectWpID()
     {
@@ -63,7 +63,7 @@ public class WeaponMainInfor : BaseSingleton<WeaponMainInfor> {
         level.text = equipLevelCfg.Level.ToString();
         for (int i = 0; i < weaponShow.childCount; i++)
         {
-            weaponShow.GetChild(i).gameObject.SetActive(i == wpId);
+            weaponShow.GetChild(i).gameObject.SetActive(i == wpId - 1);
         }
         if (nextProperty != null)
         {
