@@ -114,9 +114,9 @@ namespace Game.Tests
         }
 
         // A new save opens the guide on LevelIn: a tap beside it keeps the step, the tap on LevelIn opens LevelMode and
-        // leads on to its Entrance. Nothing is saved yet, so a restart starts the guide over.
+        // the guide's next step points at its Entrance. Nothing is saved yet, so a restart starts the guide over.
         [Fact]
-        public void NewPlayersGuideLeadsFromLevelInToTheLevelsEntrance()
+        public void NewPlayersGuideLeadsFromLevelInToLevelMode()
         {
             PlayerPrefs.DeleteAll();
             Town();
@@ -130,8 +130,8 @@ namespace Game.Tests
 
             Tap(guide.Find("LevelIn").gameObject);
             Assert.Equal(2u, LocalMode.Instance.NewGuideID);
-            Assert.NotNull(UIManager.Instance.canvas.transform.Find("LevelMode"));
-            Assert.NotNull(guide.Find("Entrance"));
+            Assert.NotNull(UIManager.Instance.canvas.transform.Find("LevelMode/Entrance"));
+            Assert.Equal("点击关卡入口,进入第一关", guide.GetComponentInChildren<Text>().text);
             Assert.Equal("Buttons", Button("LevelIn").transform.parent.name);
 
             Town();
