@@ -131,7 +131,7 @@ namespace Game.Tests
             Tap(guide.Find("LevelIn").gameObject);
             Assert.Equal(2u, LocalMode.Instance.NewGuideID);
             Assert.NotNull(UIManager.Instance.canvas.transform.Find("LevelMode/Entrance"));
-            Assert.Equal("点击关卡入口,进入第一关", guide.GetComponentInChildren<Text>().text);
+            Assert.Equal("点击进入第一关", guide.GetComponentInChildren<Text>().text);
             Assert.Equal("Buttons", Button("LevelIn").transform.parent.name);
 
             Town();
