@@ -1,6 +1,9 @@
 using System;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -72,6 +75,39 @@ namespace Game.Tests
                 NetworkManager.Instance.sendPkg = new PKGMETA.CSPkg();   // the next test's server sees none of these requests
                 server.Stop();
             }
+        }
+    
+        static void Tap(GameObject go)
+        {
+            EventSystem.Click(go);
+            for (int i = 0; i < 3; i++) Loop.Frame(0.02f);
+        }
+
+        // A save past level EndlessUnlock: the town's Endless opens BattleReady with the props of the Shop rows from 70001;
+        // Start without the energy EndlessConsume asks offers energy for diamonds; with it, takes it and loads an endless level.
+        [Fact]
+        public void EndlessStartTakesTheEnergyAndLoadsAnEndlessLevel()
+        {
+            PlayerPrefs.DeleteAll();
+            TownTests.Town();
+            PlayerPrefs.SetInt("NewGuide", 15);
+            SaveDataManager.Instance.SaveLevelData(new SaveDataManager.LevelData(10003, SaveDataManager.LevelType.Complete, 3));
+            Transform canvas = TownTests.Town().transform;
+            Tap(canvas.Find("MainTown/Buttons/Endless").gameObject);
+            Transform ready = canvas.Find("BattleReady");
+            Assert.Equal("磁铁", ready.Find("Grid/Prop0/Name").GetComponent<Text>().text);
+
+            SaveDataManager.Instance.Save(4, "Energy");
+            Tap(ready.Find("Start").gameObject);
+            Assert.Equal("Dialog", UIManager.Instance.CurrentUIName);
+            UIManager.Instance.Close();
+
+            SaveDataManager.Instance.Save(9, "Energy");
+            Tap(ready.Find("Start").gameObject);
+            Assert.Equal(4, SaveDataManager.Instance.Get<int>("Energy"));
+            for (int i = 0; i < 60; i++) Loop.Frame(0.02f);
+            Assert.Equal("LoaderScene", SceneManager.GetActiveScene().name);
+            Assert.Equal(LevelType.Endless, LocalMode.Instance.Level);
         }
     }
 }
