@@ -9,6 +9,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using OvRes;
 using PKGMETA;
 using tsf4g_tdr_csharp;
 
@@ -16,6 +17,8 @@ public class GameServer
 {
     public const uint Gold = 10000;
     public const uint Diamond = 100;
+    const ushort PetBuyReq = 1208;
+    const ushort PetBuyRsp = 1214;
     const int CSHeadLen = 9;
     const int SCHeadLen = 7;
 
@@ -62,6 +65,7 @@ public class GameServer
     void Serve(TcpClient client)
     {
         var members = new Dictionary<ushort, FieldInfo>();
+        var role = new Role();
         CSPkg last = null;
         using (client)
         {
@@ -85,7 +89,7 @@ public class GameServer
                     }
                     FieldInfo member = RequestMember(request, last, members);
                     last = request;
-                    SCPkg answer = Answer(request, member);
+                    SCPkg answer = Answer(request, member, role);
                     if (answer != null)
                     {
                         byte[] buffer = new byte[1 << 20];
@@ -128,7 +132,7 @@ public class GameServer
         return found;
     }
 
-    SCPkg Answer(CSPkg request, FieldInfo member)
+    SCPkg Answer(CSPkg request, FieldInfo member, Role role)
     {
         ushort id = request.stHead.wMsgID;
         var answer = new SCPkg();
@@ -151,7 +155,7 @@ public class GameServer
                 answer.stBody.stAccountLoginRsp.ullUin = Uin(request.stBody.stAccountLoginReq.szAccountName);
                 break;
             case MSGID.MSG_ROLE_LOGIN:
-                answer.stBody.stRoleLoginRsp = RoleLogin(request.stBody.stRoleLoginReq.ullUin);
+                answer.stBody.stRoleLoginRsp = RoleLogin(request.stBody.stRoleLoginReq.ullUin, role);
                 break;
             case MSGID.MSG_HEART_BEAT:
                 answer.stHead.wMsgID = id;
@@ -164,6 +168,13 @@ public class GameServer
             case (ushort)CS_MSG_ID.C_S_BUY_MONTHLY_DIAMOND_REQ:
                 // Payment: no charge is ever made here, so the answer is always "not paid".
                 answerMember.FieldType.GetField("iRet").SetValue(answerMember.GetValue(answer.stBody), (int)ERROR_CODE.SVRET_ERROR);
+                break;
+            case PetBuyReq:
+                answer.stHead.wMsgID = PetBuyRsp;
+                BuyPet(request.stBody.stMarketShopBuyReq, answer.stBody.stMarketShopBuyRspNew, role);
+                break;
+            case (ushort)MESSAGE_ID.ID_CS_PKG_ITEM_SELL_REQ:
+                Sell(request.stBody.stItemSellReq, answer.stBody.stItemSellRsp, role);
                 break;
             case MSGID.MSG_LOGOUT_REQ:
             case 1191:
@@ -198,6 +209,73 @@ public class GameServer
         }
     }
 
+    // What the server holds of the role logged in on one connection: its money and its pets (seq -> pet level id).
+    class Role
+    {
+        public uint Gold = GameServer.Gold;
+        public uint Diamond = GameServer.Diamond;
+        public uint NextSeq = 100;
+        public readonly Dictionary<uint, int> Pets = new Dictionary<uint, int>();
+    }
+
+    // The pet house's purchase (PetItemManager): the market row's price is paid from the role's money, the pet joins it.
+    static void BuyPet(CS_PKG_MARKET_SHOP_BUY_REQ request, SC_PKG_MARKET_SHOP_BUY_NEW_RSP reply, Role role)
+    {
+        ResBussinessMarket row = Row<ResBussinessMarket>("shop/ResBussinessMarket", (int)request.dwShopId);
+        if (row == null || row.dwItemID != request.dwItemId)
+        {
+            reply.iRet = (int)ERROR_CODE.SVRET_ERROR;
+        }
+        else if (row.dwDiamondPrice > role.Diamond)
+        {
+            reply.iRet = -34;
+        }
+        else if (row.dwPrice > role.Gold)
+        {
+            reply.iRet = -33;
+        }
+        else
+        {
+            role.Diamond -= row.dwDiamondPrice;
+            role.Gold -= row.dwPrice;
+            uint seq = role.NextSeq++;
+            role.Pets[seq] = (int)row.dwItemID;
+            reply.astItemList[0].iId = (int)row.dwItemID;
+            reply.astItemList[0].dwSeq = seq;
+        }
+        reply.dwCurGold = role.Gold;
+        reply.dwCurDiamond = role.Diamond;
+    }
+
+    // Items sold from the bag: each must be one of the role's pets; the gold is their levels' sell prices.
+    static void Sell(CS_PKG_ITEM_SELL_REQ request, SC_PKG_ITEM_SELL_RSP reply, Role role)
+    {
+        uint gold = 0;
+        for (int i = 0; i < request.dwCount; i++)
+        {
+            int level;
+            if (!role.Pets.TryGetValue(request.astItemIdList[i].dwSeq, out level))
+            {
+                reply.iRet = (int)ERROR_CODE.SVRET_ERROR;
+                reply.dwGold = 0;
+                return;
+            }
+            gold += Row<ResPetLevel>("Growth/ResPetLevel", level).dwSellPrice;
+        }
+        for (int i = 0; i < request.dwCount; i++)
+        {
+            role.Pets.Remove(request.astItemIdList[i].dwSeq);
+        }
+        role.Gold += gold;
+        reply.dwGold = gold;
+    }
+
+    // A row of one of the game's resource tables (the server's own copy of the tables the client holds).
+    static T Row<T>(string table, int key) where T : class, tsf4g_csharp_interface, new()
+    {
+        return OvResLoader.LoadItem<T>(OvResLoader.LoadResource(table), key);
+    }
+
     static FieldInfo AnswerMember(string request)
     {
         string name;
@@ -216,7 +294,7 @@ public class GameServer
         return null;
     }
 
-    static COMMON_PKG_ROLE_LOGIN_RSP RoleLogin(ulong uin)
+    static COMMON_PKG_ROLE_LOGIN_RSP RoleLogin(ulong uin, Role player)
     {
         var reply = new COMMON_PKG_ROLE_LOGIN_RSP();
         reply.stServerTime.llSec = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -238,6 +316,14 @@ public class GameServer
         bag.astHeroList[0].dwId = 1;
         bag.astHeroList[0].dwSeq = 1;
         bag.astHeroList[0].iLevel = 1;
+        bag.dwPkgPetNum = 2;                        // two cats: pet 1 at its first level (ResPetLevel 1)
+        for (uint i = 0; i < bag.dwPkgPetNum; i++)
+        {
+            bag.astPetList[i].dwId = 1;
+            bag.astPetList[i].iLevel = 1;
+            bag.astPetList[i].dwSeq = 2 + i;
+            player.Pets[2 + i] = 1;
+        }
         bag.stPkgInfo.dwPkgCapacity = 50;
         bag.stPkgInfo.dwSelectedHeroSeq = 1;
         role.stPlayerNewPkgBlob.szData = Packed(bag);

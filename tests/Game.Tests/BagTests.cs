@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The bag, the pet house's purchase and the handbook, on the role the game-server stand-in logs in (two cats in the
+    // package PlayerBag.InitAllBag unpacks) and on the game's resource tables.
+    public class BagTests
+    {
+        // PlayerCharacters.PlayerBag is internal to the game's assembly: read as the game's own classes read it.
+        static PlayerBag Bag
+        {
+            get { return (PlayerBag)typeof(PlayerCharacters).GetProperty("PlayerBag", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PlayerCharacters.Instance); }
+        }
+
+        static void NewDataManager()
+        {
+            Loop.Reset();
+            var go = new GameObject("DataManager");
+            go.AddComponent<DataStatistics>();
+            go.AddComponent<DataManager>();
+        }
+
+        static GameServer LogIn()
+        {
+            NewDataManager();
+            var server = new GameServer();
+            NetworkManager.Instance.Connect(Configuration.Instance.DirServer_IP_QQ, server.Port);
+            PlayerCharacters.Instance.SendRoleLoginREQ();
+            Wait(() => Bag.equipmentBag.PetBag.petRecord.Count == 2);
+            return server;
+        }
+
+        static void Wait(Func<bool> done)
+        {
+            for (int i = 0; i < 300 && !done(); i++)
+            {
+                Thread.Sleep(10);
+                Loop.Frame(0.02f);
+            }
+        }
+
+        static void Close(GameServer server)
+        {
+            NetworkManager.Instance.CloseSocket();
+            server.Stop();
+        }
+
+        [Fact]
+        public void SellingTwoPetsTakesThemOutAndPaysTheirPrice()
+        {
+            GameServer server = LogIn();
+            try
+            {
+                uint gold = Bag.RoleMoney;
+                Bag.SendSellItem(new List<BaseEquipmentItem>(Bag.equipmentBag.PetBag.PetList));
+                Wait(() => Bag.equipmentBag.PetBag.petRecord.Count == 0);
+
+                Assert.Empty(Bag.equipmentBag.PetBag.petRecord);
+                Assert.Equal(gold + 2 * DataManager.GetInstance().resContainer.GetResPetLevel(1).dwSellPrice, Bag.RoleMoney);
+            }
+            finally
+            {
+                Close(server);
+            }
+        }
+
+        [Fact]
+        public void BuyingAPetPaysTheMarketPriceAndItsModelLoads()
+        {
+            GameServer server = LogIn();
+            try
+            {
+                var manager = new PetItemManager();
+                manager.Init();
+                PetItemManager.ShopItemInfo info = manager.CheckPetItemShopInfo(2);   // pet 2 starts at ResPetLevel 2
+                manager.BuyPetItemRequest(PKGMETA.ITEM_TYPE.ITEM_TYPE_PET, info.id, 2, 2);
+                Wait(() => Bag.equipmentBag.PetBag.petRecord.Count == 3);
+
+                PetItem pet = Bag.equipmentBag.PetBag.PetList.Find(p => p.ID == 2);
+                Assert.Equal(GameServer.Gold - info.coinPrices, Bag.RoleMoney);
+                PetManager pets = new GameObject("PetManager").AddComponent<PetManager>();
+                pets.pets = new[] { pet.whilteIcon };
+                Assert.NotNull(pets.GetPet(pet.whilteIcon).GetComponent<CutePet>());
+            }
+            finally
+            {
+                Close(server);
+            }
+        }
+
+        [Fact]
+        public void APetDearerThanTheRolesDiamondsIsRefused()
+        {
+            GameServer server = LogIn();
+            try
+            {
+                var manager = new PetItemManager();
+                manager.Init();
+                PetItemManager.ShopItemInfo info = manager.CheckPetItemShopInfo(4);   // pet 3, sold for diamonds
+                var tips = new List<string>();
+                EventManager.RegisterHandler("INIT_TIPSWINDOW", new Action<object>(args => tips.Add(((TipsWindow.TipWindowArgs)args).title)));
+                manager.BuyPetItemRequest(PKGMETA.ITEM_TYPE.ITEM_TYPE_PET, info.id, 3, 4);
+                Wait(() => tips.Contains(Localization.Get("NotEnoughDiamond")));
+
+                Assert.True(info.diamondPrices > GameServer.Diamond);
+                Assert.Contains(Localization.Get("NotEnoughDiamond"), tips);
+                Assert.Equal(2, Bag.equipmentBag.PetBag.petRecord.Count);
+                Assert.Equal(GameServer.Diamond, Bag.RoleDiamond);
+            }
+            finally
+            {
+                Close(server);
+            }
+        }
+
+        [Fact]
+        public void HandbookListsItsHeroWeaponMountAndPet()
+        {
+            NewDataManager();
+            GameObject go = new GameObject("HandBook");
+            go.SetActive(false);
+            HandBook book = go.AddComponent<HandBook>();
+            GameObject view = new GameObject("ScrollView");
+            view.transform.SetParent(go.transform);
+            view.AddComponent<UIPanel>();
+            book.handBookScrollView = view.AddComponent<UIScrollView>();
+            book.heroitemMarker = new GameObject("HeroMarker");
+            book.weaponitemMarker = new GameObject("WeaponMarker");
+            book.mountitemMarker = new GameObject("MountMarker");
+            book.petItemMarker = new GameObject("PetMarker");
+            book.itemPrefeb = ItemPrefab();
+            go.SetActive(true);
+            Loop.Frame(0.02f);
+
+            Assert.Single(book.heroItemList);
+            Assert.Single(book.weaponItemList);
+            Assert.Single(book.mountItemList);
+            Assert.Single(book.petList);
+            Assert.Equal(1, book.petItemMarker.transform.childCount);
+        }
+
+        // The entry the handbook's inspector names: an icon, the four grade names and the grade's stars.
+        static HandBookItem ItemPrefab()
+        {
+            GameObject go = new GameObject("HandBookItem");
+            HandBookItem item = go.AddComponent<HandBookItem>();
+            item.sprite = go.AddComponent<UISprite>();
+            item.whiteName = new GameObject("White").AddComponent<UILabel>();
+            item.greenName = new GameObject("Green").AddComponent<UILabel>();
+            item.blueName = new GameObject("Blue").AddComponent<UILabel>();
+            item.purpleName = new GameObject("Purple").AddComponent<UILabel>();
+            item.gradeView = go.AddComponent<GradeView>();
+            item.gradeView.stars = new GameObject[0];
+            return item;
+        }
+    }
+}
