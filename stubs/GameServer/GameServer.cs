@@ -30,6 +30,11 @@ public class GameServer
         { "stChestOpenReq", "stChestOpenNewRsp" },
     };
 
+    // The client keeps one request package for the whole process (NetworkManager.sendPkg), across its connections and
+    // servers: its last request, and the body member found for each message, are the process's.
+    static readonly Dictionary<ushort, FieldInfo> members = new Dictionary<ushort, FieldInfo>();
+    static CSPkg last;
+
     readonly TcpListener listener;
     public readonly int Port;
 
@@ -64,9 +69,7 @@ public class GameServer
 
     void Serve(TcpClient client)
     {
-        var members = new Dictionary<ushort, FieldInfo>();
         var role = new Role();
-        CSPkg last = null;
         using (client)
         {
             NetworkStream stream = client.GetStream();
@@ -276,10 +279,25 @@ public class GameServer
         reply.dwGold = gold;
     }
 
-    // A row of one of the game's resource tables (the server's own copy of the tables the client holds).
+    // A row of one of the game's resource tables (the server's own copy of the tables the client holds, read on the
+    // server's thread, not through the engine): after the 140-byte head, fixed-size rows keyed by their first int.
     static T Row<T>(string table, int key) where T : class, tsf4g_csharp_interface, new()
     {
-        return OvResLoader.LoadItem<T>(OvResLoader.LoadResource(table), key);
+        byte[] data = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", table + ".bytes"));
+        int size = BitConverter.ToInt32(data, 8);
+        for (int at = 140; at + size <= data.Length; at += size)
+        {
+            if (BitConverter.ToInt32(data, at) == key)
+            {
+                byte[] row = new byte[size];
+                Array.Copy(data, at, row, 0, size);
+                var found = new T();
+                int used = 0;
+                found.load(ref row, size, ref used);
+                return found;
+            }
+        }
+        return null;
     }
 
     // PVP: the opponent matched on the ground the request names.
