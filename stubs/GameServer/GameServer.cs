@@ -13,7 +13,7 @@ using OvRes;
 using PKGMETA;
 using tsf4g_tdr_csharp;
 
-public class GameServer
+public partial class GameServer
 {
     public const uint Gold = 10000;
     public const uint Diamond = 100;
@@ -30,8 +30,8 @@ public class GameServer
         { "stChestOpenReq", "stChestOpenNewRsp" },
     };
 
-    // The client keeps one request package for the whole process (NetworkManager.sendPkg), across its connections and
-    // servers: its last request, and the body member found for each message, are the process's.
+    // The client keeps one send packet for the whole process (NetworkManager.sendPkg), across its connections (dir server,
+    // then game server) and the servers it meets: the last request, and each message's body member, are kept across them too.
     static readonly Dictionary<ushort, FieldInfo> members = new Dictionary<ushort, FieldInfo>();
     static CSPkg last;
 
@@ -69,7 +69,6 @@ public class GameServer
 
     void Serve(TcpClient client)
     {
-        var role = new Role();
         using (client)
         {
             NetworkStream stream = client.GetStream();
@@ -92,15 +91,20 @@ public class GameServer
                     }
                     FieldInfo member = RequestMember(request, last, members);
                     last = request;
-                    SCPkg answer = Answer(request, member, role);
+                    SCPkg answer = Answer(request, member);
                     if (answer != null)
                     {
+                        notices.Insert(0, answer);
+                    }
+                    foreach (SCPkg reply in notices)
+                    {
                         byte[] buffer = new byte[1 << 20];
-                        answer.pack(ref buffer, buffer.Length, ref used, 0);
+                        reply.pack(ref buffer, buffer.Length, ref used, 0);
                         Array.Resize(ref buffer, used);
                         buffer = plain ? buffer : Crypt(buffer, SCHeadLen, "tea_encrypt");
                         stream.Write(buffer, 0, buffer.Length);
                     }
+                    notices.Clear();
                 }
             }
             catch (IOException)
@@ -119,7 +123,7 @@ public class GameServer
         foreach (FieldInfo f in typeof(CSPkgBody).GetFields())
         {
             object value = f.GetValue(request.stBody);
-            if (value != null && (last == null || !Packed(value).AsSpan().SequenceEqual(Packed(f.GetValue(last.stBody)))))
+            if (value != null && (last == null || f.GetValue(last.stBody) == null || !Packed(value).AsSpan().SequenceEqual(Packed(f.GetValue(last.stBody)))))
             {
                 found = f;
             }
@@ -135,7 +139,7 @@ public class GameServer
         return found;
     }
 
-    SCPkg Answer(CSPkg request, FieldInfo member, Role role)
+    SCPkg Answer(CSPkg request, FieldInfo member)
     {
         ushort id = request.stHead.wMsgID;
         var answer = new SCPkg();
@@ -152,13 +156,37 @@ public class GameServer
         switch (id)
         {
             case (ushort)MessageLogin.DIR_GET_THIRD_LOGIN_ADDR_REQ:
-                answer.stBody.stDirLoginRsp.szURL = Encoding.UTF8.GetBytes("tcp://127.0.0.1:" + Port + "?zone=1");
+                answer.stBody.stDirLoginRsp = new SC_PKG_DIR_LOGIN_RSP { szURL = Encoding.UTF8.GetBytes("tcp://127.0.0.1:" + Port + "?zone=1") };
                 break;
             case MSGID.MSG_ACCOUNT_LOGIN:
                 answer.stBody.stAccountLoginRsp.ullUin = Uin(request.stBody.stAccountLoginReq.szAccountName);
                 break;
             case MSGID.MSG_ROLE_LOGIN:
-                answer.stBody.stRoleLoginRsp = RoleLogin(request.stBody.stRoleLoginReq.ullUin, role);
+                current = request.stBody.stRoleLoginReq.ullUin;
+                answer.stBody.stRoleLoginRsp = RoleLogin(current);
+                SignNotice();
+                break;
+            case 1140:
+                answer.stBody.stDailySignRsp = Sign();
+                break;
+            case (ushort)CS_Item.CS_PKG_HP_DEL_REQ:
+                answer.stBody.stHPDelRsp = SpendStamina(request.stBody.stHPDelReq.iHPDelNum);
+                break;
+            case (ushort)CS_Item.CS_PKG_HP_QUERY_REQ:
+                answer.stBody.stHPQueryRSP = new SC_PKG_HP_QUERY_RSP { iHPLeft = RoleOf(request.stBody.stHPQueryReq.ullUin).Stamina };
+                break;
+            case MSGID.MSG_ADD_FRIEND_REQ:
+                answer.stBody.stAddFriendRsp = AddFriend(request.stBody.stAddFriendReq.szAddedName);
+                break;
+            case MSGID.MSG_GET_FRIEND_LIST_REQ:
+                answer.stBody.stGetFriendInfoRsq = FriendList();
+                break;
+            case (ushort)CS_Item.CS_PKG_SEND_MAIL_REQ:
+                SendMail(request.stBody.stAddMailReq);
+                answer.stBody.stAddMailRsp = new SC_PKG_ADD_MAIL_RSP();
+                break;
+            case (ushort)CS_Item.CS_PKG_GET_MAIL_ALL_REQ:
+                answer.stBody.stGetMailAllRsp = MailBox(request.stBody.stGetMailAllReq.ullUin);
                 break;
             case MSGID.MSG_HEART_BEAT:
                 answer.stHead.wMsgID = id;
@@ -174,10 +202,10 @@ public class GameServer
                 break;
             case PetBuyReq:
                 answer.stHead.wMsgID = PetBuyRsp;
-                BuyPet(request.stBody.stMarketShopBuyReq, answer.stBody.stMarketShopBuyRspNew, role);
+                answer.stBody.stMarketShopBuyRspNew = BuyPet(request.stBody.stMarketShopBuyReq, Current);
                 break;
             case (ushort)MESSAGE_ID.ID_CS_PKG_ITEM_SELL_REQ:
-                Sell(request.stBody.stItemSellReq, answer.stBody.stItemSellRsp, role);
+                answer.stBody.stItemSellRsp = Sell(request.stBody.stItemSellReq, Current);
                 break;
             case (ushort)NetworkManager.C_MESSID.PVPStartMatchREQ:
                 answer.stBody.stPvpStartMatchRsp.szPeerName = Opponent(request.stBody.stPvpStartMatchReq.bType);
@@ -218,18 +246,10 @@ public class GameServer
         }
     }
 
-    // What the server holds of the role logged in on one connection: its money and its pets (seq -> pet level id).
-    class Role
-    {
-        public uint Gold = GameServer.Gold;
-        public uint Diamond = GameServer.Diamond;
-        public uint NextSeq = 100;
-        public readonly Dictionary<uint, int> Pets = new Dictionary<uint, int>();
-    }
-
     // The pet house's purchase (PetItemManager): the market row's price is paid from the role's money, the pet joins it.
-    static void BuyPet(CS_PKG_MARKET_SHOP_BUY_REQ request, SC_PKG_MARKET_SHOP_BUY_NEW_RSP reply, Role role)
+    static SC_PKG_MARKET_SHOP_BUY_NEW_RSP BuyPet(CS_PKG_MARKET_SHOP_BUY_REQ request, Role role)
     {
+        var reply = new SC_PKG_MARKET_SHOP_BUY_NEW_RSP();
         ResBussinessMarket row = Row<ResBussinessMarket>("shop/ResBussinessMarket", (int)request.dwShopId);
         if (row == null || row.dwItemID != request.dwItemId)
         {
@@ -254,11 +274,13 @@ public class GameServer
         }
         reply.dwCurGold = role.Gold;
         reply.dwCurDiamond = role.Diamond;
+        return reply;
     }
 
     // Items sold from the bag: each must be one of the role's pets; the gold is their levels' sell prices.
-    static void Sell(CS_PKG_ITEM_SELL_REQ request, SC_PKG_ITEM_SELL_RSP reply, Role role)
+    static SC_PKG_ITEM_SELL_RSP Sell(CS_PKG_ITEM_SELL_REQ request, Role role)
     {
+        var reply = new SC_PKG_ITEM_SELL_RSP();
         uint gold = 0;
         for (int i = 0; i < request.dwCount; i++)
         {
@@ -266,8 +288,7 @@ public class GameServer
             if (!role.Pets.TryGetValue(request.astItemIdList[i].dwSeq, out level))
             {
                 reply.iRet = (int)ERROR_CODE.SVRET_ERROR;
-                reply.dwGold = 0;
-                return;
+                return reply;
             }
             gold += Row<ResPetLevel>("Growth/ResPetLevel", level).dwSellPrice;
         }
@@ -277,6 +298,7 @@ public class GameServer
         }
         role.Gold += gold;
         reply.dwGold = gold;
+        return reply;
     }
 
     // A row of one of the game's resource tables (the server's own copy of the tables the client holds, read on the
@@ -336,20 +358,21 @@ public class GameServer
         return null;
     }
 
-    static COMMON_PKG_ROLE_LOGIN_RSP RoleLogin(ulong uin, Role player)
+    COMMON_PKG_ROLE_LOGIN_RSP RoleLogin(ulong uin)
     {
         var reply = new COMMON_PKG_ROLE_LOGIN_RSP();
         reply.stServerTime.llSec = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         DT_WHOLE_ROLE_DATA role = reply.stRspData.stWholeRoleData;
         role.stBaseInfo.bLevel = 1;
 
-        var info = new DT_ROLE_INFO { dwGold = Gold, dwDiamond = Diamond };
-        info.stHP.dwHPValue = 30;
+        var info = new DT_ROLE_INFO { dwGold = RoleOf(uin).Gold, dwDiamond = RoleOf(uin).Diamond };
+        info.stHP.dwHPValue = (uint)RoleOf(uin).Stamina;
         role.stRoleInfoBlob.szData = Packed(info);
         role.stRoleInfoBlob.iLen = role.stRoleInfoBlob.szData.Length;
-        role.stMiscInfoBlob.szData = Packed(new DT_MISC_INFO());
+        // A new role that has seen the opening movie (tutorial RESET_MAP, 34): the login goes on to the menu.
+        role.stMiscInfoBlob.szData = Packed(new DT_MISC_INFO { ullTutorialRecordBmp = 1UL << 34 });
         role.stMiscInfoBlob.iLen = role.stMiscInfoBlob.szData.Length;
-        var share = new DT_PLAYER_SHARE_DATA { ullUin = uin, szName = Encoding.UTF8.GetBytes("Knight\0"), szPic = new byte[] { 0 } };
+        DT_PLAYER_SHARE_DATA share = Share(uin, "Knight");
         role.stShareDataBlob.szData = Packed(share);
         role.stShareDataBlob.iLen = role.stShareDataBlob.szData.Length;
 
@@ -358,16 +381,31 @@ public class GameServer
         bag.astHeroList[0].dwId = 1;
         bag.astHeroList[0].dwSeq = 1;
         bag.astHeroList[0].iLevel = 1;
+        bag.stPkgInfo.dwPkgCapacity = 50;
+        bag.stPkgInfo.dwSelectedHeroSeq = 1;
+        bag.dwPkgWeaponNum = 1;
+        bag.astWeaponList[0].dwId = 1;
+        bag.astWeaponList[0].dwSeq = 2;
+        bag.astWeaponList[0].iLevel = 1;
+        bag.stPkgInfo.dwSelectedWeaponSeq = 2;
+        bag.dwPkgMountNum = 1;
+        bag.astMountList[0].dwId = 1;
+        bag.astMountList[0].dwSeq = 3;
+        bag.astMountList[0].iLevel = 1;
+        bag.stPkgInfo.dwSelectedMountSeq = 3;
+        bag.dwPkgTrinketNum = 1;
+        bag.astTrinketList[0].dwId = 1;
+        bag.astTrinketList[0].dwSeq = 4;
+        bag.astTrinketList[0].iLevel = 1;
+        bag.stPkgInfo.dwSelectedTrinketSeq = 4;
         bag.dwPkgPetNum = 2;                        // two cats: pet 1 at its first level (ResPetLevel 1)
         for (uint i = 0; i < bag.dwPkgPetNum; i++)
         {
             bag.astPetList[i].dwId = 1;
             bag.astPetList[i].iLevel = 1;
-            bag.astPetList[i].dwSeq = 2 + i;
-            player.Pets[2 + i] = 1;
+            bag.astPetList[i].dwSeq = 5 + i;
+            RoleOf(uin).Pets[5 + i] = 1;
         }
-        bag.stPkgInfo.dwPkgCapacity = 50;
-        bag.stPkgInfo.dwSelectedHeroSeq = 1;
         role.stPlayerNewPkgBlob.szData = Packed(bag);
         role.stPlayerNewPkgBlob.iLen = role.stPlayerNewPkgBlob.szData.Length;
         return reply;
