@@ -21,6 +21,9 @@ public class GameDebugView : MonoBehaviour {
     }
 
     void OnGUI() {
+        if (isShowDebug) {
+            windowRect = GUI.Window(windowID, windowRect, WindowFunc, "Debug");
+        }
     }
 
     void WindowFunc(int id) {

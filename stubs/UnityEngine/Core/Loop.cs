@@ -33,7 +33,7 @@ namespace UnityEngine
         const float MaximumDeltaTime = 0.3333333f;
 
         // Runs one frame of deltaTime real seconds: Start, FixedUpdate, Update, Invoke timers, coroutines,
-        // LateUpdate, end of frame, then the destruction of what Destroy marked.
+        // LateUpdate, OnGUI, end of frame, then the destruction of what Destroy marked.
         public static void Frame(float deltaTime)
         {
             Time.frameCount++;
@@ -67,6 +67,9 @@ namespace UnityEngine
             }
             ResumeCoroutines(Coroutine.Wait.NextFrame);
             ForEachRunning("LateUpdate");
+            GUI.BeginFrame();
+            ForEachRunning("OnGUI");
+            GUI.EndFrame();
             ResumeCoroutines(Coroutine.Wait.EndOfFrame);
 
             for (int i = s_TimedDestroys.Count - 1; i >= 0; i--)

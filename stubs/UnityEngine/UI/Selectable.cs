@@ -23,7 +23,7 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] bool m_IsOn;
-        [SerializeField] internal ToggleGroup m_Group;
+        [SerializeField] internal ToggleGroup m_Group = null;
 
         public bool isOn
         {

@@ -264,6 +264,14 @@ public class GameMain : BaseSingleton<GameMain>
         }
     }
 
+    void OnGUI()
+    {
+        if (isShowDebug)
+        {
+            windowRect = GUI.Window(windowID, windowRect, id => BaseInfoDebugWindow(), "Debug");
+        }
+    }
+
     void OnApplicationQuit()
     {
         PlayerPrefs.DeleteKey("LoadAll");
