@@ -12,7 +12,7 @@ using System.Threading;
 using PKGMETA;
 using tsf4g_tdr_csharp;
 
-public class GameServer
+public partial class GameServer
 {
     public const uint Gold = 10000;
     public const uint Diamond = 100;
@@ -29,6 +29,10 @@ public class GameServer
 
     readonly TcpListener listener;
     public readonly int Port;
+    // The client keeps one send packet across its connections (dir server, then game server): the last request is kept
+    // across them too.
+    readonly Dictionary<ushort, FieldInfo> members = new Dictionary<ushort, FieldInfo>();
+    CSPkg last;
 
     public GameServer(int port = 0)
     {
@@ -61,8 +65,6 @@ public class GameServer
 
     void Serve(TcpClient client)
     {
-        var members = new Dictionary<ushort, FieldInfo>();
-        CSPkg last = null;
         using (client)
         {
             NetworkStream stream = client.GetStream();
@@ -88,12 +90,17 @@ public class GameServer
                     SCPkg answer = Answer(request, member);
                     if (answer != null)
                     {
+                        notices.Insert(0, answer);
+                    }
+                    foreach (SCPkg reply in notices)
+                    {
                         byte[] buffer = new byte[1 << 20];
-                        answer.pack(ref buffer, buffer.Length, ref used, 0);
+                        reply.pack(ref buffer, buffer.Length, ref used, 0);
                         Array.Resize(ref buffer, used);
                         buffer = plain ? buffer : Crypt(buffer, SCHeadLen, "tea_encrypt");
                         stream.Write(buffer, 0, buffer.Length);
                     }
+                    notices.Clear();
                 }
             }
             catch (IOException)
@@ -112,7 +119,7 @@ public class GameServer
         foreach (FieldInfo f in typeof(CSPkgBody).GetFields())
         {
             object value = f.GetValue(request.stBody);
-            if (value != null && (last == null || !Packed(value).AsSpan().SequenceEqual(Packed(f.GetValue(last.stBody)))))
+            if (value != null && (last == null || f.GetValue(last.stBody) == null || !Packed(value).AsSpan().SequenceEqual(Packed(f.GetValue(last.stBody)))))
             {
                 found = f;
             }
@@ -145,16 +152,41 @@ public class GameServer
         switch (id)
         {
             case (ushort)MessageLogin.DIR_GET_THIRD_LOGIN_ADDR_REQ:
-                answer.stBody.stDirLoginRsp.szURL = Encoding.UTF8.GetBytes("tcp://127.0.0.1:" + Port + "?zone=1");
+                answer.stBody.stDirLoginRsp = new SC_PKG_DIR_LOGIN_RSP { szURL = Encoding.UTF8.GetBytes("tcp://127.0.0.1:" + Port + "?zone=1") };
                 break;
             case MSGID.MSG_ACCOUNT_LOGIN:
                 answer.stBody.stAccountLoginRsp.ullUin = Uin(request.stBody.stAccountLoginReq.szAccountName);
                 break;
             case MSGID.MSG_ROLE_LOGIN:
-                answer.stBody.stRoleLoginRsp = RoleLogin(request.stBody.stRoleLoginReq.ullUin);
+                current = request.stBody.stRoleLoginReq.ullUin;
+                answer.stBody.stRoleLoginRsp = RoleLogin(current);
+                SignNotice();
+                break;
+            case 1140:
+                answer.stBody.stDailySignRsp = Sign();
+                break;
+            case (ushort)CS_Item.CS_PKG_HP_DEL_REQ:
+                answer.stBody.stHPDelRsp = SpendStamina(request.stBody.stHPDelReq.iHPDelNum);
+                break;
+            case (ushort)CS_Item.CS_PKG_HP_QUERY_REQ:
+                answer.stBody.stHPQueryRSP = new SC_PKG_HP_QUERY_RSP { iHPLeft = RoleOf(request.stBody.stHPQueryReq.ullUin).Stamina };
+                break;
+            case MSGID.MSG_ADD_FRIEND_REQ:
+                answer.stBody.stAddFriendRsp = AddFriend(request.stBody.stAddFriendReq.szAddedName);
+                break;
+            case MSGID.MSG_GET_FRIEND_LIST_REQ:
+                answer.stBody.stGetFriendInfoRsq = FriendList();
+                break;
+            case (ushort)CS_Item.CS_PKG_SEND_MAIL_REQ:
+                SendMail(request.stBody.stAddMailReq);
+                answer.stBody.stAddMailRsp = new SC_PKG_ADD_MAIL_RSP();
+                break;
+            case (ushort)CS_Item.CS_PKG_GET_MAIL_ALL_REQ:
+                answer.stBody.stGetMailAllRsp = MailBox(request.stBody.stGetMailAllReq.ullUin);
                 break;
             case MSGID.MSG_HEART_BEAT:
                 answer.stHead.wMsgID = id;
+                answer.stBody.stHeartBeat = new SC_PKG_HEARTBEAT();
                 break;
             case MSGID.CS_PKG_ID_TASK_LIST_REQ:
                 answer.stHead.wMsgID = MSGID.SC_PKG_ID_TASK_LIST_NOTIFY;
@@ -240,7 +272,7 @@ public class GameServer
         return null;
     }
 
-    static COMMON_PKG_ROLE_LOGIN_RSP RoleLogin(ulong uin)
+    COMMON_PKG_ROLE_LOGIN_RSP RoleLogin(ulong uin)
     {
         var reply = new COMMON_PKG_ROLE_LOGIN_RSP();
         reply.stServerTime.llSec = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -248,12 +280,13 @@ public class GameServer
         role.stBaseInfo.bLevel = 1;
 
         var info = new DT_ROLE_INFO { dwGold = Gold, dwDiamond = Diamond };
-        info.stHP.dwHPValue = 30;
+        info.stHP.dwHPValue = (uint)RoleOf(uin).Stamina;
         role.stRoleInfoBlob.szData = Packed(info);
         role.stRoleInfoBlob.iLen = role.stRoleInfoBlob.szData.Length;
-        role.stMiscInfoBlob.szData = Packed(new DT_MISC_INFO());
+        // A new role that has seen the opening movie (tutorial RESET_MAP, 34): the login goes on to the menu.
+        role.stMiscInfoBlob.szData = Packed(new DT_MISC_INFO { ullTutorialRecordBmp = 1UL << 34 });
         role.stMiscInfoBlob.iLen = role.stMiscInfoBlob.szData.Length;
-        var share = new DT_PLAYER_SHARE_DATA { ullUin = uin, szName = Encoding.UTF8.GetBytes("Knight\0"), szPic = new byte[] { 0 } };
+        DT_PLAYER_SHARE_DATA share = Share(uin, "Knight");
         role.stShareDataBlob.szData = Packed(share);
         role.stShareDataBlob.iLen = role.stShareDataBlob.szData.Length;
 
@@ -264,6 +297,21 @@ public class GameServer
         bag.astHeroList[0].iLevel = 1;
         bag.stPkgInfo.dwPkgCapacity = 50;
         bag.stPkgInfo.dwSelectedHeroSeq = 1;
+        bag.dwPkgWeaponNum = 1;
+        bag.astWeaponList[0].dwId = 1;
+        bag.astWeaponList[0].dwSeq = 2;
+        bag.astWeaponList[0].iLevel = 1;
+        bag.stPkgInfo.dwSelectedWeaponSeq = 2;
+        bag.dwPkgMountNum = 1;
+        bag.astMountList[0].dwId = 1;
+        bag.astMountList[0].dwSeq = 3;
+        bag.astMountList[0].iLevel = 1;
+        bag.stPkgInfo.dwSelectedMountSeq = 3;
+        bag.dwPkgTrinketNum = 1;
+        bag.astTrinketList[0].dwId = 1;
+        bag.astTrinketList[0].dwSeq = 4;
+        bag.astTrinketList[0].iLevel = 1;
+        bag.stPkgInfo.dwSelectedTrinketSeq = 4;
         role.stPlayerNewPkgBlob.szData = Packed(bag);
         role.stPlayerNewPkgBlob.iLen = role.stPlayerNewPkgBlob.szData.Length;
         return reply;
