@@ -10,7 +10,7 @@ namespace Game.Tests
     {
         // The first scene's GameMain (its audio prefab with one blank clip per SoundType, SDKManager beside it) loads the
         // tables; then the MainUI scene's canvas: the town with the children MainTownController and SwitchActor3D look up.
-        static GameObject Town()
+        internal static GameObject Town()
         {
             Loop.Reset();
             GameObject assets = new GameObject("Assets");
