@@ -83,6 +83,23 @@ namespace Game.Tests
             for (int i = 0; i < 3; i++) Loop.Frame(0.02f);
         }
 
+        // A saved game's town: LevelIn opens LevelMode, whose Entrance hands the town's actor on and loads the story level
+        // through the loading scene.
+        [Fact]
+        public void StoryLevelStartsFromTheTownsLevelMode()
+        {
+            PlayerPrefs.DeleteAll();
+            TownTests.Town();
+            PlayerPrefs.SetInt("NewGuide", 15);
+            Transform canvas = TownTests.Town().transform;
+            Tap(canvas.Find("MainTown/Buttons/LevelIn").gameObject);
+            Tap(canvas.Find("LevelMode/Entrance").gameObject);
+            Assert.Equal("LoaderScene", SceneManager.GetActiveScene().name);
+            Assert.Equal("Storylevel02-08", BaseSingletonClass<LoadingController>.Instance.sceneName);
+            Assert.Equal(LevelType.LevelIn, LocalMode.Instance.Level);
+            Assert.Equal(1005, (int)LocalMode.Instance.playerInfo.Actor);
+        }
+
         // A save past level EndlessUnlock: the town's Endless opens BattleReady with the props of the Shop rows from 70001;
         // Start without the energy EndlessConsume asks offers energy for diamonds; with it, takes it and loads an endless level.
         [Fact]
