@@ -77,6 +77,41 @@ namespace Game.Tests
             }
         }
     
+        // A PVP game's end: PVPEndGameREQ sends the player's result; a finished run that beat the opponent's score calls the
+        // success handler with the opponent's row, one that did not the failure handler.
+        [Fact]
+        public void PvpEndGameAnswerCallsTheWinOrLoseHandler()
+        {
+            Loop.Reset();
+            var server = new GameServer();
+            try
+            {
+                DataManagerWith(server);
+                PVPManager pvp = PlayerCharacters.Instance.pvpManager;
+                pvp.startGroundData = new PVPManager.StartGroundItem { id = 1 };
+                string result = null;
+                pvp.PVPChallengeSuccess += data => result = "win " + TdrHelper.ConvertTDRString(data.astPlayers[1].szAccName);
+                pvp.PVPChallengeFail += data => result = "lose " + data.astPlayers[1].dwScore;
+
+                pvp.groundDone = new PVPManager.GroundDone { isFinish = true, score = 900, fightCapacity = 500 };
+                pvp.PVPEndGameREQ();
+                Until(() => result != null);
+                Assert.Equal("win Rival1", result);
+
+                result = null;
+                pvp.groundDone = new PVPManager.GroundDone { isFinish = false, score = 900, fightCapacity = 500 };
+                pvp.PVPEndGameREQ();
+                Until(() => result != null);
+                Assert.Equal("lose 500", result);
+            }
+            finally
+            {
+                NetworkManager.Instance.CloseSocket();
+                NetworkManager.Instance.sendPkg = new PKGMETA.CSPkg();
+                server.Stop();
+            }
+        }
+
         static void Tap(GameObject go)
         {
             EventSystem.Click(go);
