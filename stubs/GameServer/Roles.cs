@@ -1,6 +1,6 @@
 // Stand-in for the game's server (not rebuilt here): what a logged-in role does is kept for its next requests (its
-// stamina, daily sign, friends and mails), and answers come from the request and that record; the sign award is the
-// day's row of the game's own table (sign/ResSignAward).
+// stamina, daily sign, friends, mails, money and pets), and answers come from the request and that record; the sign
+// award is the day's row of the game's own table (sign/ResSignAward).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -16,6 +16,10 @@ public partial class GameServer
         public DateTime SignedOn;
         public readonly List<string> Friends = new List<string>();
         public readonly List<MAIL_CELL> Mails = new List<MAIL_CELL>();
+        public uint Gold = GameServer.Gold;
+        public uint Diamond = GameServer.Diamond;
+        public uint NextSeq = 100;
+        public readonly Dictionary<uint, int> Pets = new Dictionary<uint, int>();   // seq -> pet level id
     }
 
     readonly Dictionary<ulong, Role> roles = new Dictionary<ulong, Role>();
