@@ -36,6 +36,7 @@ public partial class GameServer
     static CSPkg last;
 
     readonly TcpListener listener;
+    readonly List<TcpClient> clients = new List<TcpClient>();
     public readonly int Port;
 
     public GameServer(int port = 0)
@@ -46,9 +47,14 @@ public partial class GameServer
         new Thread(Accept) { IsBackground = true }.Start();
     }
 
+    // A stopped server takes no new connection and drops the ones it has.
     public void Stop()
     {
         listener.Stop();
+        lock (clients)
+        {
+            clients.ForEach(c => c.Close());
+        }
     }
 
     void Accept()
@@ -58,6 +64,10 @@ public partial class GameServer
             while (true)
             {
                 TcpClient client = listener.AcceptTcpClient();
+                lock (clients)
+                {
+                    clients.Add(client);
+                }
                 new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }
@@ -190,6 +200,9 @@ public partial class GameServer
                 break;
             case (ushort)CS_Item.CS_PKG_GET_MAIL_ALL_REQ:
                 answer.stBody.stGetMailAllRsp = MailBox(request.stBody.stGetMailAllReq.ullUin);
+                break;
+            case (ushort)CS_Item.CS_PKG_FETCH_MAIL_REQ:
+                answer.stBody.stFetchMailRsp = FetchMail(request.stBody.stFetchMailReq);
                 break;
             case MSGID.MSG_HEART_BEAT:
                 answer.stHead.wMsgID = id;
@@ -371,6 +384,7 @@ public partial class GameServer
 
         var info = new DT_ROLE_INFO { dwGold = RoleOf(uin).Gold, dwDiamond = RoleOf(uin).Diamond };
         info.stHP.dwHPValue = (uint)RoleOf(uin).Stamina;
+        info.stHP.dwRecoverTimePoint = (uint)reply.stServerTime.llSec;   // stamina counted as of now
         role.stRoleInfoBlob.szData = Packed(info);
         role.stRoleInfoBlob.iLen = role.stRoleInfoBlob.szData.Length;
         // A new role that has seen the opening movie (tutorial RESET_MAP, 34): the login goes on to the menu.

@@ -174,6 +174,28 @@ public partial class GameServer
         return reply;
     }
 
+    // Taking a mail out of the box hands the role what it carries (a friend's stamina).
+    SC_PKG_FETCH_MAIL_RSP FetchMail(CS_PKG_FETCH_MAIL_REQ fetch)
+    {
+        var reply = new SC_PKG_FETCH_MAIL_RSP { dwMailId = fetch.dwMailId, dwType = fetch.dwType, dwCurGold = Gold, dwCurDiamond = Diamond };
+        Role role = RoleOf(fetch.ullUin);
+        MAIL_CELL mail = role.Mails.Find(m => m.dwMailId == fetch.dwMailId);
+        if (mail == null)
+        {
+            reply.iRet = (int)ERROR_CODE.ERR_BAG_ITEM_NOT_FOUND;
+        }
+        else
+        {
+            role.Mails.Remove(mail);
+            if (mail.stAcsItem.dwType == (uint)ITEM_TYPE.ITEM_TYPE_HP)
+            {
+                role.Stamina += (int)mail.stAcsItem.stItem.stCommon.dwItemNum;
+            }
+        }
+        reply.dwCurHp = (uint)role.Stamina;
+        return reply;
+    }
+
     static string Text(byte[] bytes)
     {
         return Encoding.UTF8.GetString(bytes).TrimEnd('\0');

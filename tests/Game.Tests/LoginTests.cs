@@ -81,6 +81,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStoppedServerBringsTheOfflineTip()
+        {
+            LogInWithQQ();
+            var tips = new System.Collections.Generic.List<string>();
+            Action<object> show = a => tips.Add(((TipsWindow.TipWindowArgs)a).title);
+            EventManager.RegisterHandler("INIT_TIPSWINDOW", show);
+            try
+            {
+                server.Stop();
+                string offline = NetworkManager.Instance.networkInfo[NetworkState.DisConnectState];
+                Assert.True(Wait(() => tips.Contains(offline)), string.Join(", ", tips));
+            }
+            finally
+            {
+                EventManager.RemoveHandler("INIT_TIPSWINDOW", show);
+            }
+        }
+
+        [Fact]
         public void MailListShowsTheMailSentToTheRole()
         {
             LogInWithQQ();
@@ -96,6 +115,11 @@ namespace Game.Tests
             Assert.Empty(mail.sysMails);
             Assert.Equal(1u, cell.itemNum);
             Assert.Equal("button_icon_mati", cell.iconName);
+
+            int stamina = PlayerCharacters.Instance.stamina.StaminaData;
+            mail.SendGetMailREQ(cell.mailId);
+            Assert.True(Wait(() => mail.friendMails.Count == 0));
+            Assert.Equal(stamina + 1, PlayerCharacters.Instance.stamina.StaminaData);
         }
 
         [Fact]
