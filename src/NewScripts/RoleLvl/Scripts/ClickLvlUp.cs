@@ -38,7 +38,8 @@ namespace UIRole
 
         void UpMax(GameObject go)
         {
-            RoleLevelDefine levelDefine = RoleLevelConfigHelper.Instance.Get(RoleLvlManager.Instance.GetRoleLvlID(RoleLvlManager.Instance.GetRoleId()).ToString());
+            int roleLvlId = RoleLvlManager.Instance.GetRoleLvlID(RoleLvlManager.Instance.GetRoleId());
+            RoleLevelDefine levelDefine = RoleLevelConfigHelper.Instance.Get(roleLvlId.ToString());
             ShopController.CheckBuy(null, levelDefine.CostMax, (ConsumeType)levelDefine.CostMaxType, () =>
             {
                 RoleLvlManager.Instance.SaveRoleLvlID(RoleLvlManager.Instance.GetMaxLevelId());
