@@ -1,0 +1,189 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LevelTests
+    {
+        // A story level's objects as its scene holds them (the level's singletons, the player with its scripts and
+        // inspector values, a Soldier, the goal zone and the settlement), the town's choice of actor and weapon handed
+        // on (as MainTownController.SetData does); the player dresses itself from Resources in its Start.
+        static MainCharacter Level()
+        {
+            ConfigTests.LoadConfig();
+            LocalMode.PlayerInfo info = LocalMode.Instance.playerInfo = new LocalMode.PlayerInfo();
+            info.Actor = (LocalMode.ActorType)1005;
+            info.WeaponID = 10051;
+            info.HP = 700;
+            info.LevelID = 10001;
+            LocalMode.Instance.Level = LevelType.LevelIn;
+
+            var sys = new GameObject("GameSystem");
+            sys.SetActive(false);
+            sys.AddComponent<GameConfig>();
+            sys.AddComponent<GameInput>();
+            sys.AddComponent<GameData>();
+            sys.AddComponent<CharacterCustomizationManager>();
+            sys.AddComponent<LevelManager>().mode = LevelManager.LevelMode.StoryMode;
+            sys.AddComponent<LevelStateMachine>();
+            var pool = sys.AddComponent<GenericObjectPool>();
+            sys.AddComponent<BulletObjectPool>().pool = pool;
+            var particles = sys.AddComponent<ParticleManager>();
+            particles.pool = pool;
+            sys.SetActive(true);
+            new GameObject("AudioManager").AddComponent<AudioManager>().music = new GameObject("Music").AddComponent<AudioSource>();
+            var fx = new GameObject("ScreenEffect");
+            fx.SetActive(false);
+            fx.AddComponent<ScreenEffectManager>().effects = new[] { Child(fx, "FadeInScreen") };
+            fx.SetActive(true);
+            new GameObject("BattleUI").AddComponent<BattleUIPackage>();
+            var audio = new GameObject("AudioObj");
+            audio.SetActive(false);
+            audio.AddComponent<AudioController>().clips = System.Array.ConvertAll(System.Enum.GetNames(typeof(AudioController.SoundType)), n => new AudioClip { name = n });
+            audio.SetActive(true);
+            new GameObject("PropSystem").AddComponent<PropSystem>();
+
+            var player = new GameObject("MainCharacter");
+            player.SetActive(false);
+            player.tag = "Player";
+            player.AddComponent<CharacterController>();
+            player.AddComponent<Rigidbody>();
+            player.AddComponent<BoxCollider>();
+            var knight = Child(player, "Knight").AddComponent<Knight>();
+            knight.attackAnimationSpeedRange = new Vector2(0.5f, 3f);
+            knight.comboFadeoutTimeRange = new Vector2(0.1f, 0.3f);
+            var boost = Child(player, "BoostController");
+            boost.AddComponent<BoxCollider>();
+            var bc = boost.AddComponent<BoostController>();
+            bc.runContainer = Child(boost, "RunContainer").transform;
+            for (int i = 0; i < 5; i++) Child(bc.runContainer.gameObject, "RunFx" + i).AddComponent<ParticleSystem>();
+            bc.shifts = new[] { new BoostController.ShiftData { speedRange = new Vector2(0, 5), fx = Particles(boost, "Fx0") }, new BoostController.ShiftData { speedRange = new Vector2(5, 10) } };
+            bc.initialSpeed = 4;
+            Child(player, "Countdown").AddComponent<CountdownController>();
+            Child(player, "SkillController").AddComponent<SkillController>().configs = new[] { new SkillController.SkillConfig { name = "XiaoQingSkill", statusName = "SkillStatus" } };
+            var cc = Child(player, "Customization").AddComponent<CustomizationController>();
+            var counter = Child(player, "Counter");
+            counter.AddComponent<BoxCollider>();
+            var counterTime = Child(player, "CounterTime");
+            counterTime.AddComponent<SphereCollider>();
+            var mc = player.AddComponent<MainCharacter>();
+            mc.knight = knight;
+            mc.rootAnimator = Child(player, "Root").AddComponent<Animator>();
+            mc.counterTimeController = Child(counterTime, "SlowMotion").AddComponent<SlowMotionController>();
+            mc.itemEffectController = Child(player, "ItemEffects").AddComponent<ItemEffectController>();
+            var pet = Child(player, "Pet");
+            pet.SetActive(false);
+            mc.petController = pet.AddComponent<PetController>();
+            foreach (string n in new[] { "defaultNode", "jumpNode", "boostNode", "hurtNode", "petNode" })
+                typeof(PetController).GetField(n).SetValue(mc.petController, Child(pet, n).transform);
+            pet.SetActive(true);
+            mc.jumpData.jumpSpeedCurve = new AnimationCurve { keys = new[] { new Keyframe { time = 0, value = 1 }, new Keyframe { time = 1, value = 0 } } };
+            mc.jumpData.jumpSpeedScale = 10;
+            mc.jumpData.boltAttackBox = Child(player, "BoltAttackBox").AddComponent<AttackBox>();
+            mc.dashData.attackBox = Child(player, "DashAttackBox").AddComponent<ContinuousAttack>();
+            mc.invincibleStatusData.attackBox = Child(player, "InvincibleAttackBox").AddComponent<AttackBox>();
+            mc.customizationController = cc;
+            mc.enableMove = true;
+            cc.mainCharacter = mc;
+            cc.knight = knight;
+            cc.knightMount = Child(player, "KnightMount").transform;
+            cc.horseMount = Child(player, "HorseMount").transform;
+            cc.fxMount = Child(player, "FxMount").transform;
+            knight.mainCharacter = mc;
+            knight.counterController = counter.AddComponent<CounterController>();
+            knight.counterController.mainCharacter = mc;
+            bc.mainCharacter = mc;
+            player.SetActive(true);
+            Loop.Frame(0.05f);
+            return mc;
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        static GameObject Particles(GameObject parent, string name)
+        {
+            var go = Child(parent, name);
+            go.AddComponent<ParticleSystem>();
+            return go;
+        }
+
+        static void Seconds(float s)
+        {
+            for (float t = 0; t < s; t += 0.05f) Loop.Frame(0.05f);
+        }
+
+        // The player dressed from the town's choice runs forward; Attack starts the knight's combo, Jump lifts it into
+        // the jump, and the props the prop system offers apply their effects for their time.
+        [Fact]
+        public void PlayerRunsAttacksJumpsAndUsesProps()
+        {
+            MainCharacter mc = Level();
+            Assert.Equal("1005", mc.customizationController.knightPrefabName);
+            Assert.Equal("10051", mc.customizationController.weaponPrefabName);
+            float x0 = mc.transform.position.x;
+            Seconds(1);
+            Assert.Equal("MoveState", mc.CurrentStateName);
+            Assert.True(mc.transform.position.x > x0);
+
+            GameInput.GetInstance().OnAttackKeyPressed();
+            Loop.Frame(0.05f);
+            Loop.Frame(0.05f);
+            Assert.StartsWith("AttackState", mc.knight.CurrentStateName);
+
+            GameInput.GetInstance().OnJumpKeyPressed();
+            for (int i = 0; i < 3; i++) Loop.Frame(0.05f);
+            Assert.Equal("JumpState", mc.CurrentStateName);
+
+            PropSystem.Instance.NormalItem("Shield");
+            Loop.Frame(0.05f);
+            Assert.NotNull(Object.FindObjectOfType<ShieldItemEffect>());
+            PropSystem.Instance.Alchemy();
+            Seconds(2);
+            Assert.True(GameObject.Find("Coin(Clone)") != null || GameData.GetInstance().CoinNumber > 0);
+            Seconds(7);
+            Assert.Null(Object.FindObjectOfType<ShieldItemEffect>());
+        }
+
+        // A Soldier at the player's side takes the dressed player's weapon hits during its combo (the weapon collider
+        // on, as the attack clip's event turns it on) until it dies; the level's statistics count the kill.
+        [Fact]
+        public void SoldierFallsToThePlayersWeapon()
+        {
+            MainCharacter mc = Level();
+            var go = new GameObject("Soldier");
+            go.SetActive(false);
+            go.transform.position = mc.customizationController.CurrentWeaponCustomization.weapon.transform.position;
+            go.AddComponent<Rigidbody>();
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<CharacterController>();
+            go.AddComponent<EnemyEquipment>().baseHp = 30;
+            var soldier = go.AddComponent<Soldier>();
+            soldier.enemyID = BaseEnemy.EnemyID.Soldier;
+            soldier.animator = Child(go, "Model").AddComponent<Animator>();
+            soldier.animatorStateController = soldier.animator.gameObject.AddComponent<AnimatorStateController>();
+            soldier.weapon = Child(go, "Spear").AddComponent<EnemyWeapon>();
+            soldier.weapon.gameObject.AddComponent<BoxCollider>();
+            soldier.normalWrecks = new[] { new GameObject("Wreck") };
+            go.SetActive(true);
+            Loop.Frame(0.05f);
+            Assert.False(soldier.IsDead);
+
+            for (int i = 0; i < 30 && !soldier.IsDead; i++)
+            {
+                mc.customizationController.CurrentWeaponCustomization.weapon.transform.position = go.transform.position;
+                GameInput.GetInstance().OnAttackKeyPressed();
+                Loop.Frame(0.05f);
+                Loop.Frame(0.05f);
+                mc.knight.EnableWeaponCollider();
+                Seconds(0.6f);
+            }
+            Assert.True(soldier.IsDead, "hp " + soldier.HP + " knight " + mc.knight.CurrentStateName);
+            Assert.Equal(1, GameData.GetInstance().EnemyKillStatistic[BaseEnemy.EnemyID.Soldier].count);
+        }
+    }
+}
