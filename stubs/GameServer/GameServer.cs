@@ -9,13 +9,16 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using OvRes;
 using PKGMETA;
 using tsf4g_tdr_csharp;
 
-public class GameServer
+public partial class GameServer
 {
     public const uint Gold = 10000;
     public const uint Diamond = 100;
+    const ushort PetBuyReq = 1208;
+    const ushort PetBuyRsp = 1214;
     const int CSHeadLen = 9;
     const int SCHeadLen = 7;
 
@@ -27,12 +30,13 @@ public class GameServer
         { "stChestOpenReq", "stChestOpenNewRsp" },
     };
 
+    // The client keeps one send packet for the whole process (NetworkManager.sendPkg), across its connections (dir server,
+    // then game server) and the servers it meets: the last request, and each message's body member, are kept across them too.
+    static readonly Dictionary<ushort, FieldInfo> members = new Dictionary<ushort, FieldInfo>();
+    static CSPkg last;
+
     readonly TcpListener listener;
     public readonly int Port;
-    // The client keeps one send packet across its connections (dir server, then game server): the last request is kept
-    // across them too.
-    readonly Dictionary<ushort, FieldInfo> members = new Dictionary<ushort, FieldInfo>();
-    CSPkg last;
 
     public GameServer(int port = 0)
     {
@@ -90,12 +94,17 @@ public class GameServer
                     SCPkg answer = Answer(request, member);
                     if (answer != null)
                     {
+                        notices.Insert(0, answer);
+                    }
+                    foreach (SCPkg reply in notices)
+                    {
                         byte[] buffer = new byte[1 << 20];
-                        answer.pack(ref buffer, buffer.Length, ref used, 0);
+                        reply.pack(ref buffer, buffer.Length, ref used, 0);
                         Array.Resize(ref buffer, used);
                         buffer = plain ? buffer : Crypt(buffer, SCHeadLen, "tea_encrypt");
                         stream.Write(buffer, 0, buffer.Length);
                     }
+                    notices.Clear();
                 }
             }
             catch (IOException)
@@ -153,10 +162,35 @@ public class GameServer
                 answer.stBody.stAccountLoginRsp.ullUin = Uin(request.stBody.stAccountLoginReq.szAccountName);
                 break;
             case MSGID.MSG_ROLE_LOGIN:
-                answer.stBody.stRoleLoginRsp = RoleLogin(request.stBody.stRoleLoginReq.ullUin);
+                current = request.stBody.stRoleLoginReq.ullUin;
+                answer.stBody.stRoleLoginRsp = RoleLogin(current);
+                SignNotice();
+                break;
+            case 1140:
+                answer.stBody.stDailySignRsp = Sign();
+                break;
+            case (ushort)CS_Item.CS_PKG_HP_DEL_REQ:
+                answer.stBody.stHPDelRsp = SpendStamina(request.stBody.stHPDelReq.iHPDelNum);
+                break;
+            case (ushort)CS_Item.CS_PKG_HP_QUERY_REQ:
+                answer.stBody.stHPQueryRSP = new SC_PKG_HP_QUERY_RSP { iHPLeft = RoleOf(request.stBody.stHPQueryReq.ullUin).Stamina };
+                break;
+            case MSGID.MSG_ADD_FRIEND_REQ:
+                answer.stBody.stAddFriendRsp = AddFriend(request.stBody.stAddFriendReq.szAddedName);
+                break;
+            case MSGID.MSG_GET_FRIEND_LIST_REQ:
+                answer.stBody.stGetFriendInfoRsq = FriendList();
+                break;
+            case (ushort)CS_Item.CS_PKG_SEND_MAIL_REQ:
+                SendMail(request.stBody.stAddMailReq);
+                answer.stBody.stAddMailRsp = new SC_PKG_ADD_MAIL_RSP();
+                break;
+            case (ushort)CS_Item.CS_PKG_GET_MAIL_ALL_REQ:
+                answer.stBody.stGetMailAllRsp = MailBox(request.stBody.stGetMailAllReq.ullUin);
                 break;
             case MSGID.MSG_HEART_BEAT:
                 answer.stHead.wMsgID = id;
+                answer.stBody.stHeartBeat = new SC_PKG_HEARTBEAT();
                 break;
             case MSGID.CS_PKG_ID_TASK_LIST_REQ:
                 answer.stHead.wMsgID = MSGID.SC_PKG_ID_TASK_LIST_NOTIFY;
@@ -166,6 +200,13 @@ public class GameServer
             case (ushort)CS_MSG_ID.C_S_BUY_MONTHLY_DIAMOND_REQ:
                 // Payment: no charge is ever made here, so the answer is always "not paid".
                 answerMember.FieldType.GetField("iRet").SetValue(answerMember.GetValue(answer.stBody), (int)ERROR_CODE.SVRET_ERROR);
+                break;
+            case PetBuyReq:
+                answer.stHead.wMsgID = PetBuyRsp;
+                answer.stBody.stMarketShopBuyRspNew = BuyPet(request.stBody.stMarketShopBuyReq, Current);
+                break;
+            case (ushort)MESSAGE_ID.ID_CS_PKG_ITEM_SELL_REQ:
+                answer.stBody.stItemSellRsp = Sell(request.stBody.stItemSellReq, Current);
                 break;
             case (ushort)NetworkManager.C_MESSID.PVPStartMatchREQ:
                 answer.stBody.stPvpStartMatchRsp.szPeerName = Opponent(request.stBody.stPvpStartMatchReq.bType);
@@ -206,6 +247,82 @@ public class GameServer
         }
     }
 
+    // The pet house's purchase (PetItemManager): the market row's price is paid from the role's money, the pet joins it.
+    static SC_PKG_MARKET_SHOP_BUY_NEW_RSP BuyPet(CS_PKG_MARKET_SHOP_BUY_REQ request, Role role)
+    {
+        var reply = new SC_PKG_MARKET_SHOP_BUY_NEW_RSP();
+        ResBussinessMarket row = Row<ResBussinessMarket>("shop/ResBussinessMarket", (int)request.dwShopId);
+        if (row == null || row.dwItemID != request.dwItemId)
+        {
+            reply.iRet = (int)ERROR_CODE.SVRET_ERROR;
+        }
+        else if (row.dwDiamondPrice > role.Diamond)
+        {
+            reply.iRet = -34;
+        }
+        else if (row.dwPrice > role.Gold)
+        {
+            reply.iRet = -33;
+        }
+        else
+        {
+            role.Diamond -= row.dwDiamondPrice;
+            role.Gold -= row.dwPrice;
+            uint seq = role.NextSeq++;
+            role.Pets[seq] = (int)row.dwItemID;
+            reply.astItemList[0].iId = (int)row.dwItemID;
+            reply.astItemList[0].dwSeq = seq;
+        }
+        reply.dwCurGold = role.Gold;
+        reply.dwCurDiamond = role.Diamond;
+        return reply;
+    }
+
+    // Items sold from the bag: each must be one of the role's pets; the gold is their levels' sell prices.
+    static SC_PKG_ITEM_SELL_RSP Sell(CS_PKG_ITEM_SELL_REQ request, Role role)
+    {
+        var reply = new SC_PKG_ITEM_SELL_RSP();
+        uint gold = 0;
+        for (int i = 0; i < request.dwCount; i++)
+        {
+            int level;
+            if (!role.Pets.TryGetValue(request.astItemIdList[i].dwSeq, out level))
+            {
+                reply.iRet = (int)ERROR_CODE.SVRET_ERROR;
+                return reply;
+            }
+            gold += Row<ResPetLevel>("Growth/ResPetLevel", level).dwSellPrice;
+        }
+        for (int i = 0; i < request.dwCount; i++)
+        {
+            role.Pets.Remove(request.astItemIdList[i].dwSeq);
+        }
+        role.Gold += gold;
+        reply.dwGold = gold;
+        return reply;
+    }
+
+    // A row of one of the game's resource tables (the server's own copy of the tables the client holds, read on the
+    // server's thread, not through the engine): after the 140-byte head, fixed-size rows keyed by their first int.
+    static T Row<T>(string table, int key) where T : class, tsf4g_csharp_interface, new()
+    {
+        byte[] data = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", table + ".bytes"));
+        int size = BitConverter.ToInt32(data, 8);
+        for (int at = 140; at + size <= data.Length; at += size)
+        {
+            if (BitConverter.ToInt32(data, at) == key)
+            {
+                byte[] row = new byte[size];
+                Array.Copy(data, at, row, 0, size);
+                var found = new T();
+                int used = 0;
+                found.load(ref row, size, ref used);
+                return found;
+            }
+        }
+        return null;
+    }
+
     // PVP: the opponent matched on the ground the request names.
     static byte[] Opponent(byte ground)
     {
@@ -242,21 +359,21 @@ public class GameServer
         return null;
     }
 
-    static COMMON_PKG_ROLE_LOGIN_RSP RoleLogin(ulong uin)
+    COMMON_PKG_ROLE_LOGIN_RSP RoleLogin(ulong uin)
     {
         var reply = new COMMON_PKG_ROLE_LOGIN_RSP();
         reply.stServerTime.llSec = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         DT_WHOLE_ROLE_DATA role = reply.stRspData.stWholeRoleData;
         role.stBaseInfo.bLevel = 1;
 
-        var info = new DT_ROLE_INFO { dwGold = Gold, dwDiamond = Diamond };
-        info.stHP.dwHPValue = 30;
+        var info = new DT_ROLE_INFO { dwGold = RoleOf(uin).Gold, dwDiamond = RoleOf(uin).Diamond };
+        info.stHP.dwHPValue = (uint)RoleOf(uin).Stamina;
         role.stRoleInfoBlob.szData = Packed(info);
         role.stRoleInfoBlob.iLen = role.stRoleInfoBlob.szData.Length;
         // A new role that has seen the opening movie (tutorial RESET_MAP, 34): the login goes on to the menu.
         role.stMiscInfoBlob.szData = Packed(new DT_MISC_INFO { ullTutorialRecordBmp = 1UL << 34 });
         role.stMiscInfoBlob.iLen = role.stMiscInfoBlob.szData.Length;
-        var share = new DT_PLAYER_SHARE_DATA { ullUin = uin, szName = Encoding.UTF8.GetBytes("Knight\0"), szPic = new byte[] { 0 } };
+        DT_PLAYER_SHARE_DATA share = Share(uin, "Knight");
         role.stShareDataBlob.szData = Packed(share);
         role.stShareDataBlob.iLen = role.stShareDataBlob.szData.Length;
 
@@ -282,6 +399,14 @@ public class GameServer
         bag.astTrinketList[0].dwSeq = 4;
         bag.astTrinketList[0].iLevel = 1;
         bag.stPkgInfo.dwSelectedTrinketSeq = 4;
+        bag.dwPkgPetNum = 2;                        // two cats: pet 1 at its first level (ResPetLevel 1)
+        for (uint i = 0; i < bag.dwPkgPetNum; i++)
+        {
+            bag.astPetList[i].dwId = 1;
+            bag.astPetList[i].iLevel = 1;
+            bag.astPetList[i].dwSeq = 5 + i;
+            RoleOf(uin).Pets[5 + i] = 1;
+        }
         role.stPlayerNewPkgBlob.szData = Packed(bag);
         role.stPlayerNewPkgBlob.iLen = role.stPlayerNewPkgBlob.szData.Length;
         return reply;
