@@ -191,6 +191,10 @@ public partial class GameServer
             case MSGID.MSG_GET_FRIEND_LIST_REQ:
                 answer.stBody.stGetFriendInfoRsq = FriendList();
                 break;
+            case MSGID.MSG_ROLE_INFO_REQ:
+                answer.stHead.wMsgID = MSGID.MSG_SHAREDATA_MODIFIED;
+                answer.stBody.stPlayerShareData = new SC_PKG_PLAYER_SHARE_DATA { stShareData = Share(current, Current.Name) };
+                break;
             case MSGID.MSG_UPPER_LOWER_RANKING_REQ:
                 answer.stBody.stGetEndlessRankRsp = Ranking();
                 break;

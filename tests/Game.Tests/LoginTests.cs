@@ -78,6 +78,10 @@ namespace Game.Tests
             Assert.Equal(PlatformType.QQ, signedIn.platform);
             Assert.Equal("DummyID", signedIn.openId);
             Assert.Equal(GameServer.Gold, Bag().RoleMoney);
+
+            PlayerCharacters.Instance.friendInfoUpdated = false;
+            PlayerCharacters.Instance.SendUpdateRoleInforREQ();   // its answer, the role's share data, asks for the friends again
+            Assert.True(Wait(() => PlayerCharacters.Instance.friendInfoUpdated));
         }
 
         [Fact]

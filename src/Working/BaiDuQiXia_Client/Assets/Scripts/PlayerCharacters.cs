@@ -210,6 +210,7 @@ public sealed class PlayerCharacters : IGameSettingModifier
         NetworkManager.Instance.AddMsgReceiver(PKGMETA.MSGID.MSG_FRIEND_SHARE_DATA_RSP, AddFriendReply);
         NetworkManager.Instance.AddMsgReceiver(PKGMETA.MSGID.MSG_GET_FRIEND_LIST_RSP, FriendListReply);
         NetworkManager.Instance.AddMsgReceiver(PKGMETA.MSGID.MSG_REPLACE_ROLE, ReplaceRoleReply);
+        NetworkManager.Instance.AddMsgReceiver(PKGMETA.MSGID.MSG_SHAREDATA_MODIFIED, PlayerShareDataSYNC);
 
         NetworkManager.Instance.AddMsgReceiver(PKGMETA.MSGID.MSG_SIGN_NOTIFY, DailySignNotify);
         NetworkManager.Instance.AddMsgReceiver(PKGMETA.MSGID.GET_MONTH_DIAMOND_NTF, VipNotify);
