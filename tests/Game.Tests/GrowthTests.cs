@@ -81,15 +81,20 @@ namespace Game.Tests
             Assert.Equal(3001001, SaveDataManager.Instance.GetEquipData("10051").ID);
         }
 
-        // Equip on a second weapon the player owns makes it the used one and the first one unused.
+        // A weapon the player does not own shows without its level-up and equip buttons; once owned, Equip makes it the
+        // used one and the first one unused.
         [Fact]
-        public void EquipMakesTheSelectedWeaponTheUsedOne()
+        public void EquipMakesAnOwnedWeaponTheUsedOne()
         {
             GameObject list = Open("Weapon", "WeaponList");
-            SaveDataManager.Instance.SaveEquipData(new SaveDataManager.EquipData(3001011, 0));
-
+            GameObject levelUp = list.transform.Find("Panel/LevelUp").gameObject;
             Tap(list.transform.Find("Grid_Weapon/Weapon1").gameObject);
-            Tap(list.transform.Find("Panel/LevelUp/Image_Equip").gameObject);
+            Assert.Equal("1", Text(list, "Text_Level"));
+            Assert.False(levelUp.activeSelf);
+
+            SaveDataManager.Instance.SaveEquipData(new SaveDataManager.EquipData(3001011, 0));
+            Tap(list.transform.Find("Grid_Weapon/Weapon1").gameObject);
+            Tap(levelUp.transform.Find("Image_Equip").gameObject);
 
             Assert.Equal(3001011, SaveDataManager.Instance.GetUsedEquipData(1005).ID);
             Assert.Equal(0, SaveDataManager.Instance.GetEquipData("10051").isUsed);

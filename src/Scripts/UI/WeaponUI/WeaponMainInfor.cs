@@ -14,6 +14,7 @@ public class WeaponMainInfor : BaseSingleton<WeaponMainInfor> {
     private Transform weaponShow;
     private ParticleSystem weaponEffect;
     private NextWeaponProperty nextProperty;
+    private WeaponLevelUp levelUp;
     private int selectWpId;
 
     void Awake()
@@ -26,6 +27,7 @@ public class WeaponMainInfor : BaseSingleton<WeaponMainInfor> {
         weaponShow = UITools.RecursiveSearch(transform, "WeaponShow");
         weaponEffect = UITools.RecursiveSearch(transform, "weapon_effect").GetComponent<ParticleSystem>();
         nextProperty = GetComponentInChildren<NextWeaponProperty>(true);
+        levelUp = GetComponentInChildren<WeaponLevelUp>(true);
     }
 
     void Start()
@@ -69,6 +71,8 @@ public class WeaponMainInfor : BaseSingleton<WeaponMainInfor> {
         {
             nextProperty.UpdateNextPro(wpId);
         }
+        //未拥有的武器不能升级和装备
+        levelUp.gameObject.SetActive(BaseSingleton<SaveDataManager>.Instance.GetEquipData((WeaponController.Instance.GetRoleId() * 10 + wpId).ToString()) != null);
     }
 
     /// <summary>
