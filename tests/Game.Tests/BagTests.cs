@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -44,8 +45,11 @@ namespace Game.Tests
             }
         }
 
+        // Closes once the answers still on their way have come in: the server answers in order, a heartbeat last.
         static void Close(GameServer server)
         {
+            PlayerCharacters.Instance.SendHeartBeatREQ();
+            Wait(() => PlayerCharacters.Instance.IsHeartBeatRSP);
             NetworkManager.Instance.CloseSocket();
             server.Stop();
         }
@@ -116,6 +120,90 @@ namespace Game.Tests
             {
                 Close(server);
             }
+        }
+
+        [Fact]
+        public void PetHouseListsTheOwnedAndSoldPetsAndRefusesTheLotteryWhenFull()
+        {
+            GameServer server = LogIn();
+            try
+            {
+                GameObject tutorials = new GameObject("TutorialManage");
+                tutorials.SetActive(false);
+                TutorialManage manage = tutorials.AddComponent<TutorialManage>();
+                manage.launchTutorials = new List<TutorialManage.TutorialItem>
+                {
+                    // the pet house's own tutorial step, shown in no menu here
+                    new TutorialManage.TutorialItem { itemKey = TutorialManage.TutorialDoneStep.Tutorial_25Unlock_StoryMode9, showInMenu = new List<StepEditor.MenuName>() },
+                };
+                manage.chainTutorials = new List<TutorialManage.TutorialItem>();
+                manage.otherTutorials = new List<TutorialManage.TutorialItem>();
+                manage.maskManage = Child(tutorials, "MaskManage");
+                manage.initMaskPanel = Child(tutorials, "InitMaskPanel");
+                tutorials.SetActive(true);
+                GameObject go = new GameObject("PetHouse");
+                go.SetActive(false);
+                PetHouseController house = go.AddComponent<PetHouseController>();
+                house.itemCamera = new GameObject("ItemCamera").AddComponent<Camera>();
+                house.bar = new GameObject("ScrollBar").AddComponent<UIScrollBar>();
+                house.itemMarker = Child(go, "ItemMarker").transform;
+                house.itemPrefeb = PetHouseItemPrefab();
+                var tips = new List<string>();
+                EventManager.RegisterHandler("INIT_TIPSWINDOW", new Action<object>(args => tips.Add(((TipsWindow.TipWindowArgs)args).title)));
+                go.SetActive(true);
+                Loop.Frame(0.02f);
+
+                Assert.Equal(new[] { 1, 1, 2, 3 }, house.OtherPetList.ConvertAll(p => p.ID).OrderBy(id => id));
+                Assert.Equal(4, house.GetItems().Length);
+                Assert.All(house.GetItems(), item => Assert.NotNull(item.petModelMount.GetComponentInChildren<CutePet>()));
+                house.ClickLottery();
+                Assert.Contains(Localization.Get("PetAllGet"), tips);
+            }
+            finally
+            {
+                Close(server);
+            }
+        }
+
+        // The pet house's entry its inspector names (under an inactive root, as a prefab is not in the scene): the pet
+        // models by name (Resources/Pets), the labels, sprites and the four buttons (buy, grade up, max, equip).
+        static PetHouseItem PetHouseItemPrefab()
+        {
+            GameObject assets = new GameObject("Assets");
+            assets.SetActive(false);
+            GameObject go = Child(assets, "PetHouseItem");
+            PetHouseItem item = go.AddComponent<PetHouseItem>();
+            item.petModelMount = Child(go, "ModelMount");
+            item.uitexture = go.AddComponent<UITexture>();
+            item.models = new[] { "Cat", "Mouse", "FireDragon" }.Select(n => (GameObject)Resources.Load("Pets/" + n)).ToArray();
+            item.bg = Child(go, "Bg").AddComponent<UISprite>();
+            item.selectedBg = Child(go, "SelectedBg").AddComponent<UISprite>();
+            item.selected = Child(go, "Selected");
+            item.selectFX = Child(go, "SelectFX");
+            item.petName = Child(go, "Name").AddComponent<UILabel>();
+            item.scoreBonus = Child(go, "ScoreBonus").AddComponent<UILabel>();
+            item.level = Child(go, "Level").AddComponent<UILabel>();
+            item.skillDesc = Child(go, "SkillDesc").AddComponent<UILabel>();
+            item.skillEffect = Child(go, "SkillEffect").AddComponent<UILabel>();
+            item.buttonItems = new List<PetHouseItem.ButtonItem>();
+            foreach (string name in new[] { "Buy", "GradeUp", "Max", "Equip" })
+            {
+                GameObject button = Child(go, name);
+                item.buttonItems.Add(new PetHouseItem.ButtonItem
+                {
+                    enableBtObj = Child(button, "Enable"), disableBtObj = Child(button, "Disable"),
+                    label = Child(button, "Label").AddComponent<UILabel>(), disLabel = Child(button, "DisLabel").AddComponent<UILabel>(),
+                    buttonIcon = Child(button, "Icon").AddComponent<UISprite>(),
+                });
+            }
+            return item;
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            return go;
         }
 
         [Fact]
