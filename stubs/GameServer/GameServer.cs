@@ -79,6 +79,7 @@ public partial class GameServer
 
     void Serve(TcpClient client)
     {
+        bool directory = false;
         using (client)
         {
             NetworkStream stream = client.GetStream();
@@ -89,6 +90,11 @@ public partial class GameServer
                     byte[] head = Read(stream, SCHeadLen);
                     byte[] packet = Concat(head, Read(stream, head[2] - SCHeadLen + ReadInt(head, 3)));
                     bool plain = ReadUShort(packet, 0) == (ushort)MessageLogin.DIR_GET_THIRD_LOGIN_ADDR_REQ;
+                    if (directory && !plain)
+                    {
+                        continue;   // the directory connection answers only the game host query (the client sends in plain there)
+                    }
+                    directory |= plain;
                     if (!plain)
                     {
                         packet = Crypt(packet, head[2], "tea_decrypt");

@@ -24,6 +24,15 @@ namespace Game.Tests
             return done();
         }
 
+        static void Frames(int n)
+        {
+            for (int i = 0; i < n; i++)
+            {
+                Thread.Sleep(2);
+                Loop.Frame(0.02f);
+            }
+        }
+
         // The role's bag (PlayerCharacters holds it as an internal member).
         static PlayerBag Bag()
         {
@@ -50,6 +59,7 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            Frames(100);   // the answers still on their way are read, so the next test's connection starts clean
             NetworkManager.Instance.CloseSocket();
             TencentPlatform.Instance.SignOut();
             server.Stop();
@@ -207,11 +217,7 @@ namespace Game.Tests
             Assert.Equal(gold + 1000, Bag().RoleMoney);
 
             menu.SendSignRequest();
-            for (int i = 0; i < 20; i++)
-            {
-                Thread.Sleep(5);
-                Loop.Frame(0.02f);
-            }
+            Frames(20);
             Assert.Equal(1, PlayerPrefs.GetInt("SignIndex"));
             Assert.Equal(gold + 1000, Bag().RoleMoney);
         }
