@@ -55,6 +55,54 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BagMenuShowsTheRolesCountAndAsksForAChoiceBeforeSelling()
+        {
+            GameServer server = LogIn();
+            try
+            {
+                GameObject go = new GameObject("BagMenu");
+                go.SetActive(false);
+                BagMenuController bag = go.AddComponent<BagMenuController>();
+                bag.title = Child(go, "Title").AddComponent<UILabel>();
+                bag.equipmentGroup = Group(go, "Equipment", true);
+                bag.materialGroup = Group(go, "Material", false);
+                bag.sellView = Child(go, "SellView").AddComponent<BagMenuSellView>();
+                bag.sellView.normalNode = Child(bag.sellView.gameObject, "Normal");
+                bag.sellView.sellNode = Child(bag.sellView.gameObject, "Sell");
+                bag.sellView.storageRoom = Child(bag.sellView.normalNode, "StorageRoom").AddComponent<UILabel>();
+                bag.sellView.sellCount = Child(bag.sellView.sellNode, "SellCount").AddComponent<UILabel>();
+                bag.sellView.sellGold = Child(bag.sellView.sellNode, "SellGold").AddComponent<UILabel>();
+                var tips = new List<string>();
+                EventManager.RegisterHandler("INIT_TIPSWINDOW", new Action<object>(args => tips.Add(((TipsWindow.TipWindowArgs)args).title)));
+                go.SetActive(true);
+
+                Assert.Equal("2/" + global::PlayerBag.curBagCapacity, bag.sellView.storageRoom.text);
+                bag.OnClickSellBtn();
+                Assert.True(bag.sellView.sellNode.activeSelf);
+                bag.OnClickSellBtn();
+                Assert.Contains(Localization.Get("SelectSellGoods"), tips);
+                Assert.Equal(2, Bag.equipmentBag.PetBag.petRecord.Count);
+            }
+            finally
+            {
+                Close(server);
+            }
+        }
+
+        // A tab of the bag (its inspector's group): the toggle and the scroll view with its page label and ends.
+        static BagMenuController.BagItemGroup Group(GameObject parent, string name, bool on)
+        {
+            GameObject view = Child(parent, name + "View");
+            GameObject toggle = Child(parent, name + "Toggle");
+            toggle.AddComponent<UIToggle>().value = on;
+            SimpleTabScrollView tabs = view.AddComponent<SimpleTabScrollView>();
+            tabs.lbl_count_info = Child(view, "CountInfo").AddComponent<UILabel>();
+            tabs.left_position = Child(view, "Left").transform;
+            tabs.right_position = Child(view, "Right").transform;
+            return new BagMenuController.BagItemGroup { viewNode = view.transform, simpleTabScrollView = tabs, toggle = toggle };
+        }
+
+        [Fact]
         public void SellingTwoPetsTakesThemOutAndPaysTheirPrice()
         {
             GameServer server = LogIn();
