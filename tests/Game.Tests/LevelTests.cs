@@ -42,13 +42,13 @@ namespace Game.Tests
             audio.AddComponent<AudioController>().clips = System.Array.ConvertAll(System.Enum.GetNames(typeof(AudioController.SoundType)), n => new AudioClip { name = n });
             audio.SetActive(true);
             new GameObject("PropSystem").AddComponent<PropSystem>();
+            new GameObject("SDKManager").AddComponent<SDKManager>();
 
             var player = new GameObject("MainCharacter");
             player.SetActive(false);
             player.tag = "Player";
             player.AddComponent<CharacterController>();
             player.AddComponent<Rigidbody>();
-            player.AddComponent<BoxCollider>();
             var knight = Child(player, "Knight").AddComponent<Knight>();
             knight.attackAnimationSpeedRange = new Vector2(0.5f, 3f);
             knight.comboFadeoutTimeRange = new Vector2(0.1f, 0.3f);
@@ -96,6 +96,75 @@ namespace Game.Tests
             player.SetActive(true);
             Loop.Frame(0.05f);
             return mc;
+        }
+
+        // Reaching the goal zone wins the level: the settlement's win panel shows the score and gold, the gold is saved
+        // and the level is saved complete; OK then turns to the luck draw.
+        [Fact]
+        public void GoalZoneWinsTheLevel()
+        {
+            MainCharacter mc = Level();
+            SaveDataManager.Instance.Save(100, "Gold");
+            var root = new GameObject("Settlement");
+            root.SetActive(false);
+            var level = Child(root, "Level");
+            level.SetActive(false);
+            var stars = Child(level, "StarContainer");
+            for (int i = 0; i < 3; i++)
+            {
+                var star = Child(stars, "Star" + i);
+                star.AddComponent<UISprite>();
+                Particles(star, "Fx").SetActive(false);
+            }
+            var grid = Child(level, "GridDesc");
+            for (int i = 0; i < 3; i++) Child(grid, "Desc" + i).AddComponent<UILabel>();
+            Child(level, "Bg").AddComponent<UISprite>();
+            foreach (string n in new[] { "ScoreValue", "ScoreValueAdd", "GoldValue", "GoldValueAdd" }) Child(level, n).AddComponent<UILabel>();
+            Child(level, "OkLevelButton").AddComponent<BoxCollider>();
+            foreach (string n in new[] { "LeftPK", "RightPK" })
+            {
+                var pk = Child(Child(level, n), "Package");
+                pk.SetActive(false);
+                Child(pk, "Name").AddComponent<UILabel>();
+                var rewards = Child(pk, "Grid");
+                foreach (string row in new[] { "GridOne", "GridTwo" })
+                {
+                    var rowGo = Child(rewards, row);
+                    rowGo.AddComponent<UIGrid>();
+                    var item = Child(rowGo, "Item");
+                    Child(item, "Text").AddComponent<UILabel>();
+                    Child(item, "Icon").AddComponent<UISprite>();
+                }
+                Child(pk, "Buy");
+                Child(pk, "Label_Price").AddComponent<UILabel>();
+                pk.AddComponent<PackageItemBuyToNGUI>();
+                pk.SetActive(true);
+            }
+            level.AddComponent<WinLevelController>().effect = Child(level, "Effect");
+            var endless = Child(root, "Endless");
+            endless.SetActive(false);
+            endless.AddComponent<EndlessWinController>();
+            Child(root, "LuckDraw").SetActive(false);
+            root.AddComponent<SettlementController>();
+            root.SetActive(true);
+            GameData.GetInstance().UpdateCoinScore(30, CollectableItem.ItemType.Coin_Gold);
+
+            var goal = new GameObject("GoalZone");
+            goal.transform.position = mc.transform.position;
+            goal.AddComponent<BoxCollider>().isTrigger = true;
+            goal.AddComponent<TaskGoalZone>();
+            Seconds(1);
+
+            Assert.True(level.activeInHierarchy);
+            Assert.Equal("icon_shengli", level.transform.Find("Bg").GetComponent<UISprite>().spriteName);
+            int gold = int.Parse(level.transform.Find("GoldValue").GetComponent<UILabel>().text);
+            Assert.True(gold >= 30);
+            Assert.Equal(100 + gold, SaveDataManager.Instance.Get<int>("Gold"));
+            Assert.Equal(SaveDataManager.LevelType.Complete, SaveDataManager.Instance.GetLevelData(10001).type);
+
+            UICamera.Click(level.transform.Find("OkLevelButton").gameObject);
+            Assert.False(level.activeSelf);
+            Assert.True(SettlementController.Instance.luckDraw.gameObject.activeSelf);
         }
 
         static GameObject Child(GameObject parent, string name)
