@@ -71,6 +71,7 @@ namespace Game.Tests
             mc.rootAnimator = Child(player, "Root").AddComponent<Animator>();
             mc.counterTimeController = Child(counterTime, "SlowMotion").AddComponent<SlowMotionController>();
             mc.itemEffectController = Child(player, "ItemEffects").AddComponent<ItemEffectController>();
+            mc.blockNodeController = Child(player, "BlockNode").AddComponent<NodeController>();
             var pet = Child(player, "Pet");
             pet.SetActive(false);
             mc.petController = pet.AddComponent<PetController>();
