@@ -197,6 +197,12 @@ public partial class GameServer
             case MSGID.MSG_GET_FRIEND_LIST_REQ:
                 answer.stBody.stGetFriendInfoRsq = FriendList();
                 break;
+            case 1255:
+                answer.stBody.stSetNickRsp = SetNick(request.stBody.stSetNickReq.szNick);
+                break;
+            case CS_CMD_ID.CS_CMD_TGP_ACCOUNT_BIND:
+                answer.stBody.stAccBindRsp = Bind(request.stBody.stAccBindReq.szAccName);
+                break;
             case MSGID.MSG_ROLE_INFO_REQ:
                 answer.stHead.wMsgID = MSGID.MSG_SHAREDATA_MODIFIED;
                 answer.stBody.stPlayerShareData = new SC_PKG_PLAYER_SHARE_DATA { stShareData = Share(current, Current.Name) };
@@ -392,7 +398,7 @@ public partial class GameServer
         DT_WHOLE_ROLE_DATA role = reply.stRspData.stWholeRoleData;
         role.stBaseInfo.bLevel = 1;
 
-        var info = new DT_ROLE_INFO { dwGold = RoleOf(uin).Gold, dwDiamond = RoleOf(uin).Diamond };
+        var info = new DT_ROLE_INFO { dwGold = RoleOf(uin).Gold, dwDiamond = RoleOf(uin).Diamond, bSetNickTimes = (byte)(RoleOf(uin).Named ? 1 : 0) };
         info.stHP.dwHPValue = (uint)RoleOf(uin).Stamina;
         info.stHP.dwRecoverTimePoint = (uint)reply.stServerTime.llSec;   // stamina counted as of now
         role.stRoleInfoBlob.szData = Packed(info);

@@ -12,6 +12,8 @@ public partial class GameServer
     class Role
     {
         public string Name = "Knight";
+        public bool Named;
+        public string BoundAccount;
         public int Stamina = 30;
         public int SignedDays;
         public DateTime SignedOn;
@@ -177,8 +179,8 @@ public partial class GameServer
     // Taking a mail out of the box hands the role what it carries (a friend's stamina).
     SC_PKG_FETCH_MAIL_RSP FetchMail(CS_PKG_FETCH_MAIL_REQ fetch)
     {
-        var reply = new SC_PKG_FETCH_MAIL_RSP { dwMailId = fetch.dwMailId, dwType = fetch.dwType, dwCurGold = Gold, dwCurDiamond = Diamond };
         Role role = RoleOf(fetch.ullUin);
+        var reply = new SC_PKG_FETCH_MAIL_RSP { dwMailId = fetch.dwMailId, dwType = fetch.dwType, dwCurGold = role.Gold, dwCurDiamond = role.Diamond };
         MAIL_CELL mail = role.Mails.Find(m => m.dwMailId == fetch.dwMailId);
         if (mail == null)
         {
@@ -193,6 +195,29 @@ public partial class GameServer
             }
         }
         reply.dwCurHp = (uint)role.Stamina;
+        return reply;
+    }
+
+    // The role takes the nickname asked for.
+    SC_PKG_SET_NICK_RSP SetNick(byte[] nick)
+    {
+        Current.Name = Text(nick);
+        Current.Named = true;
+        return new SC_PKG_SET_NICK_RSP();
+    }
+
+    // A role binds one account; a second bind is refused (-87, the client's "already bound").
+    SC_PKG_ACCOUNT_BIND_RSP Bind(byte[] account)
+    {
+        var reply = new SC_PKG_ACCOUNT_BIND_RSP();
+        if (Current.BoundAccount != null)
+        {
+            reply.iRet = -87;
+        }
+        else
+        {
+            Current.BoundAccount = Text(account);
+        }
         return reply;
     }
 

@@ -172,6 +172,48 @@ namespace Game.Tests
             Assert.Single(PlayerCharacters.Instance.Friends);
         }
 
+        static UIInput Input(GameObject parent, string name, string value)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            UIInput input = go.AddComponent<UIInput>();
+            input.label = new GameObject("Label").AddComponent<UILabel>();
+            input.value = value;
+            return input;
+        }
+
+        // AccountBind checks the passwords itself, then the server binds the role's account once.
+        [Fact]
+        public void AccountBindIsAnsweredOnce()
+        {
+            LogInWithQQ();
+            var p = new GameObject("AccountBindMenu");
+            AccountBind bind = p.AddComponent<AccountBind>();
+            bind.Account = Input(p, "Account", "lancelot01");
+            bind.Password = Input(p, "Password", "secret1");
+            bind.ConfirmPwd = Input(p, "ConfirmPwd", "secret2");
+            bind.Mail = Input(p, "Mail", "lancelot@example.org");
+            var tips = new System.Collections.Generic.List<string>();
+            Action<object> show = a => tips.Add(((TipsWindow.TipWindowArgs)a).title);
+            EventManager.RegisterHandler("INIT_TIPSWINDOW", show);
+            try
+            {
+                bind.OnClickBind();
+                Assert.Equal(new[] { Localization.Get("PwdErr1") }, tips);
+                bind.ConfirmPwd.value = "secret1";
+                bind.OnClickBind();
+                Assert.True(Wait(() => tips.Count == 2));
+                Assert.Equal("账号绑定成功！", tips[1]);
+                bind.OnClickBind();
+                Assert.True(Wait(() => tips.Count == 3));
+                Assert.Equal("账号已经绑定！", tips[2]);
+            }
+            finally
+            {
+                EventManager.RemoveHandler("INIT_TIPSWINDOW", show);
+            }
+        }
+
         static SignMenu SignPanel()
         {
             var p = new GameObject(SignMenu.MENU_NAME);
