@@ -77,6 +77,18 @@ public partial class GameServer
         reply.iSignedNum = role.SignedDays;
         reply.iAwardType = award.iAwardType;
         reply.iAwardNum = award.iAwardNum;
+        switch ((ITEM_TYPE)award.iAwardType)
+        {
+            case ITEM_TYPE.ITEM_TYPE_MONEY:
+                role.Gold += (uint)award.iAwardNum;
+                break;
+            case ITEM_TYPE.ITEM_TYPE_DIAMOND:
+                role.Diamond += (uint)award.iAwardNum;
+                break;
+            case ITEM_TYPE.ITEM_TYPE_STAMINA:
+                role.Stamina += award.iAwardNum;
+                break;
+        }
         return reply;
     }
 

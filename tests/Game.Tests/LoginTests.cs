@@ -262,6 +262,15 @@ namespace Game.Tests
             Frames(20);
             Assert.Equal(1, PlayerPrefs.GetInt("SignIndex"));
             Assert.Equal(gold + 1000, Bag().RoleMoney);
+
+            // Logging in again the same day: the server kept the day signed and its award.
+            Frames(100);
+            LoginLogic.Instance.ResetLoginState();
+            new GameObject("TencentLogin").AddComponent<TencentLoginMenu>().AuthenticateQQ();
+            Assert.True(Wait(() => LoginLogic.Instance.CurrentState == LoginLogic.LoginProcessState.LoginSuccess));
+            Frames(50);
+            Assert.False(PlayerCharacters.Instance.isNeedSigned);
+            Assert.Equal(gold + 1000, Bag().RoleMoney);
         }
     }
 }
