@@ -105,22 +105,25 @@ public partial class GameServer
                     {
                         continue;
                     }
-                    FieldInfo member = RequestMember(request, last, members);
-                    last = request;
-                    SCPkg answer = Answer(request, member);
-                    if (answer != null)
+                    lock (notices)   // the directory's and the game's connections are served on their own threads
                     {
-                        notices.Insert(0, answer);
+                        FieldInfo member = RequestMember(request, last, members);
+                        last = request;
+                        SCPkg answer = Answer(request, member);
+                        if (answer != null)
+                        {
+                            notices.Insert(0, answer);
+                        }
+                        foreach (SCPkg reply in notices)
+                        {
+                            byte[] buffer = new byte[1 << 20];
+                            reply.pack(ref buffer, buffer.Length, ref used, 0);
+                            Array.Resize(ref buffer, used);
+                            buffer = plain ? buffer : Crypt(buffer, SCHeadLen, "tea_encrypt");
+                            stream.Write(buffer, 0, buffer.Length);
+                        }
+                        notices.Clear();
                     }
-                    foreach (SCPkg reply in notices)
-                    {
-                        byte[] buffer = new byte[1 << 20];
-                        reply.pack(ref buffer, buffer.Length, ref used, 0);
-                        Array.Resize(ref buffer, used);
-                        buffer = plain ? buffer : Crypt(buffer, SCHeadLen, "tea_encrypt");
-                        stream.Write(buffer, 0, buffer.Length);
-                    }
-                    notices.Clear();
                 }
             }
             catch (IOException)
