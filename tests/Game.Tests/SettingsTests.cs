@@ -13,19 +13,7 @@ namespace Game.Tests
         {
             Loop.Reset();
             new GameObject("Canvas").AddComponent<Canvas>();
-            new GameObject("SDKManager").AddComponent<SDKManager>();
-            var assets = new GameObject("Assets");
-            assets.SetActive(false);
-            var audio = new GameObject("AudioObj");
-            audio.transform.SetParent(assets.transform);
-            audio.AddComponent<AudioController>().clips = new AudioClip[0];
-            var main = new GameObject("GameMain");
-            main.SetActive(false);
-            main.AddComponent<GameMain>().audioObj = audio;
-            main.SetActive(true);
-            main.AddComponent<ResourcesManager>();
-            for (int i = 0; i < 3 && UIManager.Instance == null; i++)
-                Loop.Frame(0.02f);
+            GameStart.Boot();
             GameObject view = UIManager.Instance.OpenUI("Setting");
             Loop.Frame(0.02f);
             return view;

@@ -13,19 +13,7 @@ namespace Game.Tests
             Loop.Reset();
             PlayerPrefs.DeleteAll();
             new GameObject("Canvas").AddComponent<Canvas>();
-            new GameObject("SDKManager").AddComponent<SDKManager>();
-            var assets = new GameObject("Assets");
-            assets.SetActive(false);
-            var audio = new GameObject("Audio");
-            audio.transform.SetParent(assets.transform);
-            audio.AddComponent<AudioController>().clips = new AudioClip[0];
-            var main = new GameObject("GameMain");
-            main.SetActive(false);
-            main.AddComponent<GameMain>().audioObj = audio;
-            main.SetActive(true);
-            main.AddComponent<ResourcesManager>();
-            for (int i = 0; i < 3 && UIManager.Instance == null; i++)
-                Loop.Frame(0.02f);
+            GameStart.Boot();
             SaveDataManager.Instance.Save(1000, "Gold");
             SaveDataManager.Instance.Save(50, "Diamond");
             SaveDataManager.Instance.Save(30, "Energy");

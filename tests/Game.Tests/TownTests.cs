@@ -13,19 +13,7 @@ namespace Game.Tests
         internal static GameObject Town()
         {
             Loop.Reset();
-            GameObject assets = new GameObject("Assets");
-            assets.SetActive(false);
-            GameObject audioObj = Child(assets, "AudioObj");
-            var clips = new System.Collections.Generic.List<AudioClip>();
-            foreach (string type in Enum.GetNames(typeof(AudioController.SoundType))) clips.Add(new AudioClip { name = type });
-            audioObj.AddComponent<AudioController>().clips = clips.ToArray();
-            var main = new GameObject("GameMain");
-            main.SetActive(false);
-            main.AddComponent<GameMain>().audioObj = audioObj;
-            main.AddComponent<SDKManager>();
-            main.SetActive(true);
-            main.AddComponent<ResourcesManager>();
-            for (int i = 0; i < 5 && UIManager.Instance == null; i++) Loop.Frame(0.02f);
+            GameStart.Boot();
 
             GameObject canvas = new GameObject("Canvas");
             canvas.AddComponent<Canvas>();

@@ -16,14 +16,7 @@ namespace Game.Tests
             Loop.Reset();
             PlayerPrefs.DeleteAll();
             new GameObject("Canvas").AddComponent<Canvas>();
-            new GameObject("SDKManager").AddComponent<SDKManager>();
-            var main = new GameObject("GameMain");
-            main.SetActive(false);
-            main.AddComponent<GameMain>().audioObj = new GameObject("Audio");
-            main.SetActive(true);
-            main.AddComponent<ResourcesManager>();
-            for (int i = 0; i < 3 && UIManager.Instance == null; i++)
-                Loop.Frame(0.02f);
+            GameStart.Boot();
             string closed = null;
             Action<string> onClose = name => closed = name;
             GlobalEvent.CloseUI += onClose;
