@@ -1,5 +1,6 @@
 // Stand-in for Unity's animation and effects (Animator, AnimatorOverrideController, Animation, ParticleSystem, TrailRenderer, LineRenderer):
 // nothing is animated or drawn; states, parameters and play flags are kept, and a state or clip runs for its length (1 s for a stand-in clip) in game time.
+// A trigger or state named like one of the controller's clips plays that clip: its events are sent to the Animator's object at their times.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,6 +9,7 @@ namespace UnityEngine
 
     public partial class RuntimeAnimatorController : Object
     {
+        public AnimationClip[] animationClips = new AnimationClip[0];
     }
 
     public partial class AnimatorOverrideController : RuntimeAnimatorController
@@ -17,6 +19,14 @@ namespace UnityEngine
     public partial class AnimationClip : Object
     {
         public float length = 1f;
+        public AnimationEvent[] events = new AnimationEvent[0];
+    }
+
+    public partial class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+        public string stringParameter;
     }
 
     public struct AnimatorStateInfo
@@ -62,7 +72,7 @@ namespace UnityEngine
             return (int)~crc;
         }
 
-        public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
+        public void SetTrigger(string name) { parameters[StringToHash(name)] = true; PlayClip(name); }
         public void SetTrigger(int id) { parameters[id] = true; }
         public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
         public void ResetTrigger(int id) { parameters[id] = false; }
@@ -102,6 +112,38 @@ namespace UnityEngine
             if (layer >= layers.Length) System.Array.Resize(ref layers, layer + 1);
             float s = speed == 0f ? 1f : speed;
             layers[layer] = new AnimatorStateInfo { fullHash = fullHash, shortHash = shortHash, speed = speed, startTime = Time.time - normalizedTime / s };
+        }
+
+        static readonly List<Animator> s_Playing = new List<Animator>();
+        AnimationClip clip;
+        float clipStart;
+        int nextEvent;
+
+        void PlayClip(string name)
+        {
+            if (runtimeAnimatorController == null) return;
+            foreach (AnimationClip c in runtimeAnimatorController.animationClips)
+                if (c.name == name)
+                {
+                    clip = c;
+                    clipStart = Time.time;
+                    nextEvent = 0;
+                    if (!s_Playing.Contains(this)) s_Playing.Add(this);
+                }
+        }
+
+        // Each frame (StandInRunner): the events of the playing clips that their time has reached.
+        internal static void SendEvents()
+        {
+            foreach (Animator a in s_Playing.ToArray())
+            {
+                while (a != null && a.isActiveAndEnabled && a.nextEvent < a.clip.events.Length && a.clip.events[a.nextEvent].time <= (Time.time - a.clipStart) * a.speed)
+                {
+                    AnimationEvent e = a.clip.events[a.nextEvent++];
+                    a.gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
+                }
+                if (a == null || !a.isActiveAndEnabled || a.nextEvent >= a.clip.events.Length) s_Playing.Remove(a);
+            }
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -1,4 +1,4 @@
-// Engine stand-in: the hidden object, kept across scene loads, that runs the physics step and finishes the asynchronous scene loads over the frames.
+// Engine stand-in: the hidden object, kept across scene loads, that runs the physics step and finishes the asynchronous scene loads and sends the animation events over the frames.
 namespace UnityEngine
 {
     internal class StandInRunner : MonoBehaviour
@@ -17,6 +17,6 @@ namespace UnityEngine
 
         void FixedUpdate() { Physics.Step(); }
 
-        void Update() { SceneManagement.SceneManager.FinishLoads(); }
+        void Update() { SceneManagement.SceneManager.FinishLoads(); Animator.SendEvents(); }
     }
 }

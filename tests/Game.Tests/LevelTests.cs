@@ -219,8 +219,8 @@ namespace Game.Tests
             Assert.Null(Object.FindObjectOfType<ShieldItemEffect>());
         }
 
-        // A Soldier at the player's side takes the dressed player's weapon hits during its combo (the weapon collider
-        // on, as the attack clip's event turns it on) until it dies; the level's statistics count the kill.
+        // A Soldier at the player's side takes the dressed player's weapon hits during its combo (the attack clip's event
+        // turns the weapon collider on through the knight model's EventRedirector) until it dies; the kill is counted.
         [Fact]
         public void SoldierFallsToThePlayersWeapon()
         {
@@ -247,9 +247,6 @@ namespace Game.Tests
             {
                 mc.customizationController.CurrentWeaponCustomization.weapon.transform.position = go.transform.position;
                 GameInput.GetInstance().OnAttackKeyPressed();
-                Loop.Frame(0.05f);
-                Loop.Frame(0.05f);
-                mc.knight.EnableWeaponCollider();
                 Seconds(0.6f);
             }
             Assert.True(soldier.IsDead, "hp " + soldier.HP + " knight " + mc.knight.CurrentStateName);
