@@ -1,6 +1,7 @@
 // Stand-in for Unity's animation and effects (Animator, AnimatorOverrideController, Animation, ParticleSystem, TrailRenderer, LineRenderer):
 // nothing is animated or drawn; states, parameters and play flags are kept, and a state or clip runs for its length (1 s for a stand-in clip) in game time.
-// A trigger or state named like one of the controller's clips plays that clip: its events are sent to the Animator's object at their times.
+// A trigger named like one of the controller's clips plays that clip in its state (the stand-in's layer and tag on the clip) until its length
+// has passed, and sends its events to the Animator's object at their times.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -20,6 +21,8 @@ namespace UnityEngine
     {
         public float length = 1f;
         public AnimationEvent[] events = new AnimationEvent[0];
+        public int layer;
+        public string tag;
     }
 
     public partial class AnimationEvent
@@ -35,12 +38,14 @@ namespace UnityEngine
         internal int shortHash;
         internal float startTime;
         internal float speed;
+        internal int tag;
+        internal float clipLength;   // a clip's state ends after it; 0 for a state that does not end
 
         public int fullPathHash { get { return fullHash; } }
         public int nameHash { get { return fullHash; } }
         public int shortNameHash { get { return shortHash; } }
-        public int tagHash { get { return 0; } }
-        public float length { get { return 1f; } }
+        public int tagHash { get { return tag; } }
+        public float length { get { return clipLength > 0f ? clipLength : 1f; } }
         public float normalizedTime { get { return (Time.time - startTime) * speed / length; } }
 
         public bool IsName(string name)
@@ -127,6 +132,9 @@ namespace UnityEngine
                 {
                     clip = c;
                     clipStart = Time.time;
+                    Enter(c.layer, StringToHash("Base Layer." + name), StringToHash(name), 0f);
+                    layers[c.layer].tag = c.tag == null ? 0 : StringToHash(c.tag);
+                    layers[c.layer].clipLength = c.length;
                     nextEvent = 0;
                     if (!s_Playing.Contains(this)) s_Playing.Add(this);
                 }
@@ -148,7 +156,9 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return layerIndex < layers.Length ? layers[layerIndex] : new AnimatorStateInfo();
+            if (layerIndex >= layers.Length) return new AnimatorStateInfo();
+            AnimatorStateInfo state = layers[layerIndex];
+            return state.clipLength > 0f && state.normalizedTime >= 1f ? new AnimatorStateInfo() : state;
         }
     }
 

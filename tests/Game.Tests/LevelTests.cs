@@ -188,7 +188,7 @@ namespace Game.Tests
         }
 
         // The player dressed from the town's choice runs forward; Attack starts the knight's combo, Jump lifts it into
-        // the jump, and the props the prop system offers apply their effects for their time.
+        // the jump, the props the prop system offers apply their effects for their time, and Shoot waits for the energy.
         [Fact]
         public void PlayerRunsAttacksJumpsAndUsesProps()
         {
@@ -217,6 +217,21 @@ namespace Game.Tests
             Assert.True(GameObject.Find("Coin(Clone)") != null || GameData.GetInstance().CoinNumber > 0);
             Seconds(7);
             Assert.Null(Object.FindObjectOfType<ShieldItemEffect>());
+
+            // the energy restores over time; at the shoot's cost, Shoot fires a bullet (the GunShoot clip's event) and the knight
+            // is idle again when the clip ends
+            GameInput.GetInstance().OnShootKeyPressed();
+            Loop.Frame(0.05f);
+            Loop.Frame(0.05f);
+            Assert.Equal("IdleState", mc.knight.CurrentStateName);
+            Seconds(10);
+            GameInput.GetInstance().OnShootKeyPressed();
+            Loop.Frame(0.05f);
+            Loop.Frame(0.05f);
+            Assert.Equal("FireState", mc.knight.CurrentStateName);
+            Seconds(1);
+            Assert.Equal("IdleState", mc.knight.CurrentStateName);
+            Assert.NotNull(Object.FindObjectOfType<BulletEx>());
         }
 
         // A Soldier at the player's side takes the dressed player's weapon hits during its combo (the attack clip's event

@@ -89,7 +89,7 @@ public class GameSetting
     }
 
     public float hp;
-    public float energy;
+    public float energy = 100f;   // 能量上限, GameConfig.energyLevels 的第一级
     public float armor;
     public float roleAttack;
     public float weaponAttack;
