@@ -123,24 +123,7 @@ namespace Game.Tests
             foreach (string n in new[] { "ScoreValue", "ScoreValueAdd", "GoldValue", "GoldValueAdd" }) Child(level, n).AddComponent<UILabel>();
             Child(level, "OkLevelButton").AddComponent<BoxCollider>();
             foreach (string n in new[] { "LeftPK", "RightPK" })
-            {
-                var pk = Child(Child(level, n), "Package");
-                pk.SetActive(false);
-                Child(pk, "Name").AddComponent<UILabel>();
-                var rewards = Child(pk, "Grid");
-                foreach (string row in new[] { "GridOne", "GridTwo" })
-                {
-                    var rowGo = Child(rewards, row);
-                    rowGo.AddComponent<UIGrid>();
-                    var item = Child(rowGo, "Item");
-                    Child(item, "Text").AddComponent<UILabel>();
-                    Child(item, "Icon").AddComponent<UISprite>();
-                }
-                Child(pk, "Buy");
-                Child(pk, "Label_Price").AddComponent<UILabel>();
-                pk.AddComponent<PackageItemBuyToNGUI>();
-                pk.SetActive(true);
-            }
+                PackageView(Child(level, n), "Package");
             level.AddComponent<WinLevelController>().effect = Child(level, "Effect");
             var endless = Child(root, "Endless");
             endless.SetActive(false);
@@ -166,6 +149,74 @@ namespace Game.Tests
             UICamera.Click(level.transform.Find("OkLevelButton").gameObject);
             Assert.False(level.activeSelf);
             Assert.True(SettlementController.Instance.luckDraw.gameObject.activeSelf);
+        }
+
+        // A package offer as the settlement and the luck draw hold it (PackageItemBuyToNGUI and the children it finds).
+        static void PackageView(GameObject parent, string name)
+        {
+            var pk = Child(parent, name);
+            pk.SetActive(false);
+            Child(pk, "Name").AddComponent<UILabel>();
+            var rewards = Child(pk, "Grid");
+            foreach (string row in new[] { "GridOne", "GridTwo" })
+            {
+                var rowGo = Child(rewards, row);
+                rowGo.AddComponent<UIGrid>();
+                var item = Child(rowGo, "Item");
+                Child(item, "Text").AddComponent<UILabel>();
+                Child(item, "Icon").AddComponent<UISprite>();
+            }
+            Child(pk, "Buy");
+            Child(pk, "Label_Price").AddComponent<UILabel>();
+            pk.AddComponent<PackageItemBuyToNGUI>();
+            pk.SetActive(true);
+        }
+
+        // The luck draw after a won level deals eight cards from the LuckDraw rows by their rates (in the tutorial level
+        // without the 元宝 row); the card the player turns gives the row most likely to be got, saved with the role.
+        [Fact]
+        public void LuckDrawDealsEightRowsAndTheTurnedCardGivesTheLikeliestRow()
+        {
+            Level();
+            var draw = new GameObject("LuckDraw");
+            draw.SetActive(false);
+            var grid = Child(draw, "Grid");
+            grid.AddComponent<UIGrid>();
+            var card = Child(grid, "Card");
+            card.AddComponent<BoxCollider>();
+            var front = Child(card, "Front");
+            Child(front, "Name").AddComponent<UILabel>();
+            Child(front, "Count").AddComponent<UILabel>();
+            Child(front, "Icon").AddComponent<UISprite>();
+            Particles(Child(card, "Effect"), "Fx");
+            Child(card, "BuySuccess").SetActive(false);
+            card.AddComponent<LuckDrawItem>();
+            foreach (string n in new[] { "Close", "Close1", "Mask" }) Child(draw, n);
+            Child(draw, "Price").AddComponent<UILabel>();
+            Child(draw, "ConsumeType").AddComponent<UILabel>();
+            var button = Child(draw, "Button");
+            button.AddComponent<BoxCollider>();
+            button.AddComponent<UISprite>();
+            Child(button, "Label").AddComponent<UISprite>();
+            var money = Child(draw, "MoneyBuyNGUI");
+            Child(money, "Buy");
+            foreach (string n in new[] { "ItemCount", "Title", "Price" }) Child(money, n).AddComponent<UILabel>();
+            money.AddComponent<MoneyBuyDialogToNGUI>();
+            PackageView(draw, "PackageNGUI");
+            draw.AddComponent<LuckDrawController>();
+            LocalMode.Instance.NewGuideID = 1;
+            int gold = SaveDataManager.Instance.Get<int>("Gold");
+            draw.SetActive(true);
+            Seconds(5);
+
+            var dealt = new System.Collections.Generic.List<string>();
+            foreach (Transform t in grid.transform) dealt.Add(t.name);
+            Assert.Equal(8, dealt.Count);
+            Assert.DoesNotContain("3", dealt);   // row 3 gives 元宝 (103), kept out of the tutorial's draw
+            UICamera.Click(grid.transform.GetChild(5).gameObject);
+            Seconds(3);
+            Assert.Equal(2u, LuckDrawController.Instance.currentDef.ID);   // GetRate 0.3, the likeliest
+            Assert.Equal(gold + 500, SaveDataManager.Instance.Get<int>("Gold"));   // row 2: 500 铜钱
         }
 
         static GameObject Child(GameObject parent, string name)
