@@ -151,6 +151,36 @@ namespace Game.Tests
             Assert.True(SettlementController.Instance.luckDraw.gameObject.activeSelf);
         }
 
+        // The props bought before the level go into the battle bag: the passive ones show as icons (one of each is
+        // taken from the bag), and tapping one uses it on the player.
+        [Fact]
+        public void BattleBagShowsTheBoughtPropsAndATapUsesOne()
+        {
+            MainCharacter mc = Level();
+            SaveDataManager.Instance.DeleteKey("Bag");
+            SaveDataManager.Instance.SaveBagData(new SaveDataManager.BagData(201, 2));   // 磁铁
+            SaveDataManager.Instance.SaveBagData(new SaveDataManager.BagData(204, 1));   // AttackAddProp
+            var bag = new GameObject("PropBag");
+            bag.SetActive(false);
+            bag.AddComponent<UIGrid>();
+            var icon = Child(bag, "Prop");
+            icon.SetActive(false);
+            icon.AddComponent<BoxCollider>();
+            Child(icon, "Icon").AddComponent<UISprite>();
+            bag.AddComponent<PropItemForBattleBag>();
+            bag.SetActive(true);
+            Loop.Frame(0.05f);
+
+            Assert.NotNull(bag.transform.Find("201"));
+            Assert.Equal("item_204", bag.transform.Find("204/Icon").GetComponent<UISprite>().spriteName);
+            Assert.Equal(1, SaveDataManager.Instance.GetBagData(201).Count);
+            Assert.Null(SaveDataManager.Instance.GetBagData(204));
+
+            UICamera.Click(bag.transform.Find("201").gameObject);
+            Loop.Frame(0.05f);
+            Assert.NotNull(mc.itemEffectController.transform.Find("MagnetItemEffect(Clone)"));
+        }
+
         // A package offer as the settlement and the luck draw hold it (PackageItemBuyToNGUI and the children it finds).
         static void PackageView(GameObject parent, string name)
         {

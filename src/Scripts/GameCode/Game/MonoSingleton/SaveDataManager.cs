@@ -303,13 +303,13 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
     }
     #endregion
 
-    // "a:b/a:b" <-> 有序的字典
+    // "a|b/a|b" <-> 有序的字典 (背包的格式, PropItemForBattleBag 按此读取)
     private Dictionary<int, int> Read(string key)
     {
         Dictionary<int, int> result = new Dictionary<int, int>();
         foreach (string item in Get<string>(key).Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
         {
-            string[] pair = item.Split(':');
+            string[] pair = item.Split('|');
             result[int.Parse(pair[0])] = int.Parse(pair[1]);
         }
         return result;
@@ -320,7 +320,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         List<string> items = new List<string>();
         foreach (KeyValuePair<int, int> v in values)
         {
-            items.Add(v.Key + ":" + v.Value);
+            items.Add(v.Key + "|" + v.Value);
         }
         Save(string.Join("/", items.ToArray()), key);
     }
