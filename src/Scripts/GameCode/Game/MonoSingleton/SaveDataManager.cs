@@ -5,7 +5,7 @@ using gamedef;
 
 /// <summary>
 /// 存档: 数值和文本按key存在PlayerPrefs中;
-/// 背包(Bag), 装备(Equip), 角色等级(RoleLvl), 拥有的角色(Actor), 任务(Task), 关卡(Level) 存成 "a:b/a:b" 形式的文本
+/// 背包(Bag), 装备(Equip), 角色等级(RoleLvl), 拥有的角色(Actor), 任务(Task), 关卡(Level) 存成 "a|b/a|b" 形式的文本
 /// </summary>
 public class SaveDataManager : BaseSingleton<SaveDataManager>
 {
