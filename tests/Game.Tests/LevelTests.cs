@@ -8,13 +8,13 @@ namespace Game.Tests
         // A story level's objects as its scene holds them (the level's singletons, the player with its scripts and
         // inspector values, a Soldier, the goal zone and the settlement), the town's choice of actor and weapon handed
         // on (as MainTownController.SetData does); the player dresses itself from Resources in its Start.
-        static MainCharacter Level()
+        static MainCharacter Level(int hp = 700)
         {
             ConfigTests.LoadConfig();
             LocalMode.PlayerInfo info = LocalMode.Instance.playerInfo = new LocalMode.PlayerInfo();
             info.Actor = (LocalMode.ActorType)1005;
             info.WeaponID = 10051;
-            info.HP = 700;
+            info.HP = hp;
             info.LevelID = 10001;
             LocalMode.Instance.Level = LevelType.LevelIn;
 
@@ -106,31 +106,7 @@ namespace Game.Tests
         {
             MainCharacter mc = Level();
             SaveDataManager.Instance.Save(100, "Gold");
-            var root = new GameObject("Settlement");
-            root.SetActive(false);
-            var level = Child(root, "Level");
-            level.SetActive(false);
-            var stars = Child(level, "StarContainer");
-            for (int i = 0; i < 3; i++)
-            {
-                var star = Child(stars, "Star" + i);
-                star.AddComponent<UISprite>();
-                Particles(star, "Fx").SetActive(false);
-            }
-            var grid = Child(level, "GridDesc");
-            for (int i = 0; i < 3; i++) Child(grid, "Desc" + i).AddComponent<UILabel>();
-            Child(level, "Bg").AddComponent<UISprite>();
-            foreach (string n in new[] { "ScoreValue", "ScoreValueAdd", "GoldValue", "GoldValueAdd" }) Child(level, n).AddComponent<UILabel>();
-            Child(level, "OkLevelButton").AddComponent<BoxCollider>();
-            foreach (string n in new[] { "LeftPK", "RightPK" })
-                PackageView(Child(level, n), "Package");
-            level.AddComponent<WinLevelController>().effect = Child(level, "Effect");
-            var endless = Child(root, "Endless");
-            endless.SetActive(false);
-            endless.AddComponent<EndlessWinController>();
-            Child(root, "LuckDraw").SetActive(false);
-            root.AddComponent<SettlementController>();
-            root.SetActive(true);
+            GameObject level = Settlement();
             GameData.GetInstance().UpdateCoinScore(30, CollectableItem.ItemType.Coin_Gold);
 
             var goal = new GameObject("GoalZone");
@@ -179,6 +155,102 @@ namespace Game.Tests
             UICamera.Click(bag.transform.Find("201").gameObject);
             Loop.Frame(0.05f);
             Assert.NotNull(mc.itemEffectController.transform.Find("MagnetItemEffect(Clone)"));
+        }
+
+        // A player with little HP left dies of an enemy's hit: the game-over menu offers the revive package (BattleRevive); buying it with
+        // too few 元宝 revives nobody, and Back ends the level on the lose screen.
+        [Fact]
+        public void DeathOffersTheReviveAndBackShowsTheLoseScreen()
+        {
+            MainCharacter mc = Level(1);
+            mc.deadMotion = new MainCharacter.MotionData { duration = 0.5f, xSpeed = new AnimationCurve(), ySpeed = new AnimationCurve() };
+            SaveDataManager.Instance.Save(0, "Diamond");
+            new GameObject("Canvas").AddComponent<Canvas>();
+            new GameObject("UIManager").AddComponent<UIManager>();   // GameMain's, kept from the boot
+            GameObject level = Settlement();
+            new GameObject("BattleInfo").AddComponent<GameStartContoller>().infoGUI = Child(new GameObject("InfoGUI"), "x").AddComponent<InfoGUI>();
+            GameStartContoller.Instance.infoGUI.maskAll = new GameObject("MaskAll");
+            var bag = new GameObject("PropBag");
+            bag.AddComponent<UIGrid>();
+            bag.AddComponent<PropItemForBattleBag>();
+
+            var menus = new GameObject("Menus");
+            menus.SetActive(false);
+            var over = Child(menus, "GameOverMenu");
+            over.SetActive(false);
+            var revive = Child(over, "Revive");
+            revive.SetActive(false);
+            Child(revive, "ReviveIcon").AddComponent<UISprite>();
+            Child(revive, "RevivePrice").AddComponent<UILabel>();
+            var rewards = Child(revive, "Grid");
+            for (int i = 0; i < 3; i++) Child(Child(rewards, "Item" + i), "Count").AddComponent<UILabel>().transform.parent.gameObject.AddComponent<UISprite>();
+            Child(revive, "Revive_Icon").AddComponent<UISprite>();
+            Child(revive, "ReviveButton").AddComponent<BoxCollider>();
+            Child(revive, "Back").AddComponent<BoxCollider>();
+            var offer = revive.AddComponent<BattleRevive>();
+            offer.priceIcon = new System.Collections.Generic.List<Sprite> { new Sprite { name = "gold" }, new Sprite { name = "yuanbao" }, new Sprite { name = "rmb" } };
+            offer.itemIcon = new System.Collections.Generic.List<Sprite>();
+            var gom = over.AddComponent<GameOverMenu>();
+            gom.gameOverMenu = revive;
+            gom.tipsWindow = Child(over, "Tips");
+            gom.gameOverContent = new GameOverMenu.GameOverContent { reviveButton = Child(over, "ReviveButton").AddComponent<UIButton>(), costLabel = Child(over, "Cost").AddComponent<UILabel>(), reviveIcon = Child(over, "ReviveIcon").AddComponent<UISprite>() };
+            var controller = menus.AddComponent<MenuController>();
+            controller.menus = new[] { over };
+            controller.panels = new GameObject[0];
+            menus.SetActive(true);
+
+            var spear = new GameObject("Spear");
+            spear.AddComponent<BoxCollider>().isTrigger = true;
+            spear.AddComponent<EnemyWeapon>().damagePoint = 10;
+            spear.SendMessage("OnTriggerEnter", mc.GetComponent<Collider>());
+            Seconds(3);
+            Assert.Equal("WaitReviveState", mc.CurrentStateName);
+            Assert.True(revive.activeInHierarchy);
+            Assert.Equal("yuanbao", revive.transform.Find("ReviveIcon").GetComponent<UISprite>().spriteName);
+
+            UICamera.Click(revive.transform.Find("ReviveButton").gameObject);
+            Seconds(1);
+            Assert.Contains("元宝不足", Object.FindObjectOfType<AllDialog>().transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("WaitReviveState", mc.CurrentStateName);
+            UIManager.Instance.Close();
+
+            UICamera.Click(revive.transform.Find("Back").gameObject);
+            Seconds(1);
+            Assert.False(revive.activeSelf);
+            Assert.True(level.activeInHierarchy);
+            Assert.Equal("icon_shibai", level.transform.Find("Bg").GetComponent<UISprite>().spriteName);
+        }
+
+        // The level's settlement as its scene holds it: the win/lose panel "Level" (WinLevelController and the children
+        // it finds), the endless panel and the luck draw's place.
+        static GameObject Settlement()
+        {
+            var root = new GameObject("Settlement");
+            root.SetActive(false);
+            var level = Child(root, "Level");
+            level.SetActive(false);
+            var stars = Child(level, "StarContainer");
+            for (int i = 0; i < 3; i++)
+            {
+                var star = Child(stars, "Star" + i);
+                star.AddComponent<UISprite>();
+                Particles(star, "Fx").SetActive(false);
+            }
+            var grid = Child(level, "GridDesc");
+            for (int i = 0; i < 3; i++) Child(grid, "Desc" + i).AddComponent<UILabel>();
+            Child(level, "Bg").AddComponent<UISprite>();
+            foreach (string n in new[] { "ScoreValue", "ScoreValueAdd", "GoldValue", "GoldValueAdd" }) Child(level, n).AddComponent<UILabel>();
+            Child(level, "OkLevelButton").AddComponent<BoxCollider>();
+            foreach (string n in new[] { "LeftPK", "RightPK" })
+                PackageView(Child(level, n), "Package");
+            level.AddComponent<WinLevelController>().effect = Child(level, "Effect");
+            var endless = Child(root, "Endless");
+            endless.SetActive(false);
+            endless.AddComponent<EndlessWinController>();
+            Child(root, "LuckDraw").SetActive(false);
+            root.AddComponent<SettlementController>();
+            root.SetActive(true);
+            return level;
         }
 
         // A package offer as the settlement and the luck draw hold it (PackageItemBuyToNGUI and the children it finds).
