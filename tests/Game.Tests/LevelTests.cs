@@ -275,7 +275,7 @@ namespace Game.Tests
         }
 
         // The luck draw after a won level deals eight cards from the LuckDraw rows by their rates (in the tutorial level
-        // without the 元宝 row); the card the player turns gives the row most likely to be got, saved with the role.
+        // without the 元宝 row); the card the player turns gives the row most likely to be got, saved with the role; Close goes back to the town.
         [Fact]
         public void LuckDrawDealsEightRowsAndTheTurnedCardGivesTheLikeliestRow()
         {
@@ -319,6 +319,10 @@ namespace Game.Tests
             Seconds(3);
             Assert.Equal(2u, LuckDrawController.Instance.currentDef.ID);   // GetRate 0.3, the likeliest
             Assert.Equal(gold + 500, SaveDataManager.Instance.Get<int>("Gold"));   // row 2: 500 铜钱
+            UICamera.Click(draw.transform.Find("Close").gameObject);
+            Seconds(1);
+            Assert.Equal("LoaderScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal("MainUI", BaseSingletonClass<LoadingController>.Instance.sceneName);
         }
 
         static GameObject Child(GameObject parent, string name)
