@@ -313,7 +313,7 @@ public partial class GameServer
         return reply;
     }
 
-    // Items sold from the bag: each must be one of the role's pets; the gold is their levels' sell prices.
+    // Items sold from the bag: each must be one of the role's pets, sent as a pet; the gold is their levels' sell prices.
     static SC_PKG_ITEM_SELL_RSP Sell(CS_PKG_ITEM_SELL_REQ request, Role role)
     {
         var reply = new SC_PKG_ITEM_SELL_RSP();
@@ -321,7 +321,7 @@ public partial class GameServer
         for (int i = 0; i < request.dwCount; i++)
         {
             int level;
-            if (!role.Pets.TryGetValue(request.astItemIdList[i].dwSeq, out level))
+            if (request.astItemIdList[i].dwType != (uint)ITEM_TYPE.ITEM_TYPE_PET || !role.Pets.TryGetValue(request.astItemIdList[i].dwSeq, out level))
             {
                 reply.iRet = (int)ERROR_CODE.SVRET_ERROR;
                 return reply;
