@@ -278,6 +278,27 @@ namespace Game.Tests
             Assert.Single(book.mountItemList);
             Assert.Single(book.petList);
             Assert.Equal(1, book.petItemMarker.transform.childCount);
+
+            // tapping the pet's entry opens the pet's detail panel (MenuStateManager and the menu's panel, as the scene holds them)
+            GameObject menus = new GameObject("MenuController");
+            menus.SetActive(false);
+            GameObject panel = new GameObject("PetDetailPanel");
+            panel.transform.SetParent(menus.transform);
+            panel.SetActive(false);
+            panel.AddComponent<UIPanel>();
+            PetDetail detail = panel.AddComponent<PetDetail>();
+            detail.icon = panel.AddComponent<UISprite>();
+            detail.petName = new GameObject("Name").AddComponent<UILabel>();
+            detail.level = new GameObject("Level").AddComponent<UILabel>();
+            detail.desc = new GameObject("Desc").AddComponent<UILabel>();
+            MenuController controller = menus.AddComponent<MenuController>();
+            controller.menus = new GameObject[0];
+            controller.panels = new[] { panel };
+            menus.SetActive(true);
+            new GameObject("MenuStateManager").AddComponent<MenuStateManager>();
+            UICamera.Click(book.petItemMarker.transform.GetChild(0).gameObject);
+            Assert.True(panel.activeSelf);
+            Assert.Equal(book.petList[0].itemName, detail.petName.text);
         }
 
         // The entry the handbook's inspector names: an icon, the four grade names and the grade's stars.

@@ -1,6 +1,6 @@
 namespace PKGMETA
 {
-    // ITEM_TYPE_HERO/WEAPON/MOUNT/ORNAMENT/PET carry the GrowthType numbers: PlayerBag.SendSellItem reads an item's GrowthType as ITEM_TYPE
+    // ITEM_TYPE_HERO/WEAPON/MOUNT/ORNAMENT/PET and IToT_* carry the GrowthType numbers: PlayerBag.SendSellItem and HandBook read an item's GrowthType as ITEM_TYPE
     public enum ITEM_TYPE
     {
         DIAMOND = 0,
@@ -50,10 +50,10 @@ namespace PKGMETA
         ITEM_TYPE_WEAPON = 6,
         ITEM_WEAPON = 45,
         IToT_Gem = 46,
-        IToT_Hero = 47,
-        IToT_Mount = 48,
-        IToT_Pet = 49,
-        IToT_Weapon = 50,
+        IToT_Hero = ITEM_TYPE_HERO,         // HandBook 用物品的 GrowthType 作图鉴类型
+        IToT_Mount = ITEM_TYPE_MOUNT,
+        IToT_Pet = ITEM_TYPE_PET,
+        IToT_Weapon = ITEM_TYPE_WEAPON,
         MONEY_DIAMOND = 51,
         MONEY_GOLD = 52,
         MONEY_STONE = 53,
