@@ -39,13 +39,14 @@ namespace Game.Tests
             Assert.False(effect);
         }
 
-        // A defender of src/ takes the player's weapon hits over frames: each hit lowers its health, it dies
+        // A defender of src/ takes the player's weapon hits over frames: each hit lowers its health by the role's attack, it dies
         // only when its health is gone (hits within its invincible time after a hit do nothing), the level's statistics count the kill and its score, and its drop
         // lands in the level's dynamic group.
         [Fact]
         public void DefenderTakesWeaponHitsUntilItDiesAndTheLevelCountsIt()
         {
             Loop.Reset();
+            LocalMode.Instance.playerInfo = new LocalMode.PlayerInfo { ATK = 12, HP = 100 };   // the town's choice (SetData)
 
             var level = new GameObject("Level");
             level.SetActive(false);
@@ -91,7 +92,7 @@ namespace Game.Tests
             {
                 weapon.SendMessage("OnTriggerEnter", body);
                 hits++;
-                Assert.True(defender.HP < lastHp);
+                Assert.InRange(lastHp - defender.HP, System.Math.Min(lastHp, 13f), 16f);   // the role's attack and 1-4 more
                 lastHp = defender.HP;
                 Assert.Equal(lastHp <= 0, defender.IsDead);
                 Loop.Frame(0.1f);

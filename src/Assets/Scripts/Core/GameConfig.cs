@@ -111,10 +111,19 @@ public class GameConfig : MonoBehaviour
         Refresh();
     }
 
-    // 从默认值开始依次应用所有修正
+    void Awake()
+    {
+        Refresh();
+    }
+
+    // 从默认值和本地模式的角色数值 (MainTownController.SetData) 开始依次应用所有修正
     public void Refresh()
     {
         gameSetting = new GameSetting();
+        LocalMode.PlayerInfo info = LocalMode.Instance.playerInfo;
+        gameSetting.roleAttack = info.ATK;
+        gameSetting.hp = info.HP;
+        gameSetting.criticalAttackProbability = info.Crit;
         foreach (IGameSettingModifier modifier in modifiers)
         {
             modifier.Modify(gameSetting);

@@ -117,8 +117,8 @@ public class GameSetting
     public float energyDecrementScale = 1f;
     public float energyRestoreSpeedScale = 1f;
     public float skillEnergyConsumeScale = 1f;
-    public float finallyAttackScale = 1f;
-    public float finallyDamageScale = 1f;
+    public float finallyAttackScale;
+    public float finallyDamageScale;
     public float normalEnemyAttackScale = 1f;
     public float eliteEnemyAttackScale = 1f;
     public float bossEnemyAttackScale = 1f;
@@ -129,9 +129,9 @@ public class GameSetting
     public float bossEnemyDamageScale = 1f;
     public float flyingEnemyDamageScale = 1f;
     public float groundEnemyDamageScale = 1f;
-    public float normalEnemyScoreScale = 1f;
-    public float eliteEnemyScoreScale = 1f;
-    public float bossEnemyScoreScale = 1f;
+    public float normalEnemyScoreScale;
+    public float eliteEnemyScoreScale;
+    public float bossEnemyScoreScale;
     public float obstacleDamageScale = 1f;
     public float projectileDamageScale = 1f;
     public float stabDamageScale = 1f;
