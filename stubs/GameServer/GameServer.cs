@@ -230,6 +230,9 @@ public partial class GameServer
             case MSGID.CS_PKG_ID_TASK_LIST_REQ:
                 answer.stHead.wMsgID = MSGID.SC_PKG_ID_TASK_LIST_NOTIFY;
                 break;
+            case MSGID.CS_PKG_ID_TASK_GET_REWARD_REQ:
+                answer.stHead.wMsgID = MSGID.SC_PKG_ID_TASK_GET_REWARD_NEW_RSP;
+                break;
             case (ushort)MSG.CS_PURCHASE_DIAMOND_REQ_DEF_V1:
             case (ushort)MSG.CS_PAY_VERIFY_REQ_DEF_V1:
             case (ushort)CS_MSG_ID.C_S_BUY_MONTHLY_DIAMOND_REQ:

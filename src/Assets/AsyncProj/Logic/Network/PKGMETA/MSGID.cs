@@ -31,11 +31,11 @@ namespace PKGMETA
         public const ushort MSG_EXP_NOTIFY = 1045;
         public const ushort MSG_TITLE_NOTIFY = 1046;
         public const ushort MSG_SCORERANK_PRIZE_NOTIFY = 1047;
-        public const ushort CS_PKG_ID_TASK_LIST_REQ = 1126;
+        public const ushort CS_PKG_ID_TASK_LIST_REQ = 1152;   // StoryModeManager: 0x480
         public const ushort SC_PKG_ID_TASK_LIST_NOTIFY = 1125;
         public const ushort CS_PKG_ID_TASK_CHECK_REQ = 1153;
         public const ushort SC_PKG_ID_TASK_CHECK_RSP = 1154;
-        public const ushort CS_PKG_ID_TASK_GET_REWARD_REQ = 1209;
+        public const ushort CS_PKG_ID_TASK_GET_REWARD_REQ = 1126;   // StoryModeManager: 0x0462
         public const ushort SC_PKG_ID_TASK_GET_REWARD_NEW_RSP = 1210;
     }
 }
