@@ -1,14 +1,15 @@
 namespace PKGMETA
 {
+    // 剧情的两种章节是 5 和 6: StoryModeManager 结算时按数字发送和识别
     public enum CHAPTER_TYPE
     {
-        CHAPTER_STORY,
-        CHAPTER_STORY_HERO,
-        CHAPTER_TYPE_DAILY,
-        CHAPTER_TYPE_DAILY_TASK,
-        CHAPTER_TYPE_QUEST,
-        CHAPTER_TYPE_TOUNAMENT_TASK,
-        CHAPTER_TYPE_TUTORIAL,
-        CHT_NORMAL,
+        CHAPTER_STORY = 5,
+        CHAPTER_STORY_HERO = 6,
+        CHAPTER_TYPE_DAILY = 2,
+        CHAPTER_TYPE_DAILY_TASK = 3,
+        CHAPTER_TYPE_QUEST = 4,
+        CHAPTER_TYPE_TOUNAMENT_TASK = 0,
+        CHAPTER_TYPE_TUTORIAL = 1,
+        CHT_NORMAL = 7,
     }
 }
