@@ -86,14 +86,14 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
 
     public class TaskData
     {
-        // 未完成存为 NotComplete, 读时也叫 Undone
+        // 未完成存为 NotComplete, 读时也叫 Undone 或 Cannel (EndlessWinController)
         public enum TaskState
         {
             NotComplete = 0,
             Undone = 0,
+            Cannel = 0,
             Complete = 1,
             Received = 2,
-            Cannel = 3,
         }
 
         public int ID;
