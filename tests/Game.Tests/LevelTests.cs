@@ -15,6 +15,7 @@ namespace Game.Tests
             info.Actor = (LocalMode.ActorType)1005;
             info.WeaponID = 10051;
             info.HP = hp;
+            info.ATK = 36;   // role level 1 and the weapon's first level
             info.LevelID = 10001;
             LocalMode.Instance.Level = LevelType.LevelIn;
 
@@ -127,8 +128,8 @@ namespace Game.Tests
             Assert.True(SettlementController.Instance.luckDraw.gameObject.activeSelf);
         }
 
-        // The props bought before the level go into the battle bag: the passive ones show as icons (one of each is
-        // taken from the bag), and tapping one uses it on the player.
+        // The props bought before the level go into the battle bag: the passive ones show as icons, the active ones are
+        // used when the battle starts (one of each is taken from the bag), and tapping an icon uses it on the player.
         [Fact]
         public void BattleBagShowsTheBoughtPropsAndATapUsesOne()
         {
@@ -136,6 +137,9 @@ namespace Game.Tests
             SaveDataManager.Instance.DeleteKey("Bag");
             SaveDataManager.Instance.SaveBagData(new SaveDataManager.BagData(201, 2));   // 磁铁
             SaveDataManager.Instance.SaveBagData(new SaveDataManager.BagData(204, 1));   // AttackAddProp
+            SaveDataManager.Instance.SaveBagData(new SaveDataManager.BagData(208, 1));   // 能量: used at the start
+            new GameObject("GameMain").AddComponent<GameMain>();   // the boot's, kept into the level
+            new GameObject("BattleStart").AddComponent<GameStartContoller>();
             var bag = new GameObject("PropBag");
             bag.SetActive(false);
             bag.AddComponent<UIGrid>();
@@ -151,10 +155,17 @@ namespace Game.Tests
             Assert.Equal("item_204", bag.transform.Find("204/Icon").GetComponent<UISprite>().spriteName);
             Assert.Equal(1, SaveDataManager.Instance.GetBagData(201).Count);
             Assert.Null(SaveDataManager.Instance.GetBagData(204));
+            Loop.Frame(0.05f);
+            Assert.True(mc.BoostController.IsEnergyFull);   // the battle's start used the energy prop
+            Assert.Null(bag.transform.Find("208"));
 
             UICamera.Click(bag.transform.Find("201").gameObject);
             Loop.Frame(0.05f);
             Assert.NotNull(mc.itemEffectController.transform.Find("MagnetItemEffect(Clone)"));
+            float attack = GameConfig.GetInstance().WeaponAttack;
+            UICamera.Click(bag.transform.Find("204").gameObject);
+            Loop.Frame(0.05f);
+            Assert.Equal(attack * 1.5f, GameConfig.GetInstance().WeaponAttack, 3);   // AttackAddProp: +50% for its time
         }
 
         // A player with little HP left dies of an enemy's hit: the game-over menu offers the revive package (BattleRevive); buying it with

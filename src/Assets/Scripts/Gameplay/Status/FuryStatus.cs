@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 狂怒状态: 持续期间武器攻击力提高attackScale(作为游戏设置的修改器加入GameConfig)
+/// 狂怒状态: 持续期间攻击力提高attackScale(作为游戏设置的修改器加入GameConfig)
 /// </summary>
 public class FuryStatus : BaseCharacterStatus, IGameSettingModifier
 {
@@ -28,6 +28,6 @@ public class FuryStatus : BaseCharacterStatus, IGameSettingModifier
 
     public void Modify(GameSetting setting)
     {
-        setting.weaponAttack *= 1 + attackScale;
+        setting.attackScale *= 1 + attackScale;
     }
 }
