@@ -72,21 +72,62 @@ namespace Game.Tests
                 bag.sellView.storageRoom = Child(bag.sellView.normalNode, "StorageRoom").AddComponent<UILabel>();
                 bag.sellView.sellCount = Child(bag.sellView.sellNode, "SellCount").AddComponent<UILabel>();
                 bag.sellView.sellGold = Child(bag.sellView.sellNode, "SellGold").AddComponent<UILabel>();
+                bag.bagMenuItemPrefab = RowPrefab();
                 var tips = new List<string>();
                 EventManager.RegisterHandler("INIT_TIPSWINDOW", new Action<object>(args => tips.Add(((TipsWindow.TipWindowArgs)args).title)));
+                Bag.AddItem(new PKGMETA.DT_HERO { iHeroID = 1, iHeroLevel = 1, dwSeq = 7 });   // a hero bought earlier
                 go.SetActive(true);
 
-                Assert.Equal("2/" + global::PlayerBag.curBagCapacity, bag.sellView.storageRoom.text);
+                Assert.Equal("3/" + global::PlayerBag.curBagCapacity, bag.sellView.storageRoom.text);
+                BaseBagMenuItem[] rows = go.GetComponentsInChildren<BaseBagMenuItem>();
+                Assert.Single(rows);
                 bag.OnClickSellBtn();
                 Assert.True(bag.sellView.sellNode.activeSelf);
                 bag.OnClickSellBtn();
                 Assert.Contains(Localization.Get("SelectSellGoods"), tips);
+                UICamera.Click(rows[0].gameObject);   // chosen for sale
+                Assert.Equal("1", bag.sellView.sellCount.text);
+                UICamera.Click(rows[0].gameObject);   // and taken back
+                Assert.Equal("0", bag.sellView.sellCount.text);
                 Assert.Equal(2, Bag.equipmentBag.PetBag.petRecord.Count);
             }
             finally
             {
                 Close(server);
             }
+        }
+
+        // The bag's row (BaseBagMenuItem with its icon, level and sell marks, DragDispatch) and the page its scroll view makes (TabManager
+        // with its tween, scroll view and grid), as the inspector names them (under an inactive root, as a prefab).
+        static GameObject RowPrefab()
+        {
+            GameObject assets = new GameObject("Assets");
+            assets.SetActive(false);
+            GameObject row = Child(assets, "BagItem");
+            row.AddComponent<BoxCollider>();
+            row.AddComponent<DragDispatch>();
+            BaseBagMenuItem item = row.AddComponent<BaseBagMenuItem>();
+            item.icon = Child(row, "Icon").AddComponent<UISprite>();
+            item.level = Child(row, "Level").AddComponent<UILabel>();
+            item.sellModeNode = Child(row, "SellMode");
+            item.sellingFlag = Child(row, "Selling");
+            item.sellingCount = Child(row, "SellingCount").AddComponent<UILabel>();
+            item.newFlag = Child(row, "New");
+            return row;
+        }
+
+        static GameObject TabPrefab()
+        {
+            GameObject assets = new GameObject("Assets");
+            assets.SetActive(false);
+            GameObject tab = Child(assets, "Tab");
+            tab.AddComponent<TweenPosition>();
+            GameObject view = Child(tab, "ScrollView");
+            view.AddComponent<UIPanel>();
+            TabManager manager = tab.AddComponent<TabManager>();
+            manager.scrollview = view.AddComponent<UIScrollView>();
+            manager.grid = Child(view, "Grid").AddComponent<UIGrid>();
+            return tab;
         }
 
         // A tab of the bag (its inspector's group): the toggle and the scroll view with its page label and ends.
@@ -99,6 +140,7 @@ namespace Game.Tests
             tabs.lbl_count_info = Child(view, "CountInfo").AddComponent<UILabel>();
             tabs.left_position = Child(view, "Left").transform;
             tabs.right_position = Child(view, "Right").transform;
+            tabs.tab_prefabs = TabPrefab();
             return new BagMenuController.BagItemGroup { viewNode = view.transform, simpleTabScrollView = tabs, toggle = toggle };
         }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 背包格子：显示一件物品，普通/出售两种模式
+/// 背包格子：显示一件物品，普通/出售两种模式; 点击时出售模式下选中出售, 普通模式下看详情
 /// </summary>
 public class BaseBagMenuItem : MonoBehaviour
 {
@@ -45,5 +45,20 @@ public class BaseBagMenuItem : MonoBehaviour
     public void SetIsNewItem(bool isNew)
     {
         newFlag.SetActive(isNew);
+    }
+
+    // 点击格子: 出售模式下选中或取消出售 (BagMenuController.OnSellItem), 普通模式下显示物品详情
+    void OnClick()
+    {
+        if (sellModeNode.activeSelf)
+        {
+            bool isSell = !sellingFlag.activeSelf;
+            SetIsSelling(isSell ? 1 : 0);
+            EventManager.InvokeEventDelegate(EventId.ONSELLITEM_BAGMENU, new BagMenuSellNotify { item = itemData, isSell = isSell });
+        }
+        else
+        {
+            MenuStateManager.GetInstance().ShowItemDetailPanel(itemData);
+        }
     }
 }
