@@ -14,6 +14,15 @@ public class EnemyBullet : MonoBehaviour
 
 	private float timer;
 
+	// 发射者没有给速度时 (Gargoyle.Shoot) 沿自身朝向 (左) 飞行
+	void Start()
+	{
+		if (velocity == Vector3.zero)
+		{
+			velocity = transform.rotation * Vector3.left * speed;
+		}
+	}
+
 	void Update()
 	{
 		transform.position += velocity * Time.deltaTime;
