@@ -97,6 +97,57 @@ namespace Game.Tests
             }
         }
 
+        // The newer bag (EquipmentMaterialBagView, CampsiteMenu's) lists the weapons the role login put in PlayerBagManager;
+        // in sell mode a tap on a row chooses it for sale, at its worth, and a second tap takes it back.
+        [Fact]
+        public void NewBagListsTheRolesWeaponsAndATapChoosesOneForSale()
+        {
+            GameServer server = LogIn();
+            try
+            {
+                GameObject go = new GameObject("BagMenuNew");
+                go.SetActive(false);
+                var view = go.AddComponent<Growth.EquipmentMaterialBagView>();
+                view.stsl = Group(go, "Equipment", true).simpleTabScrollView;
+                GameObject assets = new GameObject("Assets");
+                assets.SetActive(false);
+                GameObject row = Child(assets, "BagItemNew");
+                row.AddComponent<BoxCollider>();
+                row.AddComponent<DragDispatch>();
+                BagMenuItemNew item = row.AddComponent<BagMenuItemNew>();
+                item.icon = Child(row, "Icon").AddComponent<UISprite>();
+                item.levelOrNumber = Child(row, "Level").AddComponent<UILabel>();
+                item.selectFlag = Child(row, "Select");
+                item.sellFlag = Child(row, "SellMode");
+                item.sellSelectFlag = Child(row, "SellSelect");
+                view.equipmentItemPrefab = row;
+                foreach (string t in new[] { "Weapon", "Mount", "Ornament", "Material" })
+                    typeof(Growth.EquipmentMaterialBagView).GetField(t.ToLower() + "Toggle").SetValue(view, Child(go, t + "Toggle").AddComponent<UIToggle>());
+                view.sellView = Child(go, "SellView").AddComponent<BagMenuSellView>();
+                view.sellView.normalNode = Child(view.sellView.gameObject, "Normal");
+                view.sellView.sellNode = Child(view.sellView.gameObject, "Sell");
+                view.sellView.storageRoom = Child(view.sellView.normalNode, "StorageRoom").AddComponent<UILabel>();
+                view.sellView.sellCount = Child(view.sellView.sellNode, "SellCount").AddComponent<UILabel>();
+                view.sellView.sellGold = Child(view.sellView.sellNode, "SellGold").AddComponent<UILabel>();
+                go.SetActive(true);
+                Loop.Frame(0.02f);
+
+                BagMenuItemNew[] rows = go.GetComponentsInChildren<BagMenuItemNew>();
+                Growth.Equipment weapon = Growth.PlayerBagManager.GetInstance().weaponContainer.ToBaseList()[0];
+                Assert.Single(rows);
+                Assert.Same(weapon, rows[0].equipment);
+                view.OnClickSell();
+                UICamera.Click(rows[0].gameObject);
+                Assert.Equal(weapon.worthGold.ToString(), view.sellView.sellCount.text);
+                UICamera.Click(rows[0].gameObject);
+                Assert.Equal("0", view.sellView.sellCount.text);
+            }
+            finally
+            {
+                Close(server);
+            }
+        }
+
         // The bag's row (BaseBagMenuItem with its icon, level and sell marks, DragDispatch) and the page its scroll view makes (TabManager
         // with its tween, scroll view and grid), as the inspector names them (under an inactive root, as a prefab).
         static GameObject RowPrefab()
