@@ -66,12 +66,7 @@ namespace Game.Tests
                 bag.title = Child(go, "Title").AddComponent<UILabel>();
                 bag.equipmentGroup = Group(go, "Equipment", true);
                 bag.materialGroup = Group(go, "Material", false);
-                bag.sellView = Child(go, "SellView").AddComponent<BagMenuSellView>();
-                bag.sellView.normalNode = Child(bag.sellView.gameObject, "Normal");
-                bag.sellView.sellNode = Child(bag.sellView.gameObject, "Sell");
-                bag.sellView.storageRoom = Child(bag.sellView.normalNode, "StorageRoom").AddComponent<UILabel>();
-                bag.sellView.sellCount = Child(bag.sellView.sellNode, "SellCount").AddComponent<UILabel>();
-                bag.sellView.sellGold = Child(bag.sellView.sellNode, "SellGold").AddComponent<UILabel>();
+                bag.sellView = SellView(go);
                 bag.bagMenuItemPrefab = RowPrefab();
                 var tips = new List<string>();
                 EventManager.RegisterHandler("INIT_TIPSWINDOW", new Action<object>(args => tips.Add(((TipsWindow.TipWindowArgs)args).title)));
@@ -123,12 +118,7 @@ namespace Game.Tests
                 view.equipmentItemPrefab = row;
                 foreach (string t in new[] { "Weapon", "Mount", "Ornament", "Material" })
                     typeof(Growth.EquipmentMaterialBagView).GetField(t.ToLower() + "Toggle").SetValue(view, Child(go, t + "Toggle").AddComponent<UIToggle>());
-                view.sellView = Child(go, "SellView").AddComponent<BagMenuSellView>();
-                view.sellView.normalNode = Child(view.sellView.gameObject, "Normal");
-                view.sellView.sellNode = Child(view.sellView.gameObject, "Sell");
-                view.sellView.storageRoom = Child(view.sellView.normalNode, "StorageRoom").AddComponent<UILabel>();
-                view.sellView.sellCount = Child(view.sellView.sellNode, "SellCount").AddComponent<UILabel>();
-                view.sellView.sellGold = Child(view.sellView.sellNode, "SellGold").AddComponent<UILabel>();
+                view.sellView = SellView(go);
                 go.SetActive(true);
                 Loop.Frame(0.02f);
 
@@ -179,6 +169,18 @@ namespace Game.Tests
             manager.scrollview = view.AddComponent<UIScrollView>();
             manager.grid = Child(view, "Grid").AddComponent<UIGrid>();
             return tab;
+        }
+
+        // The bag's sell bar: the storage count in normal mode, the chosen count and gold in sell mode.
+        static BagMenuSellView SellView(GameObject parent)
+        {
+            BagMenuSellView view = Child(parent, "SellView").AddComponent<BagMenuSellView>();
+            view.normalNode = Child(view.gameObject, "Normal");
+            view.sellNode = Child(view.gameObject, "Sell");
+            view.storageRoom = Child(view.normalNode, "StorageRoom").AddComponent<UILabel>();
+            view.sellCount = Child(view.sellNode, "SellCount").AddComponent<UILabel>();
+            view.sellGold = Child(view.sellNode, "SellGold").AddComponent<UILabel>();
+            return view;
         }
 
         // A tab of the bag (its inspector's group): the toggle and the scroll view with its page label and ends.
