@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// 骑士BOSS投出的盾牌: 飞出一段距离后飞回BOSS手中, 途中伤害玩家, 被反击后击碎
 /// </summary>
-public class KnightShieldEx : MonoBehaviour
+public class KnightShieldEx : MonoBehaviour, ICounterTarget
 {
     public float speed = 12f;
     public float distance = 10f;
@@ -15,6 +15,11 @@ public class KnightShieldEx : MonoBehaviour
 
     private Vector3 startPosition;
     private bool returning;
+
+    // 飞行中可被反击 (CounterController 只反击 ICounterTarget)
+    public bool IsCounterTarget { get { return true; } }
+    public bool ShowCounterHint { get { return true; } }
+    public bool SupportCounterCombo { get { return false; } }
 
     void Start()
     {

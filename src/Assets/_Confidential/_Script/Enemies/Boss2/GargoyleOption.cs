@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 石像鬼召唤的僚机: 跟随石像鬼, 冲刺(StartBoost)时飞向玩家, 撞到玩家造成伤害, 被玩家打中即消灭
+/// 石像鬼召唤的僚机: 跟随石像鬼, 冲刺(StartBoost)时飞向玩家, 撞到玩家造成伤害, 冲刺中被玩家打中即消灭
 /// </summary>
 public class GargoyleOption : MonoBehaviour
 {
@@ -48,9 +48,11 @@ public class GargoyleOption : MonoBehaviour
         Kill();
     }
 
+    // 排队时 (石像鬼的 optionList 里, 轮流冲刺) 不受伤害, 冲刺中被打中即消灭
     void Damage(DamageArgs args)
     {
-        Kill();
+        if (boosting)
+            Kill();
     }
 
     void Kill()
