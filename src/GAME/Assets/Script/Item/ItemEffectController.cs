@@ -42,7 +42,7 @@ public class ItemEffectController : MonoBehaviour
             return;
 
         unit.state = state;
-        Destroy(effect);
+        End(effect);
         OnRemoved(unit);
     }
 
@@ -52,10 +52,21 @@ public class ItemEffectController : MonoBehaviour
         {
             if (unit.effect != null)
             {
-                Destroy(unit.effect);
+                End(unit.effect);
             }
             OnRemoved(unit);
         }
+    }
+
+    // 被移除的状态类效果先结束, 撤销它的修改 (攻击, 防御加成)
+    static void End(GameObject effect)
+    {
+        BaseStatusEffect status = effect.GetComponent<BaseStatusEffect>();
+        if (status != null)
+        {
+            status.OnStatusEnd();
+        }
+        Destroy(effect);
     }
 
     /// <summary>
