@@ -40,7 +40,7 @@ namespace PKGMETA
         ITEM_TYPE_PLAYER_EXP = 34,
         ITEM_TYPE_PROPERTYITEM = 35,
         ITEM_TYPE_QIECUO_MARK = 36,
-        ITEM_TYPE_SOPIL = 37,
+        ITEM_TYPE_SOPIL = ITEM_TYPE_COMMON,   // 材料 (PlayerUpgrade 按物品的 GrowthType.Material 识别)
         ITEM_TYPE_SOUL_FRAGMENT = 38,
         ITEM_TYPE_STAMINA = 39,
         ITEM_TYPE_TALENT = 40,
