@@ -1,6 +1,6 @@
 namespace PKGMETA
 {
-    // ITEM_TYPE_HERO/WEAPON/MOUNT/ORNAMENT/PET and IToT_* carry the GrowthType numbers: PlayerBag.SendSellItem and HandBook read an item's GrowthType as ITEM_TYPE
+    // 英雄/武器/坐骑/饰品/宠物和图鉴的 IToT_* 用 GrowthType 的数值: PlayerBag.SendSellItem 和 HandBook 把物品的 GrowthType 当作 ITEM_TYPE 读
     public enum ITEM_TYPE
     {
         DIAMOND = 0,
