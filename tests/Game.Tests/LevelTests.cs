@@ -5,19 +5,14 @@ namespace Game.Tests
 {
     public class LevelTests
     {
-        // A story level's objects as its scene holds them (the level's singletons, the player with its scripts and
-        // inspector values, a Soldier, the goal zone and the settlement), the town's choice of actor and weapon handed
-        // on (as MainTownController.SetData does); the player dresses itself from Resources in its Start.
-        static MainCharacter Level(int hp = 700)
+        // A saved game's town (past the guide): LevelIn, then LevelMode's Entrance hands on the town's actor and weapon and
+        // the level to play (MainTownController.SetData, LevelMode.OnClickEntrance); then the story level's objects as its
+        // scene holds them (the level's singletons, the player with its scripts and inspector values, the goal zone and the
+        // settlement); the boot's GameMain (UIManager, PropSystem, the audio, SDKManager) is kept into the level.
+        static MainCharacter Level()
         {
-            ConfigTests.LoadConfig();
-            LocalMode.PlayerInfo info = LocalMode.Instance.playerInfo = new LocalMode.PlayerInfo();
-            info.Actor = (LocalMode.ActorType)1005;
-            info.WeaponID = 10051;
-            info.HP = hp;
-            info.ATK = 36;   // role level 1 and the weapon's first level
-            info.LevelID = 10001;
-            LocalMode.Instance.Level = LevelType.LevelIn;
+            TownTests.Restart(15);
+            Entrance();
 
             var sys = new GameObject("GameSystem");
             sys.SetActive(false);
@@ -38,12 +33,6 @@ namespace Game.Tests
             fx.AddComponent<ScreenEffectManager>().effects = new[] { Child(fx, "FadeInScreen") };
             fx.SetActive(true);
             new GameObject("BattleUI").AddComponent<BattleUIPackage>();
-            var audio = new GameObject("AudioObj");
-            audio.SetActive(false);
-            audio.AddComponent<AudioController>().clips = System.Array.ConvertAll(System.Enum.GetNames(typeof(AudioController.SoundType)), n => new AudioClip { name = n });
-            audio.SetActive(true);
-            new GameObject("PropSystem").AddComponent<PropSystem>();
-            new GameObject("SDKManager").AddComponent<SDKManager>();
 
             var player = new GameObject("MainCharacter");
             player.SetActive(false);
@@ -100,8 +89,8 @@ namespace Game.Tests
             return mc;
         }
 
-        // Reaching the goal zone wins the level: the settlement's win panel shows the score and gold, the gold is saved
-        // and the level is saved complete; OK then turns to the luck draw.
+        // Reaching the goal zone wins the level the entrance played: the settlement's win panel shows the score and gold,
+        // the gold is saved and the level is saved complete; OK then turns to the luck draw, and the next entrance moves on.
         [Fact]
         public void GoalZoneWinsTheLevel()
         {
@@ -126,6 +115,10 @@ namespace Game.Tests
             UICamera.Click(level.transform.Find("OkLevelButton").gameObject);
             Assert.False(level.activeSelf);
             Assert.True(SettlementController.Instance.luckDraw.gameObject.activeSelf);
+
+            TownTests.Town();   // back in the town, the entrance plays the next level
+            Entrance();
+            Assert.Equal(10002u, LocalMode.Instance.playerInfo.LevelID);
         }
 
         // The props bought before the level go into the battle bag: the passive ones show as icons, the active ones are
@@ -138,7 +131,6 @@ namespace Game.Tests
             SaveDataManager.Instance.SaveBagData(new SaveDataManager.BagData(201, 2));   // 磁铁
             SaveDataManager.Instance.SaveBagData(new SaveDataManager.BagData(204, 1));   // AttackAddProp
             SaveDataManager.Instance.SaveBagData(new SaveDataManager.BagData(208, 1));   // 能量: used at the start
-            new GameObject("GameMain").AddComponent<GameMain>();   // the boot's, kept into the level
             new GameObject("BattleStart").AddComponent<GameStartContoller>();
             var bag = new GameObject("PropBag");
             bag.SetActive(false);
@@ -168,17 +160,65 @@ namespace Game.Tests
             Assert.Equal(attack * 1.5f, GameConfig.GetInstance().WeaponAttack, 3);   // AttackAddProp: +50% for its time
         }
 
-        // A player with little HP left dies of an enemy's hit: the game-over menu offers the revive package (BattleRevive); buying it with
+        // The player dies of an enemy's hit: the game-over menu offers the revive package (BattleRevive); buying it with
         // too few 元宝 revives nobody, and Back ends the level on the lose screen.
         [Fact]
         public void DeathOffersTheReviveAndBackShowsTheLoseScreen()
         {
-            MainCharacter mc = Level(1);
-            mc.deadMotion = new MainCharacter.MotionData { duration = 0.5f, xSpeed = new AnimationCurve(), ySpeed = new AnimationCurve() };
+            MainCharacter mc = Level();
             SaveDataManager.Instance.Save(0, "Diamond");
+            GameObject revive = Death(mc);
+            Assert.Equal("yuanbao", revive.transform.Find("ReviveIcon").GetComponent<UISprite>().spriteName);
+
+            UICamera.Click(revive.transform.Find("ReviveButton").gameObject);
+            Seconds(1);
+            Assert.Contains("元宝不足", Object.FindObjectOfType<AllDialog>().transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("WaitReviveState", mc.CurrentStateName);
+            UIManager.Instance.Close();
+
+            UICamera.Click(revive.transform.Find("Back").gameObject);
+            Seconds(1);
+            Assert.False(revive.activeSelf);
+            Assert.True(WinLevelController.Instance.gameObject.activeInHierarchy);
+            Assert.Equal("icon_shibai", WinLevelController.Instance.transform.Find("Bg").GetComponent<UISprite>().spriteName);
+        }
+
+        // A revive bought with 元宝 takes its price and revives the player, who plays on with the offer closed.
+        [Fact]
+        public void BoughtReviveRevivesThePlayer()
+        {
+            MainCharacter mc = Level();
+            SaveDataManager.Instance.Save(50, "Diamond");
+            GameObject revive = Death(mc);
+
+            UICamera.Click(revive.transform.Find("ReviveButton").gameObject);
+            Loop.Frame(0.05f);
+            Assert.StartsWith("DashState", mc.CurrentStateName);   // the revive's dash
+            Assert.False(revive.activeInHierarchy);
+            Assert.Equal(40, SaveDataManager.Instance.Get<int>("Diamond"));
+        }
+
+        // The level's game-over menu with its revive offer, the battle info and bag, and the settlement, as the scene holds
+        // them; then an enemy's hit kills the player, who waits for the revive the offer shows.
+        static GameObject Death(MainCharacter mc)
+        {
+            mc.deadMotion = new MainCharacter.MotionData { duration = 0.5f, xSpeed = new AnimationCurve(), ySpeed = new AnimationCurve() };
+            mc.dashController = mc.gameObject.AddComponent<DashController>();
+            mc.dashController.safePoints = new Transform[0];
+            mc.dashData.dashCollider = mc.dashData.attackBox.gameObject.AddComponent<BoxCollider>();
+            mc.pegasusAnimator = Child(mc.gameObject, "Pegasus").AddComponent<Animator>();
+            new GameObject("ItemEffectManager").AddComponent<ItemEffectManager>();
+            var cam = new GameObject("Main Camera");
+            cam.SetActive(false);
+            cam.AddComponent<Camera>();
+            var camera = cam.AddComponent<CameraController>();
+            camera.stillCameraEffect = cam.AddComponent<StillCameraEffect>();
+            camera.trackCameraEffect = cam.AddComponent<TrackCameraEffect>();
+            camera.motionCameraEffect = cam.AddComponent<MotionCameraEffect>();
+            camera.cameraShake = cam.AddComponent<CameraShake>();
+            cam.SetActive(true);
             new GameObject("Canvas").AddComponent<Canvas>();
-            new GameObject("UIManager").AddComponent<UIManager>();   // GameMain's, kept from the boot
-            GameObject level = Settlement();
+            Settlement();
             new GameObject("BattleInfo").AddComponent<GameStartContoller>().infoGUI = Child(new GameObject("InfoGUI"), "x").AddComponent<InfoGUI>();
             GameStartContoller.Instance.infoGUI.maskAll = new GameObject("MaskAll");
             var bag = new GameObject("PropBag");
@@ -212,24 +252,12 @@ namespace Game.Tests
 
             var spear = new GameObject("Spear");
             spear.AddComponent<BoxCollider>().isTrigger = true;
-            spear.AddComponent<EnemyWeapon>().damagePoint = 10;
+            spear.AddComponent<EnemyWeapon>().damagePoint = 10000;
             spear.SendMessage("OnTriggerEnter", mc.GetComponent<Collider>());
             Seconds(3);
             Assert.Equal("WaitReviveState", mc.CurrentStateName);
             Assert.True(revive.activeInHierarchy);
-            Assert.Equal("yuanbao", revive.transform.Find("ReviveIcon").GetComponent<UISprite>().spriteName);
-
-            UICamera.Click(revive.transform.Find("ReviveButton").gameObject);
-            Seconds(1);
-            Assert.Contains("元宝不足", Object.FindObjectOfType<AllDialog>().transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
-            Assert.Equal("WaitReviveState", mc.CurrentStateName);
-            UIManager.Instance.Close();
-
-            UICamera.Click(revive.transform.Find("Back").gameObject);
-            Seconds(1);
-            Assert.False(revive.activeSelf);
-            Assert.True(level.activeInHierarchy);
-            Assert.Equal("icon_shibai", level.transform.Find("Bg").GetComponent<UISprite>().spriteName);
+            return revive;
         }
 
         // The level's settlement as its scene holds it: the win/lose panel "Level" (WinLevelController and the children
@@ -334,6 +362,15 @@ namespace Game.Tests
             Seconds(1);
             Assert.Equal("LoaderScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Equal("MainUI", BaseSingletonClass<LoadingController>.Instance.sceneName);
+        }
+
+        static void Entrance()
+        {
+            foreach (string b in new[] { "LevelIn", "Entrance" })
+            {
+                UnityEngine.EventSystems.EventSystem.Click(GameObject.Find(b));
+                Loop.Frame(0.05f);
+            }
         }
 
         static GameObject Child(GameObject parent, string name)

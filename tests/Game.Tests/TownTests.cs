@@ -48,7 +48,7 @@ namespace Game.Tests
 
         // A second start of the game after a first one (the version check clears the save before that), with the guide's step
         // saved as the game saves it.
-        static void Restart(int guideStep)
+        internal static void Restart(int guideStep)
         {
             PlayerPrefs.DeleteAll();
             Town();
