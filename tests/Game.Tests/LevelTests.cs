@@ -193,8 +193,10 @@ namespace Game.Tests
 
             UICamera.Click(revive.transform.Find("ReviveButton").gameObject);
             Loop.Frame(0.05f);
-            Assert.StartsWith("DashState", mc.CurrentStateName);   // the revive's dash
+            Assert.StartsWith("DashState", mc.CurrentStateName);   // the revive's dash, then the run goes on
             Assert.False(revive.activeInHierarchy);
+            Seconds(2);
+            Assert.Equal("MoveState", mc.CurrentStateName);
             Assert.Equal(40, SaveDataManager.Instance.Get<int>("Diamond"));
         }
 
@@ -207,6 +209,10 @@ namespace Game.Tests
             mc.dashController.safePoints = new Transform[0];
             mc.dashData.dashCollider = mc.dashData.attackBox.gameObject.AddComponent<BoxCollider>();
             mc.pegasusAnimator = Child(mc.gameObject, "Pegasus").AddComponent<Animator>();
+            mc.deadDashCameraMotion = Child(mc.gameObject, "DeadDashCameraMotion").AddComponent<CameraMotion>();
+            mc.dashData.reviveDashDistance = 10;
+            mc.dashData.cloudPrefab = new GameObject("Cloud");
+            mc.dashData.explosionPrefab = new GameObject("DashExplosion");
             new GameObject("ItemEffectManager").AddComponent<ItemEffectManager>();
             var cam = new GameObject("Main Camera");
             cam.SetActive(false);

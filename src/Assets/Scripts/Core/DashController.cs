@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 冲刺控制器: 记录冲刺的起点和距离, 冲够距离后结束冲刺; 找到离玩家最近的安全落脚点(复活, 浮空时使用)
+/// 冲刺控制器: 记录冲刺的起点和距离, 以speed向前冲, 冲够距离后结束冲刺; 找到离玩家最近的安全落脚点(复活, 浮空时使用)
 /// </summary>
 public class DashController : MonoBehaviour
 {
@@ -33,7 +33,12 @@ public class DashController : MonoBehaviour
 
     void Update()
     {
-        if (enabledFlag && transform.position.x - startX >= distance)
+        if (!enabledFlag)
+        {
+            return;
+        }
+        transform.position += Vector3.right * speed * Time.deltaTime;
+        if (transform.position.x - startX >= distance)
         {
             EndDash();
         }
