@@ -11,6 +11,7 @@ public class NickNameController :MonoBehaviour
     public GameObject tutorialObj;
     
     public static string NAME = "NickName";
+    string sentName;
 
     void Awake()
     {
@@ -92,6 +93,7 @@ public class NickNameController :MonoBehaviour
         sendPkg.stHead.wMsgID = 1255;
         sendPkg.stBody.stSetNickReq = new PKGMETA.CS_PKG_SET_NICK_REQ();
         sendPkg.stBody.stSetNickReq.szNick = System.Text.Encoding.UTF8.GetBytes(name);
+        sentName = name;
         NetworkManager.Instance.SendPackage(null);
     }
 
@@ -102,7 +104,7 @@ public class NickNameController :MonoBehaviour
         {
             if (PlayerCharacters.Instance.nickNameChanged != null)
             {
-                PlayerCharacters.Instance.nickNameChanged(PlayerCharacters.Instance.RoleName);
+                PlayerCharacters.Instance.nickNameChanged(sentName);
             }
             tutorialObj.SetActive(true);
         }
