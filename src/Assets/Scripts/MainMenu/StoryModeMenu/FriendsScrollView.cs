@@ -29,17 +29,9 @@ public class FriendsScrollView : MonoBehaviour
         {
             return;
         }
-        int rank = 1;
         foreach (FriendInforData data in friendDataList)
         {
-            FriendItem item = NGUITools.AddChild(grid.gameObject, itemPrefab).GetComponent<FriendItem>();
-            item.rankNum.text = (rank++).ToString();
-            item.playerName.text = data.name;
-            item.playerLevel.text = data.level.ToString();
-            item.playerScore.text = data.historyMaxScore.ToString();
-            item.roleAvatarView.url = data.avatarUrl;
-            item.roleAvatarView.isPlayer = false;
-            item.roleAvatarView.DownloadImg();
+            NGUITools.AddChild(grid.gameObject, itemPrefab).GetComponent<FriendItem>().FriendData = data;
         }
         grid.Reposition();
     }

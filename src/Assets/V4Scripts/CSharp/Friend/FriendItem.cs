@@ -119,6 +119,7 @@ public class FriendItem : MonoBehaviour {
 				}
 			}
 			DataManager.GetInstance().mail.mailSendSuccess = false;
+			state_Normal.SetActive(false);
 			recoverTimeLable.gameObject.SetActive(true);
 			timeLableBG.SetActive(true);
 			timeOut = false;
@@ -166,6 +167,8 @@ public class FriendItem : MonoBehaviour {
 		playerScoreLast.gameObject.SetActive(false);
 		lastText.SetActive(false);
 		playerLevel.text = "[ffa800]LV.[-][ffffff]" + friendData.level.ToString() + "[-]";
+		NGUITools.SetActive(state_Normal, !friendData.isConvertFromPlayer && friendData.bHPSwitch && friendData.sendTimer <= 0);
+		NGUITools.SetActive(state_Refuse, !friendData.isConvertFromPlayer && !friendData.bHPSwitch);
 
         if (oldRankNum != friendData.RankNum)
         {
