@@ -447,7 +447,7 @@ public class PlayerEquipmentBag
             EventManager.InvokeEventDelegate("UPDATE_BAG_MENU", false);
             if (rsp.dwType == 12u)
             {
-                EventManager.InvokeEventDelegate("EQUIPTUPDATE");
+                EventManager.InvokeEventDelegate("EQUIPTUPDATE", true);
             }
             return true;
         }

@@ -108,6 +108,7 @@ public class PetSkillManager
 
 	private void AddPetSkillItem()
 	{
+		Init();
 		var petList = PlayerCharacters.Instance.PlayerBag.equipmentBag.PetBag.PetList;
 		var currentPet = PlayerCharacters.Instance.PlayerBag.equipmentBag.PetBag.curPet;
 		othersSkill.Clear();
