@@ -7,4 +7,20 @@ public class StaminaItemView : MonoBehaviour
 {
 	public UILabel staminaLabel;
 	public StaminaItem flyItem;
+
+	void OnEnable()
+	{
+		EventManager.RegisterHandler("MAIN_MENU_STAMINA_UPDATE", UpdateStamina);
+		UpdateStamina();
+	}
+
+	void OnDisable()
+	{
+		EventManager.RemoveHandler("MAIN_MENU_STAMINA_UPDATE", UpdateStamina);
+	}
+
+	void UpdateStamina()
+	{
+		staminaLabel.text = PlayerCharacters.Instance.stamina.StaminaData.ToString();
+	}
 }
