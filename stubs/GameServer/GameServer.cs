@@ -19,6 +19,7 @@ public partial class GameServer
     public const uint Diamond = 100;
     const ushort PetBuyReq = 1208;
     const ushort PetBuyRsp = 1214;
+    const ushort GrowthSellReq = 1212;
     const int CSHeadLen = 9;
     const int SCHeadLen = 7;
 
@@ -246,6 +247,9 @@ public partial class GameServer
             case (ushort)MESSAGE_ID.ID_CS_PKG_ITEM_SELL_REQ:
                 answer.stBody.stItemSellRsp = Sell(request.stBody.stItemSellReq, Current);
                 break;
+            case GrowthSellReq:
+                SellGrowth(request.stBody.stItemSellReqNew, answer.stBody.stItemSellRspNew, Current);
+                break;
             case (ushort)NetworkManager.C_MESSID.PVPStartMatchREQ:
                 answer.stBody.stPvpStartMatchRsp.szPeerName = Opponent(request.stBody.stPvpStartMatchReq.bType);
                 break;
@@ -340,6 +344,44 @@ public partial class GameServer
         return reply;
     }
 
+    // Weapons and fragments sold from the Growth bag (the answer names them as asked): each must be the role's spare one;
+    // the gold is the weapons' first-level sell prices (weapon/WeaponLevel) and the fragments' item prices (item/ResItem).
+    static void SellGrowth(CS_PKG_ITEM_SELL_NEW_REQ request, SC_PKG_ITEM_SELL_NEW_RSP reply, Role role)
+    {
+        uint gold = 0;
+        for (int i = 0; i < request.dwEquipCount; i++)
+        {
+            int weapon;
+            if (request.astEquipSellList[i].dwType != (uint)ITEM_TYPE.ITEM_TYPE_WEAPON || !role.Weapons.TryGetValue(request.astEquipSellList[i].dwSeq, out weapon))
+            {
+                reply.iRet = (int)ERROR_CODE.SVRET_ERROR;
+                return;
+            }
+            gold += Row<OvRes.WeaponLevel>("weapon/WeaponLevel", Row<OvRes.Weapon>("weapon/Weapon", weapon).iStartID).dwSaleGold;
+        }
+        for (int i = 0; i < request.dwFraCount; i++)
+        {
+            uint held;
+            DT_FRA_SELL sold = request.astFraSellList[i];
+            if (!role.Fragments.TryGetValue(sold.dwId, out held) || held < sold.dwNum)
+            {
+                reply.iRet = (int)ERROR_CODE.SVRET_ERROR;
+                return;
+            }
+            gold += (uint)Row<ResItem>("item/ResItem", (int)sold.dwId).Para[0] * sold.dwNum;
+        }
+        for (int i = 0; i < request.dwEquipCount; i++)
+        {
+            role.Weapons.Remove(request.astEquipSellList[i].dwSeq);
+        }
+        for (int i = 0; i < request.dwFraCount; i++)
+        {
+            role.Fragments[request.astFraSellList[i].dwId] -= request.astFraSellList[i].dwNum;
+        }
+        role.Gold += gold;
+        reply.iGold = (int)gold;
+    }
+
     // A row of one of the game's resource tables (the server's own copy of the tables the client holds, read on the
     // server's thread, not through the engine): after the 140-byte head, fixed-size rows keyed by their first int.
     static T Row<T>(string table, int key) where T : class, tsf4g_csharp_interface, new()
@@ -428,6 +470,12 @@ public partial class GameServer
         bag.astWeaponList[0].dwSeq = 2;
         bag.astWeaponList[0].iLevel = 1;
         bag.stPkgInfo.dwSelectedWeaponSeq = 2;
+        foreach (KeyValuePair<uint, int> spare in RoleOf(uin).Weapons)
+        {
+            bag.astWeaponList[bag.dwPkgWeaponNum].dwId = (uint)spare.Value;
+            bag.astWeaponList[bag.dwPkgWeaponNum].dwSeq = spare.Key;
+            bag.astWeaponList[bag.dwPkgWeaponNum++].iLevel = 1;
+        }
         bag.dwPkgMountNum = 1;
         bag.astMountList[0].dwId = 1;
         bag.astMountList[0].dwSeq = 3;
@@ -445,6 +493,14 @@ public partial class GameServer
             bag.astPetList[i].iLevel = 1;
             bag.astPetList[i].dwSeq = 5 + i;
             RoleOf(uin).Pets[5 + i] = 1;
+        }
+        foreach (KeyValuePair<uint, uint> fragment in RoleOf(uin).Fragments)
+        {
+            if (fragment.Value > 0)
+            {
+                bag.astFraList[bag.dwPkgFraNum].dwFraId = fragment.Key;
+                bag.astFraList[bag.dwPkgFraNum++].dwFraNum = fragment.Value;
+            }
         }
         role.stPlayerNewPkgBlob.szData = Packed(bag);
         role.stPlayerNewPkgBlob.iLen = role.stPlayerNewPkgBlob.szData.Length;

@@ -23,6 +23,9 @@ public partial class GameServer
         public uint Diamond = GameServer.Diamond;
         public uint NextSeq = 100;
         public readonly Dictionary<uint, int> Pets = new Dictionary<uint, int>();   // seq -> pet level id
+        // Beside the selected set: a spare of the first weapon and the fragments that compose the weapons (Weapon iCompositeFraId).
+        public readonly Dictionary<uint, int> Weapons = new Dictionary<uint, int> { { 7, 1 } };             // seq -> weapon id
+        public readonly Dictionary<uint, uint> Fragments = new Dictionary<uint, uint> { { 1, 3 }, { 2, 3 } };   // item id -> number
     }
 
     readonly Dictionary<ulong, Role> roles = new Dictionary<ulong, Role>();
@@ -148,7 +151,7 @@ public partial class GameServer
     // A player as others see it: its name and the starting hero, weapon, mount and trinket it has on.
     static DT_PLAYER_SHARE_DATA Share(ulong uin, string name)
     {
-        var share = new DT_PLAYER_SHARE_DATA { ullUin = uin, szName = Encoding.UTF8.GetBytes(name + "\0"), szPic = new byte[] { 0 } };
+        var share = new DT_PLAYER_SHARE_DATA { ullUin = uin, szName = Encoding.UTF8.GetBytes(name + "\0"), szPic = new byte[] { 0 }, bHPSwitch = 1 };   // takes friends' stamina
         share.stCurHero.dwId = share.stCurWeapon.dwId = share.stCurMount.dwId = share.stCurTrinket.dwId = 1;
         share.stCurHero.iLevel = share.stCurWeapon.iLevel = share.stCurMount.iLevel = share.stCurTrinket.iLevel = 1;
         return share;

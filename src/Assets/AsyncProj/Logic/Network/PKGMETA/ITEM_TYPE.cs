@@ -57,12 +57,12 @@ namespace PKGMETA
         MONEY_DIAMOND = 51,
         MONEY_GOLD = 52,
         MONEY_STONE = 53,
-        MOUNT = 54,
-        ORNAMENT = 55,
+        MOUNT = ITEM_TYPE_MOUNT,
+        ORNAMENT = ITEM_TYPE_ORNAMENT,
         PET = 56,
         RMB = 3,   // MarketEnsurePanel: 3 是人民币价格
         STAMINA = 58,
-        WEAPON = 59,
+        WEAPON = ITEM_TYPE_WEAPON,
         ITEM_TYPE_HORSE = ITEM_TYPE_MOUNT, // CurrentItemDetail 的坐骑
     }
 }
