@@ -100,35 +100,13 @@ namespace Game.Tests
             GameServer server = LogIn();
             try
             {
-                GameObject go = new GameObject("BagMenuNew");
-                go.SetActive(false);
-                var view = go.AddComponent<Growth.EquipmentMaterialBagView>();
-                view.stsl = Group(go, "Equipment", true).simpleTabScrollView;
-                GameObject assets = new GameObject("Assets");
-                assets.SetActive(false);
-                GameObject row = Child(assets, "BagItemNew");
-                row.AddComponent<BoxCollider>();
-                row.AddComponent<DragDispatch>();
-                BagMenuItemNew item = row.AddComponent<BagMenuItemNew>();
-                item.icon = Child(row, "Icon").AddComponent<UISprite>();
-                item.levelOrNumber = Child(row, "Level").AddComponent<UILabel>();
-                item.selectFlag = Child(row, "Select");
-                item.sellFlag = Child(row, "SellMode");
-                item.sellSelectFlag = Child(row, "SellSelect");
-                view.equipmentItemPrefab = row;
-                foreach (string t in new[] { "Weapon", "Mount", "Ornament", "Material" })
-                    typeof(Growth.EquipmentMaterialBagView).GetField(t.ToLower() + "Toggle").SetValue(view, Child(go, t + "Toggle").AddComponent<UIToggle>());
-                view.sellView = SellView(go);
-                go.SetActive(true);
-                Loop.Frame(0.02f);
+                Growth.EquipmentMaterialBagView view = NewBagView();
 
-                BagMenuItemNew[] rows = go.GetComponentsInChildren<BagMenuItemNew>();
-                Growth.Equipment weapon = Growth.PlayerBagManager.GetInstance().weaponContainer.ToBaseList()[0];
-                Assert.Single(rows);
-                Assert.Same(weapon, rows[0].equipment);
+                BagMenuItemNew[] rows = view.GetComponentsInChildren<BagMenuItemNew>();
+                Assert.Equal(Growth.PlayerBagManager.GetInstance().weaponContainer.ToBaseList(), rows.Select(r => r.equipment));
                 view.OnClickSell();
                 UICamera.Click(rows[0].gameObject);
-                Assert.Equal(weapon.worthGold.ToString(), view.sellView.sellCount.text);
+                Assert.Equal(rows[0].equipment.worthGold.ToString(), view.sellView.sellCount.text);
                 UICamera.Click(rows[0].gameObject);
                 Assert.Equal("0", view.sellView.sellCount.text);
             }
@@ -136,6 +114,79 @@ namespace Game.Tests
             {
                 Close(server);
             }
+        }
+
+        // The spare weapon and the fragments chosen in sell mode are sold: their rows go, and once the tip's OK is tapped the
+        // menu's gold effect (AddSellScript) adds the price the sell bar showed.
+        [Fact]
+        public void SellingTheSpareWeaponAndTheFragmentsPaysTheirPrice()
+        {
+            GameServer server = LogIn();
+            try
+            {
+                var oks = new List<Action>();
+                EventManager.RegisterHandler("INIT_TIPSWINDOW", new Action<object, int, Action, Action>((args, style, ok, cancel) => oks.Add(ok)));
+                GameObject effect = new GameObject("AddSell");
+                effect.SetActive(false);
+                AddSellScript gold = effect.AddComponent<AddSellScript>();
+                gold.particle = new GameObject("Particle");
+                gold.addAnimation = effect.AddComponent<Animation>();
+                effect.SetActive(true);
+                Growth.EquipmentMaterialBagView view = NewBagView();
+                uint money = Bag.RoleMoney;
+                view.OnClickSell();
+                UICamera.Click(view.GetComponentsInChildren<BagMenuItemNew>().Single(r => !r.equipment.isCurrent).gameObject);
+                UICamera.Click(view.materialToggle.gameObject);
+                BagMenuItemNew[] fragments = view.GetComponentsInChildren<BagMenuItemNew>();
+                Assert.Equal(2, fragments.Length);
+                foreach (BagMenuItemNew row in fragments) UICamera.Click(row.gameObject);
+                int price = int.Parse(view.sellView.sellCount.text);
+                view.OnClickSell();
+                Wait(() => oks.Count > 0);
+                oks[0]();
+                Wait(() => Bag.RoleMoney != money);
+
+                Assert.Empty(view.GetComponentsInChildren<BagMenuItemNew>());
+                Assert.Single(Growth.PlayerBagManager.GetInstance().weaponContainer.ToBaseList());
+                Assert.Equal(money + price, Bag.RoleMoney);
+            }
+            finally
+            {
+                Close(server);
+            }
+        }
+
+        // The Growth bag as the menu holds it: its tabs (radio toggles that re-list the view), the page view and the row
+        // BagMenuItemNew, and the sell bar; opened with the weapons listed.
+        static Growth.EquipmentMaterialBagView NewBagView()
+        {
+            GameObject go = new GameObject("BagMenuNew");
+            go.SetActive(false);
+            var view = go.AddComponent<Growth.EquipmentMaterialBagView>();
+            view.stsl = Group(go, "Equipment", true).simpleTabScrollView;
+            GameObject assets = new GameObject("Assets");
+            assets.SetActive(false);
+            GameObject row = Child(assets, "BagItemNew");
+            row.AddComponent<BoxCollider>();
+            row.AddComponent<DragDispatch>();
+            BagMenuItemNew item = row.AddComponent<BagMenuItemNew>();
+            item.icon = Child(row, "Icon").AddComponent<UISprite>();
+            item.levelOrNumber = Child(row, "Level").AddComponent<UILabel>();
+            item.selectFlag = Child(row, "Select");
+            item.sellFlag = Child(row, "SellMode");
+            item.sellSelectFlag = Child(row, "SellSelect");
+            view.equipmentItemPrefab = row;
+            foreach (string t in new[] { "Weapon", "Mount", "Ornament", "Material" })
+            {
+                UIToggle toggle = Child(go, t + "Toggle").AddComponent<UIToggle>();
+                toggle.group = 1;
+                toggle.onChange.Add(new EventDelegate(view, "Invalide"));
+                typeof(Growth.EquipmentMaterialBagView).GetField(t.ToLower() + "Toggle").SetValue(view, toggle);
+            }
+            view.sellView = SellView(go);
+            go.SetActive(true);
+            Loop.Frame(0.02f);
+            return view;
         }
 
         // The bag's row (BaseBagMenuItem with its icon, level and sell marks, DragDispatch) and the page its scroll view makes (TabManager
@@ -271,30 +322,9 @@ namespace Game.Tests
             GameServer server = LogIn();
             try
             {
-                GameObject tutorials = new GameObject("TutorialManage");
-                tutorials.SetActive(false);
-                TutorialManage manage = tutorials.AddComponent<TutorialManage>();
-                manage.launchTutorials = new List<TutorialManage.TutorialItem>
-                {
-                    // the pet house's own tutorial step, shown in no menu here
-                    new TutorialManage.TutorialItem { itemKey = TutorialManage.TutorialDoneStep.Tutorial_25Unlock_StoryMode9, showInMenu = new List<StepEditor.MenuName>() },
-                };
-                manage.chainTutorials = new List<TutorialManage.TutorialItem>();
-                manage.otherTutorials = new List<TutorialManage.TutorialItem>();
-                manage.maskManage = Child(tutorials, "MaskManage");
-                manage.initMaskPanel = Child(tutorials, "InitMaskPanel");
-                tutorials.SetActive(true);
-                GameObject go = new GameObject("PetHouse");
-                go.SetActive(false);
-                PetHouseController house = go.AddComponent<PetHouseController>();
-                house.itemCamera = new GameObject("ItemCamera").AddComponent<Camera>();
-                house.bar = new GameObject("ScrollBar").AddComponent<UIScrollBar>();
-                house.itemMarker = Child(go, "ItemMarker").transform;
-                house.itemPrefeb = PetHouseItemPrefab();
                 var tips = new List<string>();
                 EventManager.RegisterHandler("INIT_TIPSWINDOW", new Action<object>(args => tips.Add(((TipsWindow.TipWindowArgs)args).title)));
-                go.SetActive(true);
-                Loop.Frame(0.02f);
+                PetHouseController house = PetHouse();
 
                 Assert.Equal(new[] { 1, 1, 2, 3 }, house.OtherPetList.ConvertAll(p => p.ID).OrderBy(id => id));
                 Assert.Equal(4, house.GetItems().Length);
@@ -306,6 +336,56 @@ namespace Game.Tests
             {
                 Close(server);
             }
+        }
+
+        // Equip on an owned pet's entry: the server's answer makes it the current pet and its entry shows it equipped.
+        [Fact]
+        public void EquippingAPetMarksItsEntry()
+        {
+            GameServer server = LogIn();
+            try
+            {
+                PetHouseItem entry = PetHouse().GetItems().First(i => Bag.equipmentBag.PetBag.petRecord.ContainsKey(i.pet.seq));
+                entry.Equip();
+                Wait(() => entry.selected.activeSelf);
+
+                Assert.Equal(entry.pet.seq, Bag.equipmentBag.PetBag.curPet.seq);
+                Assert.True(entry.selected.activeSelf);
+                Assert.Equal("已装备", entry.buttonItems[3].disLabel.text);
+            }
+            finally
+            {
+                Close(server);
+            }
+        }
+
+        // The pet house as the menu holds it (TutorialManage with the pet house's own step, the controller with its camera,
+        // scroll bar, marker and entry), opened.
+        static PetHouseController PetHouse()
+        {
+            GameObject tutorials = new GameObject("TutorialManage");
+            tutorials.SetActive(false);
+            TutorialManage manage = tutorials.AddComponent<TutorialManage>();
+            manage.launchTutorials = new List<TutorialManage.TutorialItem>
+            {
+                // the pet house's own tutorial step, shown in no menu here
+                new TutorialManage.TutorialItem { itemKey = TutorialManage.TutorialDoneStep.Tutorial_25Unlock_StoryMode9, showInMenu = new List<StepEditor.MenuName>() },
+            };
+            manage.chainTutorials = new List<TutorialManage.TutorialItem>();
+            manage.otherTutorials = new List<TutorialManage.TutorialItem>();
+            manage.maskManage = Child(tutorials, "MaskManage");
+            manage.initMaskPanel = Child(tutorials, "InitMaskPanel");
+            tutorials.SetActive(true);
+            GameObject go = new GameObject("PetHouse");
+            go.SetActive(false);
+            PetHouseController house = go.AddComponent<PetHouseController>();
+            house.itemCamera = new GameObject("ItemCamera").AddComponent<Camera>();
+            house.bar = new GameObject("ScrollBar").AddComponent<UIScrollBar>();
+            house.itemMarker = Child(go, "ItemMarker").transform;
+            house.itemPrefeb = PetHouseItemPrefab();
+            go.SetActive(true);
+            Loop.Frame(0.02f);
+            return house;
         }
 
         // The pet house's entry its inspector names (under an inactive root, as a prefab is not in the scene): the pet

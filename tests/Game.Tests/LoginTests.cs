@@ -113,27 +113,72 @@ namespace Game.Tests
             }
         }
 
+        // The MailMenu panel (MailMenuController, its grid and the MailItem row its inspector names, the row's take button
+        // wired to OnClickTake) lists the mail the role got; the take button fetches it: the stamina comes and the row goes.
         [Fact]
-        public void MailListShowsTheMailSentToTheRole()
+        public void MailMenuListsTheMailSentToTheRoleAndItsTakeButtonFetchesIt()
         {
             LogInWithQQ();
             PlayerMail mail = DataManager.GetInstance().mail;
-            ulong me = PlayerCharacters.Instance.RoleullUin;
-            mail.SendStaminaREQ("Percival", 42, PlayerCharacters.Instance.RoleName, me);
+            mail.SendStaminaREQ("Percival", 42, PlayerCharacters.Instance.RoleName, PlayerCharacters.Instance.RoleullUin);
             Assert.True(Wait(() => mail.mailSendReplyed));
+            GameObject panel = new GameObject("MailMenu");
+            panel.SetActive(false);
+            MailMenuController menu = panel.AddComponent<MailMenuController>();
+            menu.grid = new GameObject("Grid").AddComponent<UIGrid>();
+            menu.grid.transform.SetParent(panel.transform);
+            menu.itemPrefab = MailRowPrefab();
+            panel.SetActive(true);
             mail.SendGetMailList();
 
-            Assert.True(Wait(() => mail.friendMails.Count == 1));
-            MailCell cell = mail.friendMails.Values.Single();
-            Assert.Equal(1u, mail.newFriendMail);
-            Assert.Empty(mail.sysMails);
-            Assert.Equal(1u, cell.itemNum);
-            Assert.Equal("button_icon_mati", cell.iconName);
-
+            Assert.True(Wait(() => panel.GetComponentsInChildren<MailItem>().Length == 1));
+            MailItem row = panel.GetComponentInChildren<MailItem>();
+            Assert.Equal(new[] { "Percival", "button_icon_mati", "1" }, new[] { row.senderName.text, row.icon.spriteName, row.itemNum.text });
             int stamina = PlayerCharacters.Instance.stamina.StaminaData;
-            mail.SendGetMailREQ(cell.mailId);
-            Assert.True(Wait(() => mail.friendMails.Count == 0));
+            UICamera.Click(row.transform.Find("Take").gameObject);
+            Assert.True(Wait(() => mail.friendMails.Count == 0 && panel.GetComponentsInChildren<MailItem>().Length == 0));
             Assert.Equal(stamina + 1, PlayerCharacters.Instance.stamina.StaminaData);
+        }
+
+        // The mail row: the sender, the item's icon and count, and the take button (under an inactive root, as a prefab).
+        static GameObject MailRowPrefab()
+        {
+            GameObject assets = new GameObject("Assets");
+            assets.SetActive(false);
+            GameObject row = new GameObject("MailItem");
+            row.transform.SetParent(assets.transform);
+            MailItem item = row.AddComponent<MailItem>();
+            item.senderName = row.AddComponent<UILabel>();
+            item.icon = row.AddComponent<UISprite>();
+            item.itemNum = new GameObject("Num").AddComponent<UILabel>();
+            item.itemNum.transform.SetParent(row.transform);
+            GameObject take = new GameObject("Take");
+            take.transform.SetParent(row.transform);
+            take.AddComponent<BoxCollider>();
+            take.AddComponent<UIButton>().onClick.Add(new EventDelegate(item, "OnClickTake"));
+            return row;
+        }
+
+        // The nickname typed is the one the game hands on once the server took it (to the top bar's TopInfoView.SetNickName).
+        [Fact]
+        public void TheNicknameTakenIsTheOneSent()
+        {
+            LogInWithQQ();
+            string shown = null;
+            PlayerCharacters.Instance.nickNameChanged = name => shown = name;   // TopInfoView.SetNickName's place
+            GameObject go = new GameObject("NickName");
+            go.SetActive(false);
+            NickNameController nick = go.AddComponent<NickNameController>();
+            nick.NickName = new GameObject("Input").AddComponent<UIInput>();
+            nick.nickNameObj = new GameObject("NickNameObj");
+            nick.tutorialObj = new GameObject("Tutorial");
+            nick.tutorialObj.SetActive(false);
+            go.SetActive(true);
+            nick.NickName.value = "Lancelot";
+            nick.OnClickOK();
+
+            Assert.True(Wait(() => nick.tutorialObj.activeSelf));
+            Assert.Equal("Lancelot", shown);
         }
 
         [Fact]
