@@ -229,6 +229,7 @@ public partial class GameServer
                 break;
             case MSGID.CS_PKG_ID_TASK_LIST_REQ:
                 answer.stHead.wMsgID = MSGID.SC_PKG_ID_TASK_LIST_NOTIFY;
+                TaskList(answer.stBody.stTaskListNotify);
                 break;
             case MSGID.CS_PKG_ID_TASK_GET_REWARD_REQ:
                 answer.stHead.wMsgID = MSGID.SC_PKG_ID_TASK_GET_REWARD_NEW_RSP;
@@ -377,6 +378,36 @@ public partial class GameServer
         reply.stGameResult.astPlayers[0].dwScore = result.dwScore;
         reply.stGameResult.astPlayers[1].dwScore = result.dwZdl;
         reply.stGameResult.astPlayers[1].szAccName = Opponent(request.bType);
+    }
+
+    // The knight institute's lists (title, daily and tutorial challenges): a task for each row of the type's table, none
+    // done yet (ParamList[0]); a daily one under the condition row of its own id, whose values follow.
+    static void TaskList(SC_PKG_TASK_LIST_NOTIFY notify)
+    {
+        string table = notify.dwType == (uint)TASK_TYPE.TASK_TYPE_TITLE ? "task/ResChallengeTitle"
+            : notify.dwType == (uint)TASK_TYPE.TASK_TYPE_DAILY ? "task/ResChallengeTask"
+            : notify.dwType == (uint)TASK_TYPE.TASK_TYPE_NEWBIE ? "task/ResTutorial" : null;
+        if (table == null)
+        {
+            return;
+        }
+        byte[] data = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", table + ".bytes"));
+        int size = BitConverter.ToInt32(data, 8);
+        for (int at = 140; at + size <= data.Length && notify.dwCount < notify.astTaskList.Length; at += size)
+        {
+            DT_TASK_MSG task = notify.astTaskList[notify.dwCount++];
+            task.dwTaskId = BitConverter.ToUInt32(data, at);
+            task.dwParamNum = 1;
+            ResChallengeCondInfo cond = notify.dwType == (uint)TASK_TYPE.TASK_TYPE_DAILY ? Row<ResChallengeCondInfo>("task/ResChallengeCondInfo", (int)task.dwTaskId) : null;
+            if (cond != null)
+            {
+                task.dwCondId = task.dwTaskId;
+                for (int i = 0; i < cond.dwCondNum; i++)
+                {
+                    task.ParamList[task.dwParamNum++] = (uint)cond.astCondList[i].iValue;
+                }
+            }
+        }
     }
 
     static FieldInfo AnswerMember(string request)

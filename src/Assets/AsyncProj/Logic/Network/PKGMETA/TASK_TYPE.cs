@@ -15,7 +15,6 @@ namespace PKGMETA
         TASK_SPECIAL_MAIN,
         TASK_TYPE_ACHEVE,
         TASK_TYPE_DAILY,
-        TASK_TYPE_DAILY_TASK,
         TASK_TYPE_HERO,
         TASK_TYPE_LINESS,
         TASK_TYPE_LIST_NEW,
@@ -24,8 +23,9 @@ namespace PKGMETA
         TASK_TYPE_MAP_HERO,
         TASK_TYPE_NEWBIE,
         TASK_TYPE_TITLE,
-        TASK_TYPE_TOUNAMENT_TASK,
-        TASK_TYPE_TUTORIAL,
         TUTOR,
+        TASK_TYPE_DAILY_TASK = TASK_TYPE_DAILY,        // 骑士学院的任务: KnightInstituteController 按 DAILY/TITLE/NEWBIE 请求和检查
+        TASK_TYPE_TOUNAMENT_TASK = TASK_TYPE_TITLE,
+        TASK_TYPE_TUTORIAL = TASK_TYPE_NEWBIE,
     }
 }
