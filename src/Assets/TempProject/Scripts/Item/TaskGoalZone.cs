@@ -40,6 +40,12 @@ public class TaskGoalZone : MonoBehaviour {
         }
 
         StartCoroutine(ContinueRun());
+        if (backToMenu && DataManager.GetInstance() != null) {
+            PreHandlerStatisticData();
+            StatisticData();
+            Invoke("BacktoMenu", delayTime);
+            return;
+        }
         GlobalEvent.DispatchGameOver(LevelType.LevelIn, GameResult.Win);
     }
 
