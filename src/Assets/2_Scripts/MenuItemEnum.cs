@@ -4,4 +4,5 @@
 public static class MenuItemEnum
 {
     public const string PVPMenu = "PVPMenu";
+    public const string PVPSearchMenu = "PVPSearchMenu";
 }

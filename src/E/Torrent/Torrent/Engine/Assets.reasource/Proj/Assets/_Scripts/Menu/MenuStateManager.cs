@@ -277,6 +277,11 @@ public class MenuStateManager : MonoBehaviour
 	private void StartLoadLevel()
 	{
 		PlayerCharacters.Instance.stamina.IsServerRely = false;
+		if (PlayerCharacters.Instance.pvpManager.IsFromPVPMenu)
+		{
+			MenuController.GetInstance().EnterMenu(MenuItemEnum.PVPSearchMenu);
+			return;
+		}
 		PlayerCharacters.Instance.SendStartGame(CHAPTER_TYPE.CHT_NORMAL);
 		EventManager.InvokeEventDelegate("SHOW_LOADING", null);
 		MenuSceneController.GetInstance().LoadGameLevel();
