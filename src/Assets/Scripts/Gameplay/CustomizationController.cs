@@ -56,6 +56,9 @@ public class CustomizationController : BaseSingleton<CustomizationController>, I
 		weaponPrefabName=equipmentIndex.weaponPrefabName;
 		accessoryPrefabName=equipmentIndex.accessoryPrefabName;
 		skillLevel=equipmentIndex.heroSkillLevel;
+		LocalMode.Instance.playerInfo.Actor=(LocalMode.ActorType)Enum.Parse(typeof(LocalMode.ActorType),knightPrefabName);
+		LocalMode.Instance.playerInfo.WeaponID=int.Parse(weaponPrefabName);
+		LocalMode.Instance.playerInfo.HP=Growth.PlayerBagManager.GetInstance().currentHero.HP;
 
 		UpdateSkillName();
 
