@@ -18,7 +18,7 @@ namespace Game.Tests
             get { return (PlayerBag)typeof(PlayerCharacters).GetProperty("PlayerBag", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PlayerCharacters.Instance); }
         }
 
-        static void NewDataManager()
+        internal static void NewDataManager()
         {
             Loop.Reset();
             var go = new GameObject("DataManager");
@@ -26,7 +26,7 @@ namespace Game.Tests
             go.AddComponent<DataManager>();
         }
 
-        static GameServer LogIn()
+        internal static GameServer LogIn()
         {
             NewDataManager();
             var server = new GameServer();
@@ -36,7 +36,7 @@ namespace Game.Tests
             return server;
         }
 
-        static void Wait(Func<bool> done)
+        internal static void Wait(Func<bool> done)
         {
             for (int i = 0; i < 300 && !done(); i++)
             {
@@ -46,7 +46,7 @@ namespace Game.Tests
         }
 
         // Closes once the answers still on their way have come in: the server answers in order, a heartbeat last.
-        static void Close(GameServer server)
+        internal static void Close(GameServer server)
         {
             PlayerCharacters.Instance.SendHeartBeatREQ();
             Wait(() => PlayerCharacters.Instance.IsHeartBeatRSP);

@@ -8,9 +8,9 @@ namespace Game.Tests
     public class ConfigTests
     {
         // Loads the tables the way the game's start does: ResourcesManager starts ConfigLoader, which raises ConfigLoadFinish.
-        internal static void LoadConfig()
+        internal static void LoadConfig(bool reset = true)
         {
-            Loop.Reset();
+            if (reset) Loop.Reset();   // a level started from the menu keeps the logged-in DataManager
             PlayerPrefs.DeleteAll();
             var go = new GameObject("GameMain");
             go.AddComponent<SaveDataManager>();

@@ -7,17 +7,20 @@ namespace Game.Tests
     {
         // A story level's objects as its scene holds them (the level's singletons, the player with its scripts and
         // inspector values, a Soldier, the goal zone and the settlement), the town's choice of actor and weapon handed
-        // on (as MainTownController.SetData does); the player dresses itself from Resources in its Start.
-        static MainCharacter Level(int hp = 700)
+        // on (as MainTownController.SetData does; none from the NGUI menu); the player dresses itself from Resources in its Start.
+        internal static MainCharacter Level(int hp = 700, bool fromTown = true)
         {
-            ConfigTests.LoadConfig();
+            ConfigTests.LoadConfig(fromTown);
             LocalMode.PlayerInfo info = LocalMode.Instance.playerInfo = new LocalMode.PlayerInfo();
-            info.Actor = (LocalMode.ActorType)1005;
-            info.WeaponID = 10051;
-            info.HP = hp;
-            info.ATK = 36;   // role level 1 and the weapon's first level
-            info.LevelID = 10001;
-            LocalMode.Instance.Level = LevelType.LevelIn;
+            if (fromTown)
+            {
+                info.Actor = (LocalMode.ActorType)1005;
+                info.WeaponID = 10051;
+                info.HP = hp;
+                info.ATK = 36;   // role level 1 and the weapon's first level
+                info.LevelID = 10001;
+                LocalMode.Instance.Level = LevelType.LevelIn;
+            }
 
             var sys = new GameObject("GameSystem");
             sys.SetActive(false);
@@ -350,7 +353,7 @@ namespace Game.Tests
             return go;
         }
 
-        static void Seconds(float s)
+        internal static void Seconds(float s)
         {
             for (float t = 0; t < s; t += 0.05f) Loop.Frame(0.05f);
         }

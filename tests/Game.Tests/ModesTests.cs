@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -37,6 +39,30 @@ namespace Game.Tests
             return view;
         }
 
+        // The PVP search menu's view: both players and the ground's award.
+        static PVPSearchController Search(GameObject go)
+        {
+            var search = go.AddComponent<PVPSearchController>();
+            search.searchPlayer = new PVPSearchController.PlayerItem
+            {
+                selfAvater = Avatar(go, "Self"), otherAvater = Avatar(go, "Other"),
+                selfName = new GameObject("SelfName").AddComponent<UILabel>(),
+                otherName = new GameObject("OtherName").AddComponent<UILabel>(),
+                gold = new GameObject("Gold").AddComponent<UISprite>(),
+                diamond = new GameObject("Diamond").AddComponent<UISprite>(),
+                number = new GameObject("Number").AddComponent<UILabel>(),
+            };
+            return search;
+        }
+
+        static GameObject Child(GameObject parent, string name, bool active = true)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            go.SetActive(active);
+            return go;
+        }
+
         // The PVP search sends PVPStartMatchREQ for the chosen ground through the client; the server stand-in's match
         // names an opponent, which the search shows beside the player.
         [Fact]
@@ -52,16 +78,7 @@ namespace Game.Tests
 
                 var go = new GameObject("PVPSearch");
                 go.SetActive(false);
-                var search = go.AddComponent<PVPSearchController>();
-                search.searchPlayer = new PVPSearchController.PlayerItem
-                {
-                    selfAvater = Avatar(go, "Self"), otherAvater = Avatar(go, "Other"),
-                    selfName = new GameObject("SelfName").AddComponent<UILabel>(),
-                    otherName = new GameObject("OtherName").AddComponent<UILabel>(),
-                    gold = new GameObject("Gold").AddComponent<UISprite>(),
-                    diamond = new GameObject("Diamond").AddComponent<UISprite>(),
-                    number = new GameObject("Number").AddComponent<UILabel>(),
-                };
+                var search = Search(go);
                 go.SetActive(true);
                 Loop.Frame(0.02f);
                 Assert.Equal("300", search.searchPlayer.number.text);
@@ -160,6 +177,139 @@ namespace Game.Tests
             for (int i = 0; i < 60; i++) Loop.Frame(0.02f);
             Assert.Equal("LoaderScene", SceneManager.GetActiveScene().name);
             Assert.Equal(LevelType.Endless, LocalMode.Instance.Level);
+        }
+
+        // A test on the role the server stand-in logs in (BagTests.LogIn), closed when done.
+        static void WithRole(Action test)
+        {
+            GameServer server = BagTests.LogIn();
+            try
+            {
+                test();
+            }
+            finally
+            {
+                BagTests.Close(server);
+            }
+        }
+
+        // DataManager's story mode (an internal member of the game's assembly).
+        static StoryModeManager StoryManager()
+        {
+            return (StoryModeManager)typeof(DataManager).GetField("storyModeManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(DataManager.GetInstance());
+        }
+
+        // The story map's chapters (StoryModeManager, from the ResMap rows): chapter 0 holds its three chests at rising
+        // star counts, each naming an item that exists.
+        [Fact]
+        public void StoryChapterHoldsItsThreeChests()
+        {
+            BagTests.NewDataManager();
+            StoryModeController.ChapterData chapter = StoryManager().ChapterNodeList[0];
+            Assert.Equal(new[] { 2, 4, 6 }, chapter.rewardCondition);
+            Assert.All(chapter.reward, r => Assert.Equal("IconName1", r.iconName));
+        }
+
+        // The knight institute asks its lists under the controller's task types (KnightInstituteController.Start): the
+        // server's answers reach the manager, the daily challenges with their condition rows.
+        [Fact]
+        public void InstituteListsTheServersChallenges()
+        {
+            WithRole(() =>
+            {
+                KnightInstituteManager man = DataManager.GetInstance().knightInstituteManager;
+                List<int> daily = null;
+                bool tutorials = false;
+                man.dailyTaskUpdated = ids => daily = ids;
+                man.tutorialTaskUpdated = () => tutorials = true;
+                man.GetTaskListReq(PKGMETA.TASK_TYPE.TASK_TYPE_DAILY);
+                man.GetTaskListReq(PKGMETA.TASK_TYPE.TASK_TYPE_NEWBIE);
+                BagTests.Wait(() => daily != null && tutorials);
+                Assert.Equal(new[] { 1, 2 }, daily);
+                KnightInstituteController.DailyTask[] tasks = man.GetDailyTaskList();
+                Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(tasks, t => t.condID));
+                Assert.Equal(2, tasks[1].paraList[0]);   // ResChallengeCondInfo 2's value
+            });
+        }
+
+        // The story map's first level started (StoryModeController.LoadGameLevel: the server's check, then its scene) and
+        // won: the goal zone hands the level's gold to the statistics and, after its delay, loads StoryModeStatistic.
+        [Fact]
+        public void StoryWinLoadsStoryModeStatistic()
+        {
+            WithRole(() =>
+            {
+                var root = new GameObject("MenuController");
+                root.SetActive(false);
+                GameObject main = Child(root, "NGUIMainMenu", false);
+                root.AddComponent<MenuController>().menus = new[] { main };
+                root.SetActive(true);
+                MenuController.GetInstance().EnterMenu(main.name);
+                new GameObject("GameConfig").AddComponent<GameConfig>();
+                var map = new GameObject("StoryModeMenu");
+                map.SetActive(false);
+                var story = map.AddComponent<StoryModeController>();
+                story.useExternalData = true;
+                story.LoadGameLevel(StoryManager().LevelNodeList[0]);
+                BagTests.Wait(() => SceneManager.GetActiveScene().name == "LoaderScene");
+                MainCharacter mc = LevelTests.Level(fromTown: false);
+                GameData.GetInstance().UpdateCoinScore(30, CollectableItem.ItemType.Coin_Gold);
+                var goal = new GameObject("GoalZone");
+                goal.transform.position = mc.transform.position;
+                goal.AddComponent<BoxCollider>().isTrigger = true;
+                goal.AddComponent<TaskGoalZone>();
+                LevelTests.Seconds(1);
+                Assert.Equal(30, DataManager.GetInstance().statisticData.coinNumber);
+                LevelTests.Seconds(7);
+                Assert.Equal("StoryModeStatistic", BaseSingletonClass<LoadingController>.Instance.sceneName);
+            });
+        }
+
+        // A level started from the menu, with nothing from the town: the player dresses from the role's knight and
+        // weapon (CustomizationController's external data), lives on its hero's HP and runs.
+        [Fact]
+        public void MenuStartedLevelDressesThePlayerFromTheRole()
+        {
+            WithRole(() =>
+            {
+                MainCharacter mc = LevelTests.Level(fromTown: false);
+                float x = mc.transform.position.x;
+                LevelTests.Seconds(2);
+                Assert.Equal(1005, (int)LocalMode.Instance.playerInfo.Actor);
+                Assert.Equal("10051", mc.customizationController.weaponPrefabName);
+                Assert.NotNull(mc.customizationController.CurrentKnightCustomization);
+                Assert.True(mc.transform.position.x > x + 1, "x " + mc.transform.position.x);
+            });
+        }
+
+        // A PVP ground's entry (FightGroundItem) leads to ShopMenu; its start spends the stamina and, coming from the
+        // grounds, enters PVPSearchMenu, whose search meets the server's rival.
+        [Fact]
+        public void PvpGroundStartEntersTheSearch()
+        {
+            WithRole(() =>
+            {
+                var root = new GameObject("MenuController");
+                root.SetActive(false);
+                GameObject shop = Child(root, "ShopMenu", false), searchMenu = Child(root, MenuItemEnum.PVPSearchMenu, false);
+                PVPSearchController search = Search(searchMenu);
+                root.AddComponent<MenuController>().menus = new[] { shop, searchMenu };
+                var state = root.AddComponent<MenuStateManager>();
+                state.maniBgAndTopStaminaView = Child(root, "TopBar").AddComponent<StaminaItemView>();
+                state.maniBgAndTopStaminaView.flyItem = Child(root, "FlyItem", false).AddComponent<StaminaItem>();
+                root.SetActive(true);
+
+                var grounds = new GameObject("PVPMenu").AddComponent<PVPMenuControler>();
+                var ground = grounds.gameObject.AddComponent<FightGroundItem>();
+                ground.owner = grounds;
+                ground.EnterGoldGround();
+                grounds.gameObject.SetActive(false);
+                Assert.Equal("ShopMenu", MenuController.GetInstance().GetCurrentMenu().name);
+                state.StartGame();
+                BagTests.Wait(() => search.searchPlayer.otherName.text != "");
+                Assert.True(searchMenu.activeInHierarchy);
+                Assert.Equal("Rival0", search.searchPlayer.otherName.text);
+            });
         }
     }
 }
