@@ -275,8 +275,8 @@ namespace Game.Tests
                 MainCharacter mc = LevelTests.Level(fromTown: false);
                 float x = mc.transform.position.x;
                 LevelTests.Seconds(2);
-                Assert.Equal(1005, (int)LocalMode.Instance.playerInfo.Actor);
-                Assert.Equal("10051", mc.customizationController.weaponPrefabName);
+                Assert.Equal(1001, (int)LocalMode.Instance.playerInfo.Actor);
+                Assert.Equal("10011", mc.customizationController.weaponPrefabName);
                 Assert.NotNull(mc.customizationController.CurrentKnightCustomization);
                 Assert.True(mc.transform.position.x > x + 1, "x " + mc.transform.position.x);
             });
