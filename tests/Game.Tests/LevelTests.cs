@@ -6,13 +6,22 @@ namespace Game.Tests
     public class LevelTests
     {
         // A saved game's town (past the guide): LevelIn, then LevelMode's Entrance hands on the town's actor and weapon and
-        // the level to play (MainTownController.SetData, LevelMode.OnClickEntrance); then the story level's objects as its
-        // scene holds them (the level's singletons, the player with its scripts and inspector values, the goal zone and the
-        // settlement); the boot's GameMain (UIManager, PropSystem, the audio, SDKManager) is kept into the level.
-        static MainCharacter Level()
+        // the level to play (MainTownController.SetData, LevelMode.OnClickEntrance); or, from the NGUI menu, the logged-in
+        // DataManager kept and nothing from the town; then the story level's objects as its scene holds them (the level's
+        // singletons, the player with its scripts and inspector values, the goal zone and the settlement); the boot's
+        // GameMain (UIManager, PropSystem, the audio, SDKManager) is kept into the level.
+        internal static MainCharacter Level(bool fromTown = true)
         {
-            TownTests.Restart(15);
-            Entrance();
+            if (fromTown)
+            {
+                TownTests.Restart(15);
+                Entrance();
+            }
+            else
+            {
+                ConfigTests.LoadConfig(false);
+                LocalMode.Instance.playerInfo = new LocalMode.PlayerInfo();
+            }
 
             var sys = new GameObject("GameSystem");
             sys.SetActive(false);
@@ -393,7 +402,7 @@ namespace Game.Tests
             return go;
         }
 
-        static void Seconds(float s)
+        internal static void Seconds(float s)
         {
             for (float t = 0; t < s; t += 0.05f) Loop.Frame(0.05f);
         }
