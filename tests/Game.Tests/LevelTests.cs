@@ -9,13 +9,15 @@ namespace Game.Tests
         // the level to play (MainTownController.SetData, LevelMode.OnClickEntrance); or, from the NGUI menu, the logged-in
         // DataManager kept and nothing from the town; then the story level's objects as its scene holds them (the level's
         // singletons, the player with its scripts and inspector values, the goal zone and the settlement); the boot's
-        // GameMain (UIManager, PropSystem, the audio, SDKManager) is kept into the level.
-        internal static MainCharacter Level(bool fromTown = true)
+        // GameMain (UIManager, PropSystem, the audio, SDKManager) is kept into the level. townStart, if given, starts the
+        // level from the saved town in place of LevelIn's Entrance.
+        internal static MainCharacter Level(bool fromTown = true, System.Action townStart = null)
         {
             if (fromTown)
             {
                 TownTests.Restart(15);
-                Entrance();
+                if (townStart != null) townStart();
+                else Entrance();
             }
             else
             {
@@ -108,10 +110,7 @@ namespace Game.Tests
             GameObject level = Settlement();
             GameData.GetInstance().UpdateCoinScore(30, CollectableItem.ItemType.Coin_Gold);
 
-            var goal = new GameObject("GoalZone");
-            goal.transform.position = mc.transform.position;
-            goal.AddComponent<BoxCollider>().isTrigger = true;
-            goal.AddComponent<TaskGoalZone>();
+            GoalZone(mc);
             Seconds(1);
 
             Assert.True(level.activeInHierarchy);
@@ -128,6 +127,30 @@ namespace Game.Tests
             TownTests.Town();   // back in the town, the entrance plays the next level
             Entrance();
             Assert.Equal(10002u, LocalMode.Instance.playerInfo.LevelID);
+        }
+
+        // The town's endless run (a save past three levels: Endless, then BattleReady's Start) ends at its goal zone in the
+        // endless result (the run's gold), not in the story level's panel.
+        [Fact]
+        public void EndlessRunsGoalZoneShowsTheEndlessResult()
+        {
+            MainCharacter mc = Level(townStart: () =>
+            {
+                SaveDataManager.Instance.SaveLevelData(new SaveDataManager.LevelData(10003, SaveDataManager.LevelType.Complete, 3));
+                SaveDataManager.Instance.Save(9, "Energy");
+                TownTests.Town();
+                Entrance("Endless", "Start");
+                Seconds(1);   // the loading scene
+            });
+            GameObject level = Settlement();
+            GameData.GetInstance().UpdateCoinScore(30, CollectableItem.ItemType.Coin_Gold);
+            GoalZone(mc);
+            Seconds(1);
+
+            Assert.False(level.activeSelf);
+            Transform endless = level.transform.parent.Find("Endless");
+            Assert.True(endless.gameObject.activeSelf);
+            Assert.True(int.Parse(endless.Find("GoldValue").GetComponent<UILabel>().text) >= 30);
         }
 
         // The props bought before the level go into the battle bag: the passive ones show as icons, the active ones are
@@ -276,7 +299,7 @@ namespace Game.Tests
         }
 
         // The level's settlement as its scene holds it: the win/lose panel "Level" (WinLevelController and the children
-        // it finds), the endless panel and the luck draw's place.
+        // it finds), the endless panel (EndlessWinController and its children) and the luck draw's place.
         static GameObject Settlement()
         {
             var root = new GameObject("Settlement");
@@ -300,7 +323,8 @@ namespace Game.Tests
             level.AddComponent<WinLevelController>().effect = Child(level, "Effect");
             var endless = Child(root, "Endless");
             endless.SetActive(false);
-            endless.AddComponent<EndlessWinController>();
+            foreach (string n in new[] { "ScoreValue", "ScoreValueAdd", "GoldValue", "GoldValueAdd", "Ok" }) Child(endless, n).AddComponent<UILabel>();
+            endless.AddComponent<EndlessWinController>().effect = Child(endless, "Effect");
             Child(root, "LuckDraw").SetActive(false);
             root.AddComponent<SettlementController>();
             root.SetActive(true);
@@ -379,13 +403,22 @@ namespace Game.Tests
             Assert.Equal("MainUI", BaseSingletonClass<LoadingController>.Instance.sceneName);
         }
 
-        static void Entrance()
+        static void Entrance(string mode = "LevelIn", string start = "Entrance")
         {
-            foreach (string b in new[] { "LevelIn", "Entrance" })
+            foreach (string b in new[] { mode, start })
             {
                 UnityEngine.EventSystems.EventSystem.Click(GameObject.Find(b));
                 Loop.Frame(0.05f);
             }
+        }
+
+        // The level's goal zone (TaskGoalZone with its trigger), where the player stands.
+        internal static void GoalZone(MainCharacter mc)
+        {
+            var goal = new GameObject("GoalZone");
+            goal.transform.position = mc.transform.position;
+            goal.AddComponent<BoxCollider>().isTrigger = true;
+            goal.AddComponent<TaskGoalZone>();
         }
 
         static GameObject Child(GameObject parent, string name)

@@ -254,10 +254,7 @@ namespace Game.Tests
                 BagTests.Wait(() => SceneManager.GetActiveScene().name == "LoaderScene");
                 MainCharacter mc = LevelTests.Level(fromTown: false);
                 GameData.GetInstance().UpdateCoinScore(30, CollectableItem.ItemType.Coin_Gold);
-                var goal = new GameObject("GoalZone");
-                goal.transform.position = mc.transform.position;
-                goal.AddComponent<BoxCollider>().isTrigger = true;
-                goal.AddComponent<TaskGoalZone>();
+                LevelTests.GoalZone(mc);
                 LevelTests.Seconds(1);
                 Assert.Equal(30, DataManager.GetInstance().statisticData.coinNumber);
                 LevelTests.Seconds(7);
@@ -282,10 +279,59 @@ namespace Game.Tests
             });
         }
 
-        // A PVP ground's entry (FightGroundItem) leads to ShopMenu; its start spends the stamina and, coming from the
-        // grounds, enters PVPSearchMenu, whose search meets the server's rival.
+        // A level started from the NGUI menu, as its scene holds it (LevelTests.Level with the level's MenuController and
+        // its InGameMenu), won at its goal zone: after the zone's delay the level ends by its mode.
+        static void WinMenuStartedLevel()
+        {
+            MainCharacter mc = LevelTests.Level(fromTown: false);
+            var menus = new GameObject("Menus");
+            menus.SetActive(false);
+            GameObject ingame = Child(menus, "InGameMenu");
+            ingame.AddComponent<InGameMenu>().pauseCountDown = Child(ingame, "PauseCountDown").AddComponent<UILabel>();
+            menus.AddComponent<MenuController>().menus = new[] { ingame };
+            menus.SetActive(true);
+            LevelTests.GoalZone(mc);
+            LevelTests.Seconds(9);
+        }
+
+        // The server's first daily challenge on the institute's row (the owner its list gives the row), tapped and OK'd in
+        // the TipsWindow: the server checks it, the stamina is taken and its level loads; won at the goal zone it loads
+        // InstituteStatistic, whose statistic the server answers under the challenge's chapter type, then the reward.
         [Fact]
-        public void PvpGroundStartEntersTheSearch()
+        public void DailyChallengeWonEndsInInstituteStatisticWithTheServersReward()
+        {
+            WithRole(() =>
+            {
+                KnightInstituteManager man = DataManager.GetInstance().knightInstituteManager;
+                List<int> daily = null;
+                man.dailyTaskUpdated = ids => daily = ids;
+                man.GetTaskListReq(PKGMETA.TASK_TYPE.TASK_TYPE_DAILY);
+                BagTests.Wait(() => daily != null);
+                var menu = new GameObject("KnightInstituteMenu");
+                menu.SetActive(false);
+                var institute = menu.AddComponent<KnightInstituteController>();
+                institute.useExternalData = true;
+                var row = Child(menu, "DailyTaskControl").AddComponent<DailyTaskControl>();
+                typeof(DailyTaskControl).GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(row, man.GetDailyTaskList()[0]);
+                EventManager.RegisterHandler("INIT_TIPSWINDOW", new Action<TipsWindow.TipWindowArgs, int, Action, Action>((args, style, ok, cancel) => ok()));
+                institute.ClickDailyTask(row);
+                BagTests.Wait(() => menu == null);   // the challenge's level loads
+                WinMenuStartedLevel();
+                Assert.Equal("InstituteStatistic", BaseSingletonClass<LoadingController>.Instance.sceneName);
+
+                bool rewarded = false;   // InstituteStatisticController's start: the statistic, then the reward
+                man.getStatisticReward = () => rewarded = true;
+                man.packStatisticData(() => { });
+                BagTests.Wait(() => rewarded);
+                Assert.True(rewarded);
+            });
+        }
+
+        // A PVP ground's entry (FightGroundItem) leads to ShopMenu; its start spends the stamina and, coming from the
+        // grounds, enters PVPSearchMenu, whose search meets the server's rival and loads the match's level; the match won
+        // at its goal zone ends in PVPStatistic with the ground done.
+        [Fact]
+        public void PvpGroundStartEntersTheSearchAndTheMatchEndsInPvpStatistic()
         {
             WithRole(() =>
             {
@@ -309,6 +355,11 @@ namespace Game.Tests
                 BagTests.Wait(() => search.searchPlayer.otherName.text != "");
                 Assert.True(searchMenu.activeInHierarchy);
                 Assert.Equal("Rival0", search.searchPlayer.otherName.text);
+
+                BagTests.Wait(() => search == null);   // the match's level loads
+                WinMenuStartedLevel();
+                Assert.Equal("PVPStatistic", BaseSingletonClass<LoadingController>.Instance.sceneName);
+                Assert.True(PlayerCharacters.Instance.pvpManager.groundDone.isFinish);
             });
         }
     }

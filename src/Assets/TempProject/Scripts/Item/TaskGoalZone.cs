@@ -46,7 +46,7 @@ public class TaskGoalZone : MonoBehaviour {
             Invoke("BacktoMenu", delayTime);
             return;
         }
-        GlobalEvent.DispatchGameOver(LevelType.LevelIn, GameResult.Win);
+        GlobalEvent.DispatchGameOver(LocalMode.Instance.Level, GameResult.Win);
     }
 
     void Update() {
@@ -59,7 +59,7 @@ public class TaskGoalZone : MonoBehaviour {
                 case LevelManager.LevelMode.DailyTask:
                     var dailyTask = DataManager.GetInstance().dailyTaskData;
                     dailyTask.succeed = CheckCondition();
-                    break;
+                    goto case LevelManager.LevelMode.PVPMode;
 
                 case LevelManager.LevelMode.Tutorial:
                     var tutorialTask = DataManager.GetInstance().tutorialTaskData;
@@ -68,11 +68,14 @@ public class TaskGoalZone : MonoBehaviour {
                 case LevelManager.LevelMode.Challenge:
                     var challengeTask = DataManager.GetInstance().challengeTaskData;
                     challengeTask.succeed = true;
-                    break;
+                    goto case LevelManager.LevelMode.PVPMode;
                 case LevelManager.LevelMode.StoryMode:
                     var storyModeConfig = DataManager.GetInstance().levelChallengeData;
                     storyModeConfig.challengeSuccess = true;   
                     Loader.LoadScene("StoryModeStatistic");
+                    return;
+                case LevelManager.LevelMode.PVPMode:
+                    MenuController.GetInstance().GetMenu("InGameMenu").GetComponent<InGameMenu>().BackMainMenu();
                     return;
                 default:
                     break;
