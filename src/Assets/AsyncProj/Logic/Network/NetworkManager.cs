@@ -309,6 +309,7 @@ public sealed class NetworkManager
                 while (remainSize >= bodylen + headSize)
                 {
                     TdrError.ErrorType unpackRet = TdrError.ErrorType.TDR_NO_ERROR;
+                    outPos = 0;
 
                     if(LoginLogic.Instance.CurrentState == LoginLogic.LoginProcessState.QueryGameHost)
                     {
@@ -335,6 +336,10 @@ public sealed class NetworkManager
                             Array.Copy(outBuf, bodylen + headSize, moveBuf, 0, remainSize);
                             outBuf = null;
                             outBuf = moveBuf;
+                            if (remainSize < headSize)
+                            {
+                                break;
+                            }
                             bodylen = BitConverter.ToInt32(outBuf, headSize - 4);
                             if (BitConverter.IsLittleEndian)
                             {
@@ -362,6 +367,16 @@ public sealed class NetworkManager
                     recvBuff = null;
                 }
             }
+            else
+            {
+                byte[] keepBuf = new byte[size];
+                if (recvBuff != null)
+                {
+                    Array.Copy(recvBuff, 0, keepBuf, 0, recvBuff.GetLength(0));
+                }
+                Array.Copy(buffer, 0, keepBuf, size - buffSize, buffSize);
+                recvBuff = keepBuf;
+            }
         }
     }
     public void AddMsgReceiver(ushort message, ServerReplyHandler handleName)
@@ -383,6 +398,10 @@ public sealed class NetworkManager
         if (handleName != null && msgReceiver != null && msgReceiver.ContainsKey(message))
         {           
             msgReceiver[message] -= handleName;         
+            if (msgReceiver[message] == null)
+            {
+                msgReceiver.Remove(message);
+            }
         }
         else
         {
@@ -435,7 +454,7 @@ public sealed class NetworkManager
     {
         int size = 0;
         byte[] dataBuffer = null;
-        using (BinaryReader br = new BinaryReader(dataStream))
+        using (BinaryReader br = new BinaryReader(dataStream, System.Text.Encoding.UTF8, true))
         {
 
             if (packageIsIntegrated == true)
