@@ -41,7 +41,7 @@ public class RoleAvatarView : MonoBehaviour
         {
             yield break;
         }
-        Texture2D texture = new Texture2D();
+        Texture2D texture = www.texture;
         texture.name = address;
         if (isPlayer)
         {
