@@ -61,7 +61,7 @@ public class MarketItemView : MonoBehaviour
 
         int needResource = (int)(costGold ? goldCost : diamondCost);
         int playerResource = (int)(costGold ? PlayerCharacters.Instance.PlayerBag.RoleMoney : PlayerCharacters.Instance.PlayerBag.RoleDiamond);
-        if (playerResource == 0)
+        if (playerResource == 0 || needResource == 0)
             canBuyNumber = 0;
         else
             canBuyNumber = playerResource / needResource;
