@@ -447,6 +447,7 @@ public class TipsWindow : MonoBehaviour
 	{
 		MenuController menuController = MenuController.GetInstance();
 		menuController.PopPanel();
+		this.preTipsPriority = TipsWindowPriority.Priority_Low;
 
 		if ((tsMask & TS_NOENOUGHGOLD) != 0)
 		{
@@ -460,7 +461,6 @@ public class TipsWindow : MonoBehaviour
 				}
 				else
 				{
-					MenuController.GetInstance().PopPanel();
 					MarketMenuManager.GetInstance().ShowGoldOnly();
 				}
 			}
@@ -554,6 +554,7 @@ public class TipsWindow : MonoBehaviour
 	public void ClickCancel()
 	{
 		MenuController.GetInstance().PopPanel();
+		this.preTipsPriority = TipsWindowPriority.Priority_Low;
 		if (cancellActionHandler != null)
 		{
 			cancellActionHandler();
