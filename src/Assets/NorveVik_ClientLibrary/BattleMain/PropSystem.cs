@@ -5,6 +5,7 @@ public class PropSystem : BaseSingleton<PropSystem>
 {
     Dictionary<string, GameObject> data = new Dictionary<string, GameObject>();
     private float tempDef;
+    private bool defBoosted;
     void Start()
     {
         InitItem("Alchemy");
@@ -61,10 +62,11 @@ public class PropSystem : BaseSingleton<PropSystem>
     public void NormalItem(string itemName)
     {
         Transform t = data[itemName].transform;
-        if (itemName == "DefenseAddProp")
+        if (itemName == "DefenseAddProp" && !defBoosted)
         {
             tempDef = LocalMode.Instance.playerInfo.Def;
             LocalMode.Instance.playerInfo.Def += 60;
+            defBoosted = true;
         }
 
         int actor = (int)LocalMode.Instance.playerInfo.Actor;
@@ -103,6 +105,7 @@ public class PropSystem : BaseSingleton<PropSystem>
         if (itemName == "DefenseAddProp")
         {
             LocalMode.Instance.playerInfo.Def = tempDef;
+            defBoosted = false;
         }
     }
     //设置道具冷却时间，注意：处理负数的时候 【属性*负数】
