@@ -119,9 +119,10 @@ public class NewGuideController : BaseSingleton<NewGuideController>, IPointerCli
                 NewGuideHandle.Instance.hand.gameObject.SetActive(true);
 
                 buttonEvent = UIEventListenerForUGUI.Get(button.gameObject).onClick;
+                UIEventListenerForUGUI.VoidDelegate originalEvent = buttonEvent;
                 UIEventListenerForUGUI.Get(button.gameObject).onClick = (go) =>
                 {
-                    buttonEvent(go);
+                    originalEvent(go);
 
                     go.transform.SetParent(historyParent);
                     go.transform.localPosition = new Vector3(go.transform.localPosition.x, go.transform.localPosition.y, z);
@@ -131,7 +132,7 @@ public class NewGuideController : BaseSingleton<NewGuideController>, IPointerCli
                     SetGuide(def1);
 
                     transform.SetAsLastSibling();
-                    UIEventListenerForUGUI.Get(button.gameObject).onClick=buttonEvent;
+                    UIEventListenerForUGUI.Get(button.gameObject).onClick=originalEvent;
                 };
 
             }
