@@ -548,6 +548,7 @@ public class TutorialStateController : MonoBehaviour
         }
         else if (currentState == State.JumpAndQTE2)
         {            
+            currentState = State.None;
             jumpAndQTETips2.SetActive(false);
         }
         else
