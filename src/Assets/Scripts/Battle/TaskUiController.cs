@@ -122,6 +122,9 @@ public class TaskUiController : MonoBehaviour
             NGUITools.SetActive(unit.desc.gameObject, false);
         }
 
+        if (conditionData == null)
+            yield break;
+
         string[] descs = conditionData[0].conditionDesc.Split('，');
         int index = 0;
         foreach (string unitDesc in descs)
@@ -147,7 +150,7 @@ public class TaskUiController : MonoBehaviour
 
     void InitChallengeTask()
     {
-        for (int i = 0; i < conditionData.Length; i++)
+        for (int i = 0; conditionData != null && i < conditionData.Length; i++)
         {
             if (conditionData == null)
                 return;
@@ -372,7 +375,7 @@ public class TaskUiController : MonoBehaviour
             return null;
         OvResContainer resMgr = DataManager.GetInstance().resContainer;
         OvRes.ResChallengeTitle resData = resMgr.HasResChallengeTitle(owner.taskId) ? resMgr.GetResChallengeTitle(owner.taskId) : null;
-        if (resData.dwCondNum < 1)
+        if (resData == null || resData.dwCondNum < 1)
             return null;
 
         ChallengeConditionData.ConditionUnit[] ret = new ChallengeConditionData.ConditionUnit[resData.dwCondNum];
@@ -407,7 +410,7 @@ public class TaskUiController : MonoBehaviour
 	{
         OvResContainer resMgr = DataManager.GetInstance().resContainer;
         OvRes.ResChallengeCondInfo resData = resMgr.HasResChallengeCondInfo(task.condId) ? resMgr.GetResChallengeCondInfo(task.condId) : null;
-        if (resData.dwCondNum < 1)
+        if (resData == null || resData.dwCondNum < 1)
             return null;
 
         DataManager.GetInstance().dailyTaskData.unit = new ChallengeConditionData.ConditionUnit[resData.dwCondNum];
