@@ -159,6 +159,7 @@ public class RankListController : BaseSingleton<RankListController> {
             }
             subData.UpdateData(changeIndex + i, isSelf);
         }
+        touch = false;
         rank_List.verticalScrollbar.value = value;
     }
     void CheckPlayerRank()
@@ -170,6 +171,7 @@ public class RankListController : BaseSingleton<RankListController> {
             if (score >= define.Goal)
             {
                 currentRank = define.Rank;
+                break;
             }
         }
     }
