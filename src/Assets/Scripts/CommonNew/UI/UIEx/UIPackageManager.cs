@@ -282,13 +282,13 @@ public class UIPackageManager : BaseSingleton<UIPackageManager>
             }
             for (int i = 0; i < gridOne.childCount - first; i++)
             {
-                gridOne.GetChild(toihts.Count + i).gameObject.SetActive(false);
+                gridOne.GetChild(first + i).gameObject.SetActive(false);
             }
-            if (toihts.Count < gridTwo.childCount)
+            if (toihts.Count - first < gridTwo.childCount)
             {
                 for (int j = 0; j < gridTwo.childCount - toihts.Count + first; j++)
                 {
-                    gridTwo.GetChild(toihts.Count + j).gameObject.SetActive(false);
+                    gridTwo.GetChild(toihts.Count - first + j).gameObject.SetActive(false);
                 }
             }
         }
@@ -307,14 +307,14 @@ public class UIPackageManager : BaseSingleton<UIPackageManager>
             {
                 for (int i = 0; i < gridOne.childCount - first; i++)
                 {
-                    gridOne.GetChild(toihts.Count + i).gameObject.SetActive(false);
+                    gridOne.GetChild(first + i).gameObject.SetActive(false);
                 }
             }
-            if (gridOne.childCount > toihts.Count - first)
+            if (gridTwo.childCount > toihts.Count - first)
             {
                 for (int j = 0; j < gridTwo.childCount - toihts.Count + first; j++)
                 {
-                    gridTwo.GetChild(toihts.Count + j).gameObject.SetActive(false);
+                    gridTwo.GetChild(toihts.Count - first + j).gameObject.SetActive(false);
                 }
             }
             gridOne.GetComponent<GridLayoutGroup>().enabled = false;
