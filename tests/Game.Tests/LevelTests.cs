@@ -441,7 +441,7 @@ namespace Game.Tests
         }
 
         // The player dressed from the town's choice runs forward; Attack starts the knight's combo, Jump lifts it into
-        // the jump, the props the prop system offers apply their effects for their time, and Shoot waits for the energy.
+        // the jump, the props the prop system offers apply their effects for their time, Shoot waits for the energy and Boost spends it.
         [Fact]
         public void PlayerRunsAttacksJumpsAndUsesProps()
         {
@@ -485,6 +485,15 @@ namespace Game.Tests
             Seconds(1);
             Assert.Equal("IdleState", mc.knight.CurrentStateName);
             Assert.NotNull(Object.FindObjectOfType<BulletEx>());
+
+            // Boost, once the energy is ready, charges and takes its cost from the bar
+            for (int i = 0; i < 30 && !mc.BoostController.IsEnergyReadyForBoost; i++) Seconds(1);
+            float energy = mc.BoostController.EnergyPercentage;
+            GameInput.GetInstance().OnBoostKeyPressed();
+            for (int i = 0; i < 3; i++) Loop.Frame(0.05f);
+            Assert.Equal("ChargeState", mc.BoostController.CurrentStateName);
+            for (int i = 0; i < 100 && mc.BoostController.CurrentStateName == "ChargeState"; i++) Loop.Frame(0.05f);
+            Assert.True(mc.BoostController.EnergyPercentage < energy);
         }
 
         // A Soldier at the player's side takes the dressed player's weapon hits during its combo (the attack clip's event

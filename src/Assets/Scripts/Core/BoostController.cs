@@ -199,6 +199,7 @@ public class BoostController : MonoBehaviour
 				if (GameInput.GetInstance().IsButtonDown(GameInput.Button.Boost))
 				{
 					StartBoost(BoostType.Power);
+					isBoostItem = false;
 				}
 			}
 		}
