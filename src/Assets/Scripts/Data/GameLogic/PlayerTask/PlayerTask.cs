@@ -197,7 +197,7 @@ public class PlayerTask
                 int count = iconList.Count;
                 for (int i = 0; i < count; ++i)
                 {
-                    list1.Add(typeList[i], new KeyValuePair<string, string>(iconList[i], numList[i]));
+                    list1[typeList[i]] = new KeyValuePair<string, string>(iconList[i], numList[i]);
                 }
                 args.title = Localization.Get("GetAward");
                 args.values = list1;
