@@ -471,7 +471,7 @@ public class Defender : BaseEnemy {
 				if(owner.blockNode != null){
 					hsm.ChangeState("DefenseState", true);
 				} else{
-					hsm.ChangeState("MoveState", true);
+					owner.ChooseNormalState();
 				}
 			}
 		}
@@ -508,7 +508,7 @@ public class Defender : BaseEnemy {
 				if(owner.blockNode != null){
 					hsm.ChangeState("DefenseState", true);
 				} else{
-					hsm.ChangeState("MoveState", true);
+					owner.ChooseNormalState();
 				}
 			}
 
