@@ -437,7 +437,7 @@ public class AngryBird : BaseEnemy
             float ratio = timer / owner.inScreenData.duration;
             float dispX = owner.inScreenData.positionX.Evaluate(ratio) * owner.inScreenData.scaleX;
             float dispY = owner.inScreenData.positionY.Evaluate(ratio) * owner.inScreenData.scaleY;
-            Vector3 dispPos = new Vector3(dispX, dispY, owner.transform.position.z);
+            Vector3 dispPos = new Vector3(dispX, dispY, 0);
             //  end
             owner.transform.position = startPoint + dispPos;
 
@@ -519,7 +519,7 @@ public class AngryBird : BaseEnemy
                     dispY = owner.moveData.positionY.Evaluate(ratio) *
                             owner.moveData.scaleY;
                 }
-                Vector3 dispPos = new Vector3(0, dispY, owner.transform.position.z);
+                Vector3 dispPos = new Vector3(0, dispY, 0);
                 Vector3 speed = Vector3.zero;
                 speed.x = owner.moveSpeed;
                 speed *= Time.deltaTime;
