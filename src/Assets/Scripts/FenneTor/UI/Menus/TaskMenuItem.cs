@@ -68,7 +68,7 @@ public class TaskMenuItem : MonoBehaviour
         if (obj.type == PKGMETA.TASK_TYPE.TASK_TYPE_DAILY)
         {
             btnDone.SetActive(obj.hasGetReward);
-            BtnReward.SetActive(!obj.hasGetReward);
+            BtnReward.SetActive(!obj.hasGetReward && obj.IsAchieve());
         }
         else
         {
