@@ -143,8 +143,7 @@ public class FightGroundItem : MonoBehaviour
 
         if (type == GroundType.GroundType_Gold)
         {
-            if (PlayerCharacters.Instance.PlayerBag.RoleMoney < groundItemGold.startGroundData.costGold
-                || PlayerCharacters.Instance.PlayerBag.RoleMoney < groundItemDiamond.startGroundData.costGold)
+            if (PlayerCharacters.Instance.PlayerBag.RoleMoney < groundItemGold.startGroundData.costGold)
             {
                 TipsWindow.TipWindowArgs tipWindowArgs = new TipsWindow.TipWindowArgs();
                 tipWindowArgs.title = Localization.Get("NotEnoughGold");
@@ -157,8 +156,7 @@ public class FightGroundItem : MonoBehaviour
         }
         else if (type == GroundType.GroundType_Diamond)
         {
-            if (PlayerCharacters.Instance.PlayerBag.RoleDiamond < groundItemGold.startGroundData.costDiamond
-                || PlayerCharacters.Instance.PlayerBag.RoleDiamond < groundItemDiamond.startGroundData.costDiamond)
+            if (PlayerCharacters.Instance.PlayerBag.RoleDiamond < groundItemDiamond.startGroundData.costDiamond)
             {
                 TipsWindow.TipWindowArgs tipWindowArgs = new TipsWindow.TipWindowArgs();
                 tipWindowArgs.title = Localization.Get("NotEnoughDiamond");
