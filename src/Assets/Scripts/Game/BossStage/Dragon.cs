@@ -178,7 +178,6 @@ public class Dragon : BaseEnemy
 	{
 		
 		CalculateDamage(args);
-		args.damage = 500;
 		hp -= args.damage;
 
 		OnDamage(args);
@@ -705,6 +704,7 @@ public class Dragon : BaseEnemy
 		{
 			timer = 0;
 
+			motionOffset = Vector3.zero;
 			data = owner.screenRushData;
 			player = MainCharacter.GetInstance();
 
@@ -721,7 +721,7 @@ public class Dragon : BaseEnemy
 			float playerSpeed = owner.target.Speed;
 			//背景自身移動速度
 			Vector3 motion = new Vector3(playerSpeed, 0, 0) * Time.deltaTime;
-			owner.transform.position += motion;
+			motionOffset += motion;
 			timer += Time.deltaTime;
 
 			float clampTime = timer / data.duration;
