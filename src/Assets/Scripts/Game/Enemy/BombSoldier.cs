@@ -33,7 +33,7 @@ public class BombSoldier : BaseEnemy
 
     void OnTriggerEnter(Collider other)
     {
-        if (!other.CompareTag("Player"))
+        if (deadFlag || !other.CompareTag("Player"))
         {
             return;
         }
@@ -43,7 +43,9 @@ public class BombSoldier : BaseEnemy
             GameDebug.Log(name + " collides with " + other.name);
         }
 
+        deadFlag = true;
         Explode();
+        KillEnemy();
     }
 
     void Damage(DamageArgs args)
