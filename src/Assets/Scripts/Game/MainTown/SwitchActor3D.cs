@@ -45,7 +45,7 @@ public class SwitchActor3D : MonoBehaviour
         }
     }
 
-    void OnDistory()
+    void OnDestroy()
     {
         BaseSingleton<MainTownController>.Instance.OnClickArrow -= OnClickArrow;
     }
