@@ -81,6 +81,7 @@ public class NodeController : MonoBehaviour {
 			return;
 		}
 
-		freeNodes.Add(node);
+		if (!freeNodes.Contains(node))
+			freeNodes.Add(node);
 	}
 }
