@@ -36,6 +36,7 @@ public class PositionTrail : MonoBehaviour {
 			positionList.RemoveAt(0);
 			var newVector = startPosition + direction.normalized * minDistance;
 			positionList.Add(newVector);
+			startPosition = newVector;
 		}
 
 		// Check if tail is out
