@@ -88,7 +88,7 @@ public class ShopController : BaseSingleton<ShopController>
                     continue;
 
                 TabSprite tab = _SpriteTabList[shops[i].TabIndex];
-                Transform tabItem = i < tabGrid.childCount ? tabGrid.GetChild(i) : GameObject.Instantiate(tabGrid.GetChild(0).gameObject).transform;
+                Transform tabItem = tabIndexs.Count < tabGrid.childCount ? tabGrid.GetChild(0) : GameObject.Instantiate(tabGrid.GetChild(0).gameObject).transform;
                 UITools.AddChild(tabItem.gameObject, tabGrid);
                 tabItem.name = shops[i].TabIndex.ToString();
                 tabItem.SetAsLastSibling();
