@@ -29,6 +29,7 @@ public class AddSellScript : MonoBehaviour {
 	{
 		if (playParticle)
 		{
+			playParticle = false;
 			StartCoroutine("playAddGoldAnimation");
 		}
 	}
