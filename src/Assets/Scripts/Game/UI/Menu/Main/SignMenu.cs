@@ -173,7 +173,7 @@ public class SignMenu : MonoBehaviour
 	void InitItems(bool isNotify = true)
 	{
 		signedIndex = PlayerPrefs.GetInt(SIGN_INDEX);
-        if (signedIndex == 7) 
+        if (isNotify && signedIndex == 7) 
         {
             signedIndex = 0;
         }
