@@ -338,13 +338,17 @@ namespace Game.Tests
             }
         }
 
-        // Equip on an owned pet's entry: the server's answer makes it the current pet and its entry shows it equipped.
+        // Equip on an owned pet's entry: the server's answer makes it the current pet and its entry shows it equipped, and
+        // the scene's waiting sign stays off once the answer is in.
         [Fact]
         public void EquippingAPetMarksItsEntry()
         {
             GameServer server = LogIn();
             try
             {
+                var timeOut = new GameObject("NetworkTimeOutManager").AddComponent<NetworkTimeOutManager>();
+                timeOut.rootNode = new GameObject("UIRoot");
+                timeOut.waitPrefab = new GameObject("Waiting");
                 PetHouseItem entry = PetHouse().GetItems().First(i => Bag.equipmentBag.PetBag.petRecord.ContainsKey(i.pet.seq));
                 entry.Equip();
                 Wait(() => entry.selected.activeSelf);
@@ -352,6 +356,8 @@ namespace Game.Tests
                 Assert.Equal(entry.pet.seq, Bag.equipmentBag.PetBag.curPet.seq);
                 Assert.True(entry.selected.activeSelf);
                 Assert.Equal("已装备", entry.buttonItems[3].disLabel.text);
+                for (int i = 0; i < 50; i++) Loop.Frame(0.02f);
+                Assert.DoesNotContain(timeOut.rootNode.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("Waiting"));
             }
             finally
             {

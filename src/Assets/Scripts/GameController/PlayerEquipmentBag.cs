@@ -288,7 +288,7 @@ public class PlayerEquipmentBag
     {
         if (l.isCurEquiped)
         {
-            return -1;
+            return r.isCurEquiped ? 0 : -1;
         }
         else if (r.isCurEquiped)
         {
@@ -326,11 +326,11 @@ public class PlayerEquipmentBag
     public static int Compare_Upgrade<T>(T l, T r) where T : BaseEquipmentItem
     {
         //有可升级的排最前面
-        if (l.isCanUpgrade || PlayerUpgrade.Instance.CheckUpgrade(l))
+        if ((l.isCanUpgrade || PlayerUpgrade.Instance.CheckUpgrade(l)) && !(r.isCanUpgrade || PlayerUpgrade.Instance.CheckUpgrade(r)))
         {
             return -1;
         }
-        else if (r.isCanUpgrade || PlayerUpgrade.Instance.CheckUpgrade(r))
+        else if ((r.isCanUpgrade || PlayerUpgrade.Instance.CheckUpgrade(r)) && !(l.isCanUpgrade || PlayerUpgrade.Instance.CheckUpgrade(l)))
         {
             return 1;
         }
@@ -338,7 +338,7 @@ public class PlayerEquipmentBag
         //cur > bag 
         if (l.isCurEquiped)
         {
-            return -1;
+            return r.isCurEquiped ? 0 : -1;
         }
         else if (r.isCurEquiped)
         {
@@ -378,7 +378,7 @@ public class PlayerEquipmentBag
         //cur > bag
         if (l.isCurEquiped && r.isCurEquiped)
         {
-            return l.itemType < r.itemType ? -1 : 1;
+            return l.itemType.CompareTo(r.itemType);
         }
         else if (l.isCurEquiped)
         {
@@ -549,7 +549,7 @@ public class PlayerEquipmentBag
 
             NetworkTimeOutManager.TimeoutMessage msgInfo = new NetworkTimeOutManager.TimeoutMessage();
             msgInfo.maxWaitTime = 10f;
-            msgInfo.receiveMessageId = 1211;
+            msgInfo.receiveMessageId = 1169;
             msgInfo.waitEnableTime = 0.5f;
             NetworkManager.Instance.SendPackage(msgInfo);
         }
