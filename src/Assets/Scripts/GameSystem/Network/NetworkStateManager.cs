@@ -40,7 +40,7 @@ public class NetworkStateManager
         }
         else
         {
-            enterStateHandler.Add(state, handler.Invoke);
+            enterStateHandler.Add(state, handler);
         } 
     }
     public void RemoveStateHandler(NetworkState state, System.Action handler)
@@ -48,6 +48,10 @@ public class NetworkStateManager
         if (enterStateHandler.ContainsKey(state))
         {
             enterStateHandler[state] -= handler;
+            if (enterStateHandler[state] == null)
+            {
+                enterStateHandler.Remove(state);
+            }
         }
         else
         {
