@@ -8,6 +8,11 @@ public class ParticlSystemRelease : MonoBehaviour {
 	
 	private float timer;
 	
+	void OnEnable()
+	{
+		Enable();
+	}
+	
 	void Enable()
 	{
 		timer = 0;
