@@ -567,7 +567,7 @@ public class Wizard : BaseEnemy {
 		}
 
 		if (args.type == default(DamageType)) {
-			if (hsm.CurrentStateName == "BoostingState" || hsm.CurrentStateName == "PostBoostState") {
+			if (hsm.CurrentStateName == "BoostState::BoostingState" || hsm.CurrentStateName == "BoostState::PostBoostState") {
 				return;
 			}
 		}
