@@ -31,7 +31,7 @@ public class SlowMotionController : MonoBehaviour
 		float totalDuration = 0;
 		for (int i = 0; i < count; ++i)
 		{
-			float time = i * timeGap;
+			float time = (float)i / count;
 			
 			totalDuration += timeGap * timeCurve.Evaluate(time);
 		}
