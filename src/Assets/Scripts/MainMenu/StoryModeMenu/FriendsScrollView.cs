@@ -24,6 +24,7 @@ public class FriendsScrollView : MonoBehaviour
         {
             Destroy(child.gameObject);
         }
+        grid.transform.DetachChildren();
         closeButton.SetActive(independentPanel);
         if (friendDataList == null)
         {
