@@ -157,21 +157,24 @@ public class KnightInstituteController : MonoBehaviour
 
         DataManager.GetInstance().capacityControl.capacityChanged += GetPlayerInfo;
 
-        if (!useExternalData || DataManager.GetInstance() == null || DataManager.GetInstance().knightInstituteManager == null)
+        if (useExternalData && (DataManager.GetInstance() == null || DataManager.GetInstance().knightInstituteManager == null))
         {
             return;
         }
 
-        KnightInstituteManager man = DataManager.GetInstance().knightInstituteManager;
-        man.dailyTaskUpdated = DailyTaskReply;
-        man.titleTaskUpdated = TitleChallengeReply;
-        man.tutorialTaskUpdated = TutorialTaskReply;
+        if (useExternalData)
+        {
+            KnightInstituteManager man = DataManager.GetInstance().knightInstituteManager;
+            man.dailyTaskUpdated = DailyTaskReply;
+            man.titleTaskUpdated = TitleChallengeReply;
+            man.tutorialTaskUpdated = TutorialTaskReply;
 
-        playerInfo = man.PlayerInfo;
+            playerInfo = man.PlayerInfo;
 
-        man.GetTaskListReq(PKGMETA.TASK_TYPE.TASK_TYPE_TITLE);
-        man.GetTaskListReq(PKGMETA.TASK_TYPE.TASK_TYPE_DAILY);
-        man.GetTaskListReq(PKGMETA.TASK_TYPE.TASK_TYPE_NEWBIE);
+            man.GetTaskListReq(PKGMETA.TASK_TYPE.TASK_TYPE_TITLE);
+            man.GetTaskListReq(PKGMETA.TASK_TYPE.TASK_TYPE_DAILY);
+            man.GetTaskListReq(PKGMETA.TASK_TYPE.TASK_TYPE_NEWBIE);
+        }
 
         titleChallengeDictionary = new Dictionary<int, TitleChallengeTask>();
 
@@ -908,6 +911,7 @@ public class KnightInstituteController : MonoBehaviour
         else
         {
             TipsWindow.TipWindowArgs tempArgs = new TipsWindow.TipWindowArgs();
+            clickWaitingState = false;
             tempArgs.title = Localization.Get("NoMoreStamina");
 
             EventManager.InvokeEventDelegate("INIT_TIPSWINDOW", tempArgs, 260, null, null);
