@@ -128,13 +128,13 @@ public class MaterialItem : BaseEquipmentItem
 
         foreach (uint temp in seqList)
         {
-            if (seq != temp)
+            if (seq == temp)
             {
                 sameSeqExits = true;
             }
         }
 
-        if (sameSeqExits)
+        if (!sameSeqExits)
         {
             seqList.Add(seq);
             number += num;
@@ -142,7 +142,7 @@ public class MaterialItem : BaseEquipmentItem
         }
         else
         {
-            number = num;
+            number += num;
         }
     }
 
@@ -257,7 +257,7 @@ public class MaterialItem : BaseEquipmentItem
             }
             else
             {
-                seq_numberRecord[seq] = num;
+                seq_numberRecord[seq] -= num;
 
                 GameDebug.LogWarning("delete material number err!");
             }
