@@ -102,7 +102,7 @@ public class BattleUIPackage : BaseSingleton<BattleUIPackage>
             int buyMark = SaveDataManager.Instance.Get<int>(SaveDataManager.Mark.FirstRecharge);
             if (buyMark > 0)
             {
-                index++;
+                index = (index + 1) % shopId.Count;
             }
         }
 
