@@ -63,7 +63,9 @@ public class ObjectPool : MonoBehaviour {
                 }
                 else if (!onlyPooled)
                 {
-                    return Instantiate(objectPrefabs[i]) as GameObject;
+                    GameObject newObj = Instantiate(objectPrefabs[i]) as GameObject;
+                    newObj.name = objectPrefabs[i].name;
+                    return newObj;
                 }
                 break;
             }
