@@ -170,7 +170,12 @@ public class StoryBackgroundLayer : MonoBehaviour
   private Bounds GetWorldBounds(Segment segment)
   {
     BoxCollider box = segment.node.GetComponent<BoxCollider>();
-    return box.bounds;
+    if (box.enabled)
+    {
+      return box.bounds;
+    }
+    Vector3 size = Vector3.Scale(box.size, box.transform.lossyScale);
+    return new Bounds(box.transform.TransformPoint(box.center), new Vector3(Mathf.Abs(size.x), Mathf.Abs(size.y), Mathf.Abs(size.z)));
   }
 
   private void ApplyPosition(List<Segment> list)
