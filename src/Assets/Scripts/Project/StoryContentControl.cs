@@ -324,9 +324,9 @@ public class StoryContentControl : MonoBehaviour
         ++showLabelNum;
         yield return new WaitForSeconds(0.25f);
         int text_index = 0;
-        while (text_index <= dest_text.Length - 3)
+        while (text_index <= dest_text.Length)
         {
-            label.text = dest_text.Substring(3, text_index);
+            label.text = dest_text.Substring(0, text_index);
             text_index++;
             yield return new WaitForSeconds(delayTimeEachString);
         }
