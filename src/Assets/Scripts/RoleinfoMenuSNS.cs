@@ -321,6 +321,8 @@ public class RoleinfoMenuSNS : MonoBehaviour
         ornament = roleInfoData.ornament;
         ornamentInfo.Equipment = ornament;
 
+        petItem = null;
+        petInfo.ItemData = null;
         if (PlayerEquipmentBag.petMap.ContainsKey(roleInfoData.iPetId))
         {
             int petLevel = PlayerEquipmentBag.petMap[roleInfoData.iPetId].startID + roleInfoData.wPetLvl - 1;
