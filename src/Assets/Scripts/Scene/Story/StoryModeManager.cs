@@ -180,7 +180,7 @@ public class StoryModeManager
         }
 
         pkg.stBody.stTaskGetReward.dwTaskId = (uint)chapterID;
-        pkg.stBody.stTaskGetReward.dwChestIndex = (uint)DataManager.GetInstance().statisticData.starNum;
+        pkg.stBody.stTaskGetReward.dwChestIndex = (uint)rewardIndex;
         NetworkManager.Instance.SendPackage(message);
     }
 
@@ -1098,7 +1098,7 @@ public class StoryModeManager
             {
                 levelChangeFlag |= LevelChange.NewLevelUnlock;
             }
-            if ((formerNode.levelNodeID >> 2) != (nextNode.levelNodeID >> 2) &&
+            if ((formerNode.levelNodeID >> 3) != (nextNode.levelNodeID >> 3) &&
                 nextNode.levelLockState == StoryModeController.LevelLockState.Unlocked)
             {
                 levelChangeFlag |= LevelChange.NewChapterOpen;
