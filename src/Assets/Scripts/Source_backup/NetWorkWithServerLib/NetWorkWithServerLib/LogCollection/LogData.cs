@@ -96,7 +96,7 @@ namespace LogCollection
             Helper.JointLogItem(ref strContent, game_zone_id);
             Helper.JointLogItem(ref strContent, count_time);
             Helper.JointLogItem(ref strContent, first_login);
-            return "t_l_game_login_log" + strContent;
+            return "t_l_game_login_log" + "|" + strContent;
         }
     }
 
@@ -189,7 +189,7 @@ namespace LogCollection
             Helper.JointLogItem(ref strContent, os_version);
             Helper.JointLogItem(ref strContent, os_type);
             Helper.JointLogItem(ref strContent, channel);
-            return "t_l_first_start_log" + strContent;
+            return "t_l_first_start_log" + "|" + strContent;
         }
     }
 }
