@@ -18,8 +18,7 @@ public class AchieveTaskData
 
         if (!dataBase.ContainsKey(type))
         {
-            dataBase.Add(type, number);
-            return false;
+            dataBase.Add(type, 0);
         }
 
         dataBase[type] += number;
@@ -39,7 +38,6 @@ public class AchieveTaskData
         if (!dataBase.ContainsKey(type))
         {
             dataBase.Add(type, number);
-            return false;
         }
 
         dataBase[type] = number;
