@@ -9,6 +9,7 @@ public class TimerCountDown : MonoBehaviour {
 	
 	
 	private int endTime;
+	private float startTime;
 	private int currentTime;
 	private int second;
 	private int minute;
@@ -32,7 +33,7 @@ public class TimerCountDown : MonoBehaviour {
 			return;
 		}
 		
-		currentTime = Mathf.CeilToInt(Time.fixedTime);
+		currentTime = Mathf.CeilToInt(Time.fixedTime - startTime);
 		endTime = totalTime-currentTime;
 
 		second = Mathf.Clamp(endTime%60,0,59);
@@ -55,7 +56,7 @@ public class TimerCountDown : MonoBehaviour {
 	}
 	
 	void ResetTime(){
-		totalTime = 0;
+		startTime = Time.fixedTime;
 		currentTime = 0;
 		second = 0;
 		minute = 0;
