@@ -197,7 +197,7 @@ public class LuckDrawController : BaseSingleton<LuckDrawController>
             }
         }
 
-        return null;
+        return list;
     }
 
     public LuckDrawDefine GetItem()
