@@ -17,7 +17,7 @@ public class NumbericalToolbar : MonoBehaviour {
 	public void Inital(int maxnum)
 	{
 		maxNumber = maxnum;
-        if (maxNumber >= 0)
+        if (maxNumber > 0)
         {
             Number = 1;
             ContentLabel.text = string.Format("1/{0}", maxNumber);
