@@ -82,7 +82,7 @@ public class NewGuideControllerNGUI : BaseSingleton<NewGuideControllerNGUI>
                 UIEventTrigger item = button.GetComponent<UIEventTrigger>();
                 if (item != null)
                 {
-                    item.onPress.Add(new EventDelegate(() =>
+                    EventDelegate.Add(item.onPress, () =>
                     {
                         button.gameObject.SetActive(false);
 
@@ -102,7 +102,7 @@ public class NewGuideControllerNGUI : BaseSingleton<NewGuideControllerNGUI>
                         
                         button.gameObject.SetActive(true);
                         NewGuideHandle.Instance.gameObject.SetActive(false);
-                    }));
+                    }, true);
                 }
                 else
                 {
@@ -127,6 +127,7 @@ public class NewGuideControllerNGUI : BaseSingleton<NewGuideControllerNGUI>
                             button.SetSiblingIndex(2);
                         }
 
+                        UIEventListener.Get(button.gameObject).onClick = temp;
                         temp(go1);
                         button.gameObject.SetActive(true);
                         
