@@ -31,6 +31,7 @@ public class UnlockChapterControl : MonoBehaviour {
         int unlockCost = levelNode.unlockKeyCount;
 
         if (currentKeyNumber >= unlockCost) {
+            needBuyNumber = 0;
             buttonDesc.text = "确认";
             keyNumberEnoughState.text = "X" + unlockCost.ToString();
 
