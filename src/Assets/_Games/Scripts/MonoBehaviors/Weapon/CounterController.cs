@@ -1010,6 +1010,7 @@ public class CounterController : MonoBehaviour {
 
             bool preRangeFound = false;
             bool inRangeFound = false;
+            owner.perfectCounter = false;
 
             foreach (KeyValuePair<GameObject, CounterTarget> kvp in owner.counterTargetDictionary)
             {
