@@ -104,6 +104,7 @@ public class OvResContainer
         ResActivityGroupTypeData.LoadResource("task/ResActivityGroupType");
         ResAttrSkillLibData.LoadResource("Growth/ResAttrSkillLib");
         ResAttrSkillRandData.LoadResource("Growth/ResAttrSkillRand");
+        ResAttrSkillRandGrpData.LoadResource("Growth/ResAttrSkillRandGrp");
         ResBagExpandData.LoadResource("Growth/ResBagExpand");
         ResBossMapData.LoadResource("map/ResBossMap");
         ResBussinessMarketData.LoadResource("shop/ResBussinessMarket");
