@@ -274,6 +274,7 @@ public class PlayerBag
 		else 
 		{
 			GameDebug.LogError( "unknown chest id");
+			return 0;
 		}
 
 		int count = 0;
