@@ -25,6 +25,8 @@ public class BoxItemView : MonoBehaviour
     private void OnEnable()
     {
         boxstate = BoxState.close;
+        uiEnabled = false;
+        timer = 0f;
         insideIcon.gameObject.GetComponent<UISprite>().spriteName = string.Empty;
         insideIcon.SetActive(false);
         openBoxLight.SetActive(false);
