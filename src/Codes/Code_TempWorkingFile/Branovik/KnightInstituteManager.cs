@@ -502,15 +502,15 @@ public class KnightInstituteManager
         
         playerInfo.coin = (int)PlayerCharacters.Instance.PlayerBag.RoleMoney;
 
-        OvRes.ResItem resItem = resContainer.HasResItem(playerInfo.title) ? resContainer.GetResItem(playerInfo.title) : null;
+        OvRes.ResItem resItem = resContainer.HasResItem(playerInfo.title + titleBeginId) ? resContainer.GetResItem(playerInfo.title + titleBeginId) : null;
 
         if (resItem == null || resItem.bParaNum < 2)
         {
             return;
         }
 
-        extraEffect.goldScale = resItem.Para[0];
-        extraEffect.scoreScale = resItem.Para[1];
+        extraEffect.goldScale = resItem.Para[0] / 100.0f;
+        extraEffect.scoreScale = resItem.Para[1] / 100.0f;
     }
 
     private void InitMsgReceiver()
