@@ -134,7 +134,7 @@ public class PlayerUpgrade
             CapacityNotify.Instance.Sleep();
             PlayerCharacters.Instance.PlayerBag.SetItem(rsp.stItemRst);
             EventManager.InvokeEventDelegate("NEW_ITEM_NOTIFY", (int)rsp.stItemRst.dwSeq);
-            for (int i = 0; i <= rsp.dwChangeSeqNum; i++)
+            for (int i = 0; i < rsp.dwChangeSeqNum; i++)
             {
                 PlayerCharacters.Instance.PlayerBag.UpdateItemNumberWithSeq(rsp.astChangeSeqs[i].dwSeq, (int)rsp.astChangeSeqs[i].dwNum);
             }
@@ -245,13 +245,14 @@ public class PlayerUpgrade
         if (rsp.iRet == 0)
         {
             int oldLevel = itemCurrentHanle.viewLevel;
+            int oldInternalLevel = (int)itemCurrentHanle.Level;
             CapacityNotify.Instance.Sleep();
             PlayerCharacters.Instance.PlayerBag.SetItem(rsp.stItemRst);
             EventManager.InvokeEventDelegate("NEW_ITEM_NOTIFY", (int)rsp.stItemRst.dwSeq);
             SetCurrentHandle(rsp.stItemRst, (int)rsp.dwTargetSeq);
             int currentLevel = itemCurrentHanle.viewLevel;
             levelUpInfo.levelIncrement = currentLevel - oldLevel;
-            levelUpInfo.ablityIncrement = AblityNumber(itemCurrentHanle, oldLevel, ref levelUpInfo.ablityType);
+            levelUpInfo.ablityIncrement = AblityNumber(itemCurrentHanle, oldInternalLevel, ref levelUpInfo.ablityType);
             CurrentItemDetail.SliderRunAgr info = new CurrentItemDetail.SliderRunAgr();
             info.loops = currentLevel-oldLevel;
             info.action += () =>
@@ -260,7 +261,7 @@ public class PlayerUpgrade
                 CapacityNotify.Instance.WakeUp();
             };
             EventManager.InvokeEventDelegate("LevelUpSliderShow", info);
-            for (int i = 0; i <= rsp.dwChangeSeqNum; i++)
+            for (int i = 0; i < rsp.dwChangeSeqNum; i++)
             {
                 PlayerCharacters.Instance.PlayerBag.UpdateItemNumberWithSeq(rsp.astChangeSeqs[i].dwSeq, (int)rsp.astChangeSeqs[i].dwNum);
             }
