@@ -292,6 +292,9 @@ public class StoryModeStatistic : MonoBehaviour
 
         DataManager.GetInstance().statisticData.starNum = this.GetAppraiseLevel(DataManager.GetInstance().statisticData.score);
 
+        if (levelNode == null)
+            return;
+
         if (levelNode.storyMode == StoryModeController.StoryMode.NormalMode)
         {
             ResMapChapter data = resContainer.HasResMapChapter(levelNode.levelNodeID) ? resContainer.GetResMapChapter(levelNode.levelNodeID) : null;
@@ -1067,7 +1070,7 @@ public class StoryModeStatistic : MonoBehaviour
         {
             return;
         }
-        currentPos = Mathf.Clamp01(currentPos);
+        currentPos = Mathf.Clamp01(currentPos - clickMoveNumber);
         scrollView.SetDragAmount(currentPos, 0.5f, false);
     }
 
@@ -1077,7 +1080,7 @@ public class StoryModeStatistic : MonoBehaviour
         {
             return;
         }
-        currentPos = Mathf.Clamp01(currentPos);
+        currentPos = Mathf.Clamp01(currentPos + clickMoveNumber);
         scrollView.SetDragAmount(currentPos, 0.5f, false);
     }
 
@@ -1293,6 +1296,11 @@ public class StoryModeStatistic : MonoBehaviour
     {
         //receive message fail but bag have changed
         var manager = DataManager.GetInstance().storyModeManager;
+        if (levelNode == null)
+        {
+            ContinueClick();
+            return;
+        }
         if (levelNode.storyMode == StoryModeController.StoryMode.NormalMode)
             manager.GetChapterDataRequest(TASK_TYPE.TASK_COPY_MAP, levelNode.chapterID, null);
         else
