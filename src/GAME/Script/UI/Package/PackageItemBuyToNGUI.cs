@@ -156,14 +156,14 @@ public class PackageItemBuyToNGUI : BaseSingleton<PackageItemBuyToNGUI>
 
             for (int i = 0; i < gridOne.childCount - firstLine; i++)
             {
-                gridOne.GetChild(rewardID.Count + i).gameObject.SetActive(false);
+                gridOne.GetChild(firstLine + i).gameObject.SetActive(false);
             }
 
-            if (rewardID.Count < gridTwo.childCount)
+            if (rewardID.Count - firstLine < gridTwo.childCount)
             {
                 for (int i = 0; i < gridTwo.childCount - rewardID.Count + firstLine; i++)
                 {
-                    gridTwo.GetChild(rewardID.Count + i).gameObject.SetActive(false);
+                    gridTwo.GetChild(rewardID.Count - firstLine + i).gameObject.SetActive(false);
                 }
             }
         }
@@ -186,14 +186,14 @@ public class PackageItemBuyToNGUI : BaseSingleton<PackageItemBuyToNGUI>
             {
                 for (int i = 0; i < gridOne.childCount - firstLine; i++)
                 {
-                    gridOne.GetChild(rewardID.Count + i).gameObject.SetActive(false);
+                    gridOne.GetChild(firstLine + i).gameObject.SetActive(false);
                 }
             }
-            if (gridOne.childCount > rewardID.Count - firstLine)
+            if (gridTwo.childCount > rewardID.Count - firstLine)
             {
                 for (int i = 0; i < gridTwo.childCount - rewardID.Count + firstLine; i++)
                 {
-                    gridTwo.GetChild(rewardID.Count + i).gameObject.SetActive(false);
+                    gridTwo.GetChild(rewardID.Count - firstLine + i).gameObject.SetActive(false);
                 }
             }
         }
