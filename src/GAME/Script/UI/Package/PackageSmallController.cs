@@ -206,14 +206,14 @@ public class PackageSmallController : MonoBehaviour
 
             for (int i = 0; i < gridOne.childCount - firstLine; i++)
             {
-                gridOne.GetChild(rewardID.Count + i).gameObject.SetActive(false);
+                gridOne.GetChild(firstLine + i).gameObject.SetActive(false);
             }
 
-            if (rewardID.Count < gridTwo.childCount)
+            if (rewardID.Count - firstLine < gridTwo.childCount)
             {
                 for (int i = 0; i < gridTwo.childCount - rewardID.Count + firstLine; i++)
                 {
-                    gridTwo.GetChild(rewardID.Count + i).gameObject.SetActive(false);
+                    gridTwo.GetChild(rewardID.Count - firstLine + i).gameObject.SetActive(false);
                 }
             }
         }
@@ -247,14 +247,14 @@ public class PackageSmallController : MonoBehaviour
             {
                 for (int i = 0; i < gridOne.childCount - firstLine; i++)
                 {
-                    gridOne.GetChild(rewardID.Count + i).gameObject.SetActive(false);
+                    gridOne.GetChild(firstLine + i).gameObject.SetActive(false);
                 }
             }
-            if (gridOne.childCount > rewardID.Count - firstLine)
+            if (gridTwo.childCount > rewardID.Count - firstLine)
             {
                 for (int i = 0; i < gridTwo.childCount - rewardID.Count + firstLine; i++)
                 {
-                    gridTwo.GetChild(rewardID.Count + i).gameObject.SetActive(false);
+                    gridTwo.GetChild(rewardID.Count - firstLine + i).gameObject.SetActive(false);
                 }
             }
         }
