@@ -13,7 +13,7 @@ public abstract class GrowthData : Item, ISkillable
     /// </summary>
     protected static BaseEquipmentItem.GradeColor GradeOf(int levelIndex)
     {
-        return (BaseEquipmentItem.GradeColor)UnityEngine.Mathf.Clamp((levelIndex + 2) / 11 + 1, 1, 10);
+        return (BaseEquipmentItem.GradeColor)UnityEngine.Mathf.Clamp((levelIndex + 1) / 11 + 1, 1, 10);
     }
 
     /// <summary>
