@@ -44,7 +44,7 @@ namespace Growth
             }
             set
             {
-                currentStar = Mathf.Clamp(BaseInfo.originalStar, value, maxStar);
+                currentStar = Mathf.Clamp(value, BaseInfo.originalStar, maxStar);
             }
         }
 
@@ -57,7 +57,7 @@ namespace Growth
             set
             {
                 currentExp = value;
-                while (currentExp >= NextLevelGold && !isMaxLevel)
+                while (currentExp >= NextLevelGold && !isMaxLevel && currentLevel < maxLevel)
                 {
                     CurrentLevel++;
                 }
@@ -106,7 +106,7 @@ namespace Growth
                     {
                         heroGrowthInfo = new HeroGrowthInfo(BaseInfo.colorStartSrearchIndex + (int)currentColor - 1);
                     }
-                    if (heroGrowthInfo.maxLevelByColor < CurrentLevel)
+                    if (heroGrowthInfo.maxLevelByColor < CurrentLevel && currentColor < maxColor)
                     {
                         CurrentColor++;
                     }
