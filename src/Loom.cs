@@ -11,6 +11,19 @@ public class Loom : MonoBehaviour
     private static readonly List<Action> actions = new List<Action>();
     private readonly List<Action> currentActions = new List<Action>();
 
+    [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
+    private static void Initialize()
+    {
+        lock (actions)
+        {
+            if (!current)
+            {
+                current = new GameObject("Loom").AddComponent<Loom>();
+                DontDestroyOnLoad(current.gameObject);
+            }
+        }
+    }
+
     public static void QueueOnMainThread(Action action)
     {
         lock (actions)
