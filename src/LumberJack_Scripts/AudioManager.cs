@@ -214,7 +214,7 @@ public class AudioManager : MonoBehaviour
 			List<AudioSource> audioSources = new List<AudioSource>();
 			foreach (AudioSource value in keyValuePair.Value)
 			{
-				if (!value.isPlaying)
+				if (value.isPlaying)
 				{
 					continue;
 				}
