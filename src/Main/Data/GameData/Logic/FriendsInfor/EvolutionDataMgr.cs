@@ -238,6 +238,13 @@ public class EvolutionDataMgr : MonoBehaviour {
             Bonus_Label.text = PlayerUpgrade.Instance.ItemCurrentHanle.scoreScale + "%";
             Bonus_After_Label.text = bonusPercentShow + "%";
         }
+        else
+        {
+            Bonus_Label.text = string.Empty;
+            Bonus_After_Label.text = string.Empty;
+            Bonus_Word.SetActive(false);
+            Bonus_Word_After.SetActive(false);
+        }
     }
 
     public void GetNextColorLevel(BaseEquipmentItem dataItem, out int level, out int viewLevel)
