@@ -118,7 +118,7 @@ public class FriendInforData
                         tmpAtk += sk.SkillEffectValue;
                         break;
                     case SkillEffectType.AttackHighLevel:
-                        tmpAtk *= sk.SkillEffectValue;
+                        tmpAtk += hero.attack * sk.SkillEffectValue;
                         break;
                     case SkillEffectType.HPLowLevel:
                     case SkillEffectType.HPMiddleLevel:
@@ -142,7 +142,7 @@ public class FriendInforData
                 switch (sk.skillType)
                 {
                     case EquipmentSkillObj.SkillType.WeaponAttackAdd:
-                        tmpAtk *= sk.SkillValue;
+                        tmpAtk += weapon.attack * sk.SkillValue;
                         break;
                     default:
                         break;
