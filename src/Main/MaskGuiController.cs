@@ -66,6 +66,10 @@ public class MaskGuiController : MonoBehaviour
         highLight = normalHighLight;
         fingerGameObj.SetActive(false);
         highLight.gameObject.SetActive(false);
+    }
+
+    private void OnEnable()
+    {
         eventDelegate = new EventDelegate(this, "Notify");
         EventManager.RegisterHandler(MaskGuiController.yellowIndicateDone, YellowIndicateDone);
     }
