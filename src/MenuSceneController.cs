@@ -59,6 +59,10 @@ public class MenuSceneController : MonoBehaviour
         else
         {
             timer += Time.deltaTime;
+            if (timer >= nextIdleDuration)
+            {
+                StartIdleAnimation();
+            }
         }
     }
 
