@@ -362,6 +362,10 @@ public class SkillObj
         switch (effectType)
         {
             case SkillEffectType.ReviveStrengthScale:
+                if (!skillEffects.ContainsKey(SkillEffectType.RebirthHPScale))
+                {
+                    skillEffects.Add(SkillEffectType.RebirthHPScale, new SkillObj.SkillEffectValeUnit());
+                }
                 skillEffects[SkillEffectType.RebirthHPScale].value = 1f;
                 skillEffects[effectType].value += curEffectValue;
                 skillEffects[effectType].triggerRate = curtriggerRate;
