@@ -113,7 +113,7 @@ public class DirectionalBulletController : BaseBulletController
 			? target.GetComponent<Collider>().bounds.center 
 			: targetPosition;
 		targetPosition.z = 0f;
-		float newVelocity = initialVelocity + acceleration * Time.deltaTime;
+		float newVelocity = initialVelocity + acceleration * lerpTimer;
 
 		foreach(BulletItem item in bulletInstance)
 		{
@@ -214,6 +214,7 @@ public class DirectionalBulletController : BaseBulletController
 		GameObject t = attackSensor.GetFurthestTarget();
 		if (null == t)
 		{
+			enabled = false;
 			return;
 		}
 		target = t.transform;
