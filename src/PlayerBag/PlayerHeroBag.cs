@@ -175,7 +175,7 @@ public class PlayerHeroBag : IGameSettingModifier, ISubBagHandler
 
         if (heroRecord.ContainsKey(item.seq))
         {
-            if (curHero.seq == item.seq)
+            if (curHero != null && curHero.seq == item.seq)
             {
                 curHero.isCurEquiped = false;
                 curHero = item;
