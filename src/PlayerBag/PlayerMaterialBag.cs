@@ -112,6 +112,13 @@ public class PlayerMaterialBag
                 materialPackage.Add(dataItem.Key, dataItem.Value);
             }
         }
+        foreach (DT_MATERIAL item in dtMaterialList)
+        {
+            if (item.dwItemNum == 0 && !dicData.ContainsKey((int)item.dwItemId))
+            {
+                materialPackage.Remove((int)item.dwItemId);
+            }
+        }
     }
 
     /// <summary>
