@@ -170,7 +170,7 @@ public class PlayerMountBag : IGameSettingModifier, ISubBagHandler
 
         if (mountRecord.ContainsKey(item.seq))
         {
-            if (curMount.seq == item.seq)
+            if (curMount != null && curMount.seq == item.seq)
             {
                 curMount.isCurEquiped = false;
                 curMount = item;
