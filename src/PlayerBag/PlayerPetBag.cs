@@ -171,7 +171,7 @@ public class PlayerPetBag : IGameSettingModifier, ISubBagHandler
             PetItem origin = petRecord[seq];
             PetItem newitem = new PetItem(
                 origin.ID,
-                origin.Level,
+                (uint)level,
                 seq, 
                 origin.experience, 
                 (uint)origin.skillIDs.Count, 
