@@ -14,6 +14,7 @@ public class ActivityRewardTips : MonoBehaviour
         {
             Destroy(child.gameObject);
         }
+        grid.transform.DetachChildren();
         for (int i = 0; i < chestNum && i < chestIds.Length; i++)
         {
             NGUITools.AddChild(grid.gameObject, rewardPrefab).GetComponent<ActivityRewardIcon>().ChestID = (int)chestIds[i];
