@@ -25,7 +25,7 @@ public class ShakeController : MonoBehaviour
 			return;
 		}
 		float intensityNow = intensity;
-		if(attenuation) {
+		if(attenuation && duration>0.0f) {
 			float t = timer/duration;
 			intensityNow = Mathf.Lerp( intensity, 0.0f, t);
 		}
