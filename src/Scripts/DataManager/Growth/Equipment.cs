@@ -201,7 +201,7 @@ namespace Growth
         {
             get
             {
-                return (int)((NextLevelNeedGold - TotalExp) * 0.1);
+                return (int)((NextLevelTotalExp - TotalExp) * 0.1);
             }
         }
 
@@ -361,6 +361,7 @@ namespace Growth
 
         public void UpdateLevel(int destLevel)
         {
+            this.currentLevel = destLevel;
             this.growthInfo = this.ReadGrowthData(this.baseInfo.startSearchID + destLevel - 1, this.baseInfo.maxLevel);
         }
     }
