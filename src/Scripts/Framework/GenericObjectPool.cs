@@ -33,8 +33,8 @@ public class GenericObjectPool : MonoBehaviour
         public float lifeTime;
         public int maxFreeNumber;
     }
-    private List<PreloadConfig> preloadConfigList = null;
-    private List<DynamicConfig> dynamicConfigList = null;
+    private List<PreloadConfig> preloadConfigList = new List<PreloadConfig>();
+    private List<DynamicConfig> dynamicConfigList = new List<DynamicConfig>();
 
     // PreloadGroup存放某个配置下的信息 有点类似增加计数
     public class PreloadGroup
@@ -436,7 +436,8 @@ public class GenericObjectPool : MonoBehaviour
 
             DynamicGroup group = new DynamicGroup();
             group.config = config;
-            dynamicGroupDictionary.Add(prefab.GetInstanceID(), group);
+            if (dynamicGroupDictionary != null)
+                dynamicGroupDictionary.Add(prefab.GetInstanceID(), group);
         }
         
         if (enableDebug)
