@@ -137,7 +137,7 @@ public class PackageDetails : MonoBehaviour
                     itemGiftOne.GetChild(initNumber + i).gameObject.SetActive(false);
                 }
 
-                if (giftArray.Count < itemGiftTwo.childCount)
+                if (giftArray.Count - initNumber < itemGiftTwo.childCount)
                 {
                     for (int i = 0; i < itemGiftTwo.childCount - giftArray.Count + initNumber; i++)
                     {
@@ -166,7 +166,7 @@ public class PackageDetails : MonoBehaviour
                     }
                 }
                 
-                if (itemGiftOne.childCount > giftArray.Count - initNumber)
+                if (itemGiftTwo.childCount > giftArray.Count - initNumber)
                 {
                     for (int i = 0; i < itemGiftTwo.childCount - giftArray.Count + initNumber; i++)
                     {
