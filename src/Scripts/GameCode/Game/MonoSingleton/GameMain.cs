@@ -13,13 +13,17 @@ public class GameMain : BaseSingleton<GameMain>
     public Rect windowRect;
     public int windowID;
     public bool hasOpen = true;
+    private bool isDuplicate;
 
     void Awake()
     {
+        DontDestroyOnLoadThis();
+        if (isDuplicate)
+        {
+            return;
+        }
         base.Awake();
         Application.runInBackground = true;
-
-        DontDestroyOnLoadThis();
 
         gameObject.AddComponent<SaveDataManager>();
 
@@ -32,8 +36,8 @@ public class GameMain : BaseSingleton<GameMain>
         
         if(instance.Length > 1)
         {
-            Destroy(instance[1].gameObject);
-            DontDestroyOnLoad(gameObject);
+            isDuplicate = true;
+            Destroy(gameObject);
         }
         else
         {
