@@ -26,6 +26,7 @@ public class MailMenuController : MonoBehaviour
         {
             Destroy(child.gameObject);
         }
+        grid.transform.DetachChildren();
         PlayerMail mail = DataManager.GetInstance().mail;
         foreach (Dictionary<uint, MailCell> mails in new[] { mail.friendMails, mail.sysMails })
         {
