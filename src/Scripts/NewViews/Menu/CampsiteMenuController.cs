@@ -81,6 +81,10 @@ public class CampsiteMenuController : MonoBehaviour, IMenuAnimatorGetter
 
         NetworkManager.Instance.RemoveMsgReceiver(1050, BuyHeroReply);
         EventManager.RemoveHandler("HERO_CHANGE", Refresh);
+        if (PlayerAvatar.GetInstance())
+            PlayerAvatar.GetInstance().AvatarChanged -= ChangeHeroInfo;
+        if (DataManager.GetInstance())
+            DataManager.GetInstance().capacityControl.capacityUpdated -= this.FightCapacityInvalid;
     }
 
     public static CampsiteMenuController GetInstance()
