@@ -58,6 +58,7 @@ public class PlayerStamina
 
     public PlayerStamina()
     {
+        gameTime = Time.realtimeSinceStartup;
         MessageRecvInit();
     }
 
