@@ -71,7 +71,8 @@ namespace UIRole
             int wpId = GetEquipID(Int32.Parse(trans.gameObject.name));//trans.gameObject.name为武器的等级ID
             gamedef.EquipLevelDefine _equip = EquipLevelConfigHelper.Instance.Get(wpId.ToString());
             // 如果是初始装备，保存初始装备
-            if (int.Parse(_equip.WepId) % 10000 == 1)
+            if (int.Parse(_equip.WepId) % 10000 == 1 && SaveDataManager.Instance.GetEquipData(
+                    (RoleLvlManager.Instance.GetRoleId() * 10 + Int32.Parse(trans.gameObject.name)).ToString()) == null)
             {
                 SaveDataManager.Instance.SaveEquipData(new SaveDataManager.EquipData(int.Parse(_equip.ID), 1));
             }
