@@ -157,6 +157,7 @@ public class TaskController : BaseSingleton<TaskController>
                 //每日任务ID
                 int dayTaskID = 2000;
                 gamedef.TaskMainDefine task1 = TaskConfigHelper.Instance.Get(dayTaskID);
+                this.taskDf = task1;
                 CacheTaskCount(task1);
                 GenerateTaskContent(task1);
                 break;
