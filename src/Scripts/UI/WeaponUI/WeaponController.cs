@@ -132,7 +132,7 @@ public class WeaponController : BaseSingleton<WeaponController> {
         if (equip_data == null)
         {//第一次进入换装备
             BaseSingleton<SaveDataManager>.Instance.SaveEquipData(new SaveDataManager.EquipData(
-            WeaponController.Instance.GetEquipLvlId(1), 0));
+            WeaponController.Instance.GetEquipLvlId(1), 1));
         }
     }
 
