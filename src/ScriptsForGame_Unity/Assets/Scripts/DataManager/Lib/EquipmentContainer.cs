@@ -149,7 +149,7 @@ namespace Growth
         {
             if (l.isCurrent)
             {
-                return -1;
+                return r.isCurrent ? 0 : -1;
             }
             if (r.isCurrent)
             {
