@@ -251,7 +251,7 @@ public class PlayerWeaponBag : IGameSettingModifier, ISubBagHandler
         item = new WeaponItem(info.iWeaponID, (uint)info.iWeaponLevel, (int)info.dwSeq, info.dwExp, info.dwSkillNum, info.SkillId);
         if (weaponRecord.ContainsKey(item.seq))
         {
-            if (curWeapon.seq == item.seq)
+            if (curWeapon != null && curWeapon.seq == item.seq)
             {
                 curWeapon.isCurEquiped = false;
                 curWeapon = item;
