@@ -451,7 +451,7 @@ public class GameOverMenu : MonoBehaviour
         {
             if (WinLevelController.Instance != null)
             {
-                if (WinLevelController.Instance.gameObject.activeSelf)
+                if (!WinLevelController.Instance.gameObject.activeSelf)
                 {
                     Time.timeScale = 0f;
                     gameOverMenu.SetActive(true);
