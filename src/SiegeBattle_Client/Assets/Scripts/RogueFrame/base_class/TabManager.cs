@@ -164,7 +164,7 @@ public class TabManager : MonoBehaviour
             }
 
 			List<Transform> children = grid.GetChildList ();
-			for (int i = 0; i < children.Count; i++) {
+			for (int i = 0; i < children.Count && modelList.Count > 0; i++) {
 				InitOnePrefab (children [i].gameObject);
 			}
 
@@ -306,7 +306,7 @@ public class TabManager : MonoBehaviour
         bool needreset = true;
         childList = this.grid.GetChildList();
 
-        while (childList.Count > 0 && modelList.Count > 0 && count < item_max_count && needreset)
+        while (childList.Count > 0 && modelList != null && modelList.Count > 0 && count < item_max_count && needreset)
         {
             childList = this.grid.GetChildList();
 
