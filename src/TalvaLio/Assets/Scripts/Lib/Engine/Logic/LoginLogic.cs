@@ -280,6 +280,7 @@ public sealed class LoginLogic
 	{
         NetworkManager.Instance.CloseSocket();
         currentState = LoginProcessState.None;
+        refState = currentState;
 	}
 
 
