@@ -95,7 +95,8 @@ class TipDialog : MonoBehaviour {
             return;
         }
 
-        taskDialog.SetActive(true);
+        noneRoleDialog.label.text = content;
+        noneRoleDialog.gameObject.SetActive(true);
     }
 
     // close all dialogs
