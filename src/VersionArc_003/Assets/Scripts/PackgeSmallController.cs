@@ -39,7 +39,7 @@ public class TreasureBoxController : MonoBehaviour {
                         if (LocalMode.Instance.playerInfo.LevelID > 10003)
                         {
                             BaseSingleton<BattleUIPackage>.Instance.buyCall = null;
-                            BaseSingleton<BattleUIPackage>.Instance.OpenUI(nowController.ShopID2, nowController.PackgeType);
+                            BaseSingleton<BattleUIPackage>.Instance.OpenUI(nowController.ShopID2, nowController.PackgeType2);
                             BaseSingleton<BattleUIPackage>.Instance.buyCall = () =>
                             {
                                 Time.timeScale = 1;
@@ -57,7 +57,7 @@ public class TreasureBoxController : MonoBehaviour {
                     else
                     {
                         BaseSingleton<BattleUIPackage>.Instance.buyCall = null;
-                        BaseSingleton<BattleUIPackage>.Instance.OpenUI(nowController.ShopID2, nowController.PackgeType);
+                        BaseSingleton<BattleUIPackage>.Instance.OpenUI(nowController.ShopID2, nowController.PackgeType2);
                         BaseSingleton<BattleUIPackage>.Instance.buyCall = () =>
                         {
                             Time.timeScale = 1;
