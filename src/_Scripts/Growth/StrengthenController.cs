@@ -50,6 +50,8 @@ namespace Growth
 			NetworkManager.Instance.AddMsgReceiver((ushort)PKGMETA.MSG_CODE.MSG_CODE_HERO_COLORUP_RSP, HeroColorUpRSP);
 			NetworkManager.Instance.AddMsgReceiver((ushort)PKGMETA.MSG_CODE.MSG_CODE_HERO_LVLUP_RSP, HeroLevelUpRSP);
 			NetworkManager.Instance.AddMsgReceiver((ushort)PKGMETA.MSG_CODE.MSG_CODE_EQUIP_EAT_RSP, EquipmentLevelUpRspNew);
+			NetworkManager.Instance.AddMsgReceiver((ushort)PKGMETA.MSG_CODE.MSG_CODE_EQUIP_UPGRADE_RSP, EquipmentlevelUpRSP);
+			NetworkManager.Instance.AddMsgReceiver((ushort)PKGMETA.MSG_CODE.MSG_CODE_EQUIP_TAKEAPART_RSP, EquipmentResolveRSP);
 		}
 
 		public void Release()
@@ -59,6 +61,8 @@ namespace Growth
 			NetworkManager.Instance.RemoveMsgReceiver((ushort)PKGMETA.MSG_CODE.MSG_CODE_HERO_COLORUP_RSP, HeroColorUpRSP);
 			NetworkManager.Instance.RemoveMsgReceiver((ushort)PKGMETA.MSG_CODE.MSG_CODE_HERO_LVLUP_RSP, HeroLevelUpRSP);
 			NetworkManager.Instance.RemoveMsgReceiver((ushort)PKGMETA.MSG_CODE.MSG_CODE_EQUIP_EAT_RSP, EquipmentLevelUpRspNew);
+			NetworkManager.Instance.RemoveMsgReceiver((ushort)PKGMETA.MSG_CODE.MSG_CODE_EQUIP_UPGRADE_RSP, EquipmentlevelUpRSP);
+			NetworkManager.Instance.RemoveMsgReceiver((ushort)PKGMETA.MSG_CODE.MSG_CODE_EQUIP_TAKEAPART_RSP, EquipmentResolveRSP);
 		}
 
 
@@ -373,9 +377,9 @@ namespace Growth
 				matsTmp = null;
 				EventManager.InvokeEventDelegate("EUQIPMENT_LEVEL_UP", equip);
 
-				if (HeroColorUpCallBack != null)
+				if (EquipmentlevelUpCallBack != null)
 				{
-					HeroColorUpCallBack();
+					EquipmentlevelUpCallBack();
 				}
 
 				return true;
