@@ -269,6 +269,11 @@ public class DataManager : MonoBehaviour
         Growth.PlayerBagManager bagManager = Growth.PlayerBagManager.GetInstance();
         byte ret = 0;
 
+        if (bagManager.currentHero == null)
+        {
+            return ret;
+        }
+
         if (lastHeroID != bagManager.currentHero.ID)
         {
             lastHeroID = bagManager.currentHero.ID;
