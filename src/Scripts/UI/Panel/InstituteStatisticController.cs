@@ -264,7 +264,7 @@ public class InstituteStatisticController : MonoBehaviour
 
 	void InitTaskCondition()
 	{
-		if (DataManager.GetInstance () == null || DataManager.GetInstance ().dailyTaskData == null)
+		if (DataManager.GetInstance () == null || DataManager.GetInstance ().dailyTaskData == null || DataManager.GetInstance ().dailyTaskData.unit == null)
 			return;
 		taskConditionRoot.SetActive (true);
 		for (int i = 0; i < DataManager.GetInstance ().dailyTaskData.unit.Length; i++) {

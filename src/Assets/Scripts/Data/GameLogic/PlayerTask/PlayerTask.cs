@@ -252,6 +252,7 @@ public class PlayerTask
             else
             {
                 GameDebug.LogError("unknown chest id");
+                continue;
             }
             for (int j = 0; j < chest.bParaNum; j++)
             {

@@ -155,6 +155,10 @@ public sealed class LoginLogic
 		if (processorMap.ContainsKey(state))
 		{
 			processorMap[state] -= handler;
+			if (processorMap[state] == null)
+			{
+				processorMap.Remove(state);
+			}
 		}
 		else
 		{
