@@ -155,6 +155,10 @@ public sealed class LoginLogic
 		if (processorMap.ContainsKey(state))
 		{
 			processorMap[state] -= handler;
+			if (processorMap[state] == null)
+			{
+				processorMap.Remove(state);
+			}
 		}
 		else
 		{
@@ -280,6 +284,7 @@ public sealed class LoginLogic
 	{
         NetworkManager.Instance.CloseSocket();
         currentState = LoginProcessState.None;
+        refState = currentState;
 	}
 
 
