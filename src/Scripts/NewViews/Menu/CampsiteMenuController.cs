@@ -72,11 +72,11 @@ public class CampsiteMenuController : MonoBehaviour, IMenuAnimatorGetter
 
     void OnDestroy()
     {
-        var tabXXX = (RenderTexture)avatarCamera.targetTexture;
-        if (tabXXX != null)
+        var renderTexture = avatarCamera.targetTexture;
+        if (renderTexture != null)
         {
-            tabXXX.DiscardContents();
-            tabXXX.Release();
+            renderTexture.DiscardContents();
+            renderTexture.Release();
         }
 
         NetworkManager.Instance.RemoveMsgReceiver(1050, BuyHeroReply);
