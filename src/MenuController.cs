@@ -52,12 +52,12 @@ public class MenuController : MonoBehaviour
 
     public GameObject TopMenu
     {
-        get { return (GameObject)menuStack.Peek(); }
+        get { return menuStack.Peek(); }
     }
 
     public PanelItem TopPanel
     {
-        get { return (PanelItem)panelStack.Peek(); }
+        get { return panelStack.Peek(); }
     }
 
     public class Memento
@@ -136,7 +136,7 @@ public class MenuController : MonoBehaviour
         //退出上一个菜单
         if (menuStack.Count > 0)
         {
-            GameObject curMenu = (GameObject)menuStack.Peek();
+            GameObject curMenu = menuStack.Peek();
             CheckMenuHasTween(curMenu, false);
         }
 
@@ -161,7 +161,7 @@ public class MenuController : MonoBehaviour
         //enter last menu
         if (menuStack.Count > 0)
         {
-            GameObject curMenu = (GameObject)menuStack.Peek();
+            GameObject curMenu = menuStack.Peek();
             CheckMenuHasTween(curMenu, true);
         }
     }

@@ -104,7 +104,7 @@ public class PlayerHeroBag : IGameSettingModifier, ISubBagHandler
 
             pkg.stBody.stHeroBuyReq = new CS_PKG_HERO_BUY_REQ();
 
-            pkg.stBody.stHeroBuyReq.iHeroID=(int)ID;
+            pkg.stBody.stHeroBuyReq.iHeroID=ID;
 
             NetworkManager.Instance.SendPackage();
             GameDebug.Log("Buy hero request message send");

@@ -191,7 +191,7 @@ public class PlayerMountBag : IGameSettingModifier, ISubBagHandler
 
     internal void AddItem(int ID, uint Level, int seq, uint exp=0, uint skillNum=0, uint[] skillIDs =null)
     {
-        MountItem item = new MountItem((int)ID, Level, seq, exp, skillNum, skillIDs);
+        MountItem item = new MountItem(ID, Level, seq, exp, skillNum, skillIDs);
         AddToList(item);
     }
 

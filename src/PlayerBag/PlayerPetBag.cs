@@ -238,7 +238,7 @@ public class PlayerPetBag : IGameSettingModifier, ISubBagHandler
 
     internal void AddItem(int ID, uint Level, int seq, uint exp = 0, uint skillNum = 0, uint[] skillIDs = null)
     {
-        PetItem item = new PetItem((int)ID, Level, seq, exp, skillNum, skillIDs);
+        PetItem item = new PetItem(ID, Level, seq, exp, skillNum, skillIDs);
         AddToList(item);
     }
 

@@ -18,7 +18,7 @@ public class FightingItem : MonoBehaviour {
 		}
 		
 		OvResContainer resContainer = DataManager.GetInstance().resContainer;
-		OvRes.ResPVPGroundItem groundData = resContainer.GetResPVPGroundItem((int)groundID);
+		OvRes.ResPVPGroundItem groundData = resContainer.GetResPVPGroundItem(groundID);
 		playerName.text = TdrHelper.ConvertTDRString(playerData.szAccName);
 
 		if(groundData.dwWinDiamondAward == 0) {

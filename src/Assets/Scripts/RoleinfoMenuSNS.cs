@@ -220,7 +220,7 @@ public class RoleinfoMenuSNS : MonoBehaviour
     {
         if (hero != null)
         {
-            NewDetailView.ShowHeroDetail((Growth.Hero)hero);
+            NewDetailView.ShowHeroDetail(hero);
         }
     }
 

@@ -1022,16 +1022,16 @@ public class BaseEquipmentItem
         switch (itemType)
         {
             case (int)GrowthType.Hero:
-                need = PlayerEquipmentBag.heroLevelMap[startID + (int)curColorMaxLevel - 1].dwUpgradeExp - experience;
+                need = PlayerEquipmentBag.heroLevelMap[startID + curColorMaxLevel - 1].dwUpgradeExp - experience;
                 break;
             case (int)GrowthType.Mount:
-                need = PlayerEquipmentBag.mountLevelMap[startID + (int)curColorMaxLevel - 1].dwUpgradeExp - experience;
+                need = PlayerEquipmentBag.mountLevelMap[startID + curColorMaxLevel - 1].dwUpgradeExp - experience;
                 break;
             case (int)GrowthType.Weapon:
-                need = PlayerEquipmentBag.weaponLevelMap[startID + (int)curColorMaxLevel - 1].dwUpGradeExp - experience;
+                need = PlayerEquipmentBag.weaponLevelMap[startID + curColorMaxLevel - 1].dwUpGradeExp - experience;
                 break;
             case (int)GrowthType.Pet:
-                need = PlayerEquipmentBag.petLevelMap[startID + (int)curColorMaxLevel - 1].dwUpgradeExp - experience;
+                need = PlayerEquipmentBag.petLevelMap[startID + curColorMaxLevel - 1].dwUpgradeExp - experience;
                 break;
             default:
                 break;
@@ -1055,7 +1055,7 @@ public class BaseEquipmentItem
                 }
                 else
                 {
-                    percent = 1 - (float)deltaExp / (int)(PlayerEquipmentBag.heroLevelMap[startID + (int)Level].dwUpgradeExp - PlayerEquipmentBag.heroLevelMap[startID + (int)Level - 1].dwUpgradeExp);
+                    percent = 1 - deltaExp / (int)(PlayerEquipmentBag.heroLevelMap[startID + (int)Level].dwUpgradeExp - PlayerEquipmentBag.heroLevelMap[startID + (int)Level - 1].dwUpgradeExp);
                 }
                 break;
             case (int)GrowthType.Mount:
@@ -1066,7 +1066,7 @@ public class BaseEquipmentItem
                 }
                 else
                 {
-                    percent = 1 - (float)deltaExp / (int)(PlayerEquipmentBag.mountLevelMap[startID + (int)Level].dwUpgradeExp - PlayerEquipmentBag.mountLevelMap[startID + (int)Level - 1].dwUpgradeExp);
+                    percent = 1 - deltaExp / (int)(PlayerEquipmentBag.mountLevelMap[startID + (int)Level].dwUpgradeExp - PlayerEquipmentBag.mountLevelMap[startID + (int)Level - 1].dwUpgradeExp);
                 }
                 break;
             case (int)GrowthType.Weapon:
@@ -1077,7 +1077,7 @@ public class BaseEquipmentItem
                 }
                 else
                 {
-                    percent = 1 - (float)deltaExp / (int)(PlayerEquipmentBag.weaponLevelMap[startID + (int)Level].dwUpGradeExp - PlayerEquipmentBag.weaponLevelMap[startID + (int)Level - 1].dwUpGradeExp);
+                    percent = 1 - deltaExp / (int)(PlayerEquipmentBag.weaponLevelMap[startID + (int)Level].dwUpGradeExp - PlayerEquipmentBag.weaponLevelMap[startID + (int)Level - 1].dwUpGradeExp);
                 }
                 break;
             case (int)GrowthType.Pet:
@@ -1088,7 +1088,7 @@ public class BaseEquipmentItem
                 }
                 else
                 {
-                    percent = 1 - (float)deltaExp / (int)(PlayerEquipmentBag.petLevelMap[startID + (int)Level].dwUpgradeExp - PlayerEquipmentBag.petLevelMap[startID + (int)Level - 1].dwUpgradeExp);
+                    percent = 1 - deltaExp / (int)(PlayerEquipmentBag.petLevelMap[startID + (int)Level].dwUpgradeExp - PlayerEquipmentBag.petLevelMap[startID + (int)Level - 1].dwUpgradeExp);
                 }
                 break;
             default:

@@ -185,7 +185,7 @@ public class GenericObjectPool : MonoBehaviour
             return null;
         }
         // 获取配置组
-        PreloadGroup group = preloadGroupDictionary[prefabID] as PreloadGroup;
+        PreloadGroup group = preloadGroupDictionary[prefabID];
 
         if (group.freeList.Count == 0)
         {   
@@ -217,7 +217,7 @@ public class GenericObjectPool : MonoBehaviour
             return;
         }
         // 获取instance组
-        PreloadGroup group = preloadInstanceDictionary[obj] as PreloadGroup;
+        PreloadGroup group = preloadInstanceDictionary[obj];
         // 重新加入到自由列表中
         group.freeList.Add(obj);
 

@@ -97,7 +97,7 @@ public static class OvResLoader
 
     public static ResData LoadResource(string path)
     {
-        TextAsset asset = (TextAsset)Resources.Load<TextAsset>(path);
+        TextAsset asset = Resources.Load<TextAsset>(path);
         var result = LoadData(asset);
         Resources.UnloadAsset(asset);
         return result;

@@ -4,7 +4,7 @@ public class AddFriends : MonoBehaviour {
 	public UILabel friendName;
 
 	void Awake(){
-		UIInput input = gameObject.GetComponent<UIInput>() as UIInput;
+		UIInput input = gameObject.GetComponent<UIInput>();
 		friendName = input.label;
 	}
 	public void AddFriend(){

@@ -85,7 +85,7 @@ public class Bullet : MonoBehaviour
 		// Fx
 		if(hitPrefab)
 		{
-			GameObject fx = ParticleManager.GetInstance().CreateFx(hitPrefab, "Attack") as GameObject;
+			GameObject fx = ParticleManager.GetInstance().CreateFx(hitPrefab, "Attack");
 			if (null != fx)
 			{
 				fx.transform.position += GameHelper.GetCenterPoint(other.gameObject);

@@ -95,7 +95,7 @@ public class BulletEx : MonoBehaviour
 		// Fx
 		if(config.hitPrefab)
 		{
-			GameObject fx = ParticleManager.GetInstance().CreateFx(config.hitPrefab, "Attack") as GameObject;
+			GameObject fx = ParticleManager.GetInstance().CreateFx(config.hitPrefab, "Attack");
             if (null != fx)
             {
                 fx.transform.position += GameHelper.GetCenterPoint(other.gameObject);

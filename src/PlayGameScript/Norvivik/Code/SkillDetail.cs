@@ -41,7 +41,7 @@ public class SkillDetail : MonoBehaviour {
                         }
                         else
                         {
-                            paraNum = ((int)para).ToString();
+                            paraNum = para.ToString();
                         }
                         desc = desc.Replace("*", paraNum);
                         break;

@@ -146,7 +146,7 @@ namespace Growth
         {
             get
             {
-                return (GradeColor)BaseInfo.gradeColor;
+                return BaseInfo.gradeColor;
             }
         }
 

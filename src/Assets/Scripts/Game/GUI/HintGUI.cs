@@ -196,7 +196,7 @@ public class HintGUI : MonoBehaviour {
 
     public void EnablePrepareHint() {
         
-        Dictionary <GameObject, CounterController.CounterTarget> objList = MainCharacter.GetInstance().knight.counterController.TargetDictionary as Dictionary <GameObject, CounterController.CounterTarget>;
+        Dictionary <GameObject, CounterController.CounterTarget> objList = MainCharacter.GetInstance().knight.counterController.TargetDictionary;
         targetList.Clear();
         foreach(KeyValuePair<GameObject, CounterController.CounterTarget> item in objList) {
 
@@ -209,7 +209,7 @@ public class HintGUI : MonoBehaviour {
             clone.transform.localPosition = Vector3.zero;
             clone.transform.rotation = Quaternion.identity;
             clone.transform.localScale = Vector3.one;
-            UITweener[] tweeners = clone.GetComponentsInChildren<UITweener>() as UITweener[];
+            UITweener[] tweeners = clone.GetComponentsInChildren<UITweener>();
             foreach(UITweener tweener in tweeners) {
 
                 tweener.duration = qtePrepareTime;
@@ -248,7 +248,7 @@ public class HintGUI : MonoBehaviour {
 
     public void SetHintColor(Color color) {
         foreach (KeyValuePair<GameObject, GameObject> item in targetList) {
-            UI2DSprite[] sprites = item.Key.GetComponentsInChildren<UI2DSprite>() as UI2DSprite[];
+            UI2DSprite[] sprites = item.Key.GetComponentsInChildren<UI2DSprite>();
             foreach(UI2DSprite sprite in sprites) {
                 sprite.color = color;
             }

@@ -155,7 +155,7 @@ public class SwitchActor3D : MonoBehaviour
         actor.SetActive(true);
         StartCoroutine(PlayActorIdle(actor));
         nameSprite.sprite = names[currentID - 1000 - 1];
-        SaveDataManager.EquipData usedEquip = BaseSingleton<SaveDataManager>.Instance.GetUsedEquipData((int)currentID);
+        SaveDataManager.EquipData usedEquip = BaseSingleton<SaveDataManager>.Instance.GetUsedEquipData(currentID);
         gamedef.EquipLevelDefine equipDef = EquipLevelConfigHelper.Instance.Get(usedEquip.ID.ToString());
 
         BaseSingleton<MainTownController>.Instance.actorInfoDic[currentID] = equipDef.ResID;

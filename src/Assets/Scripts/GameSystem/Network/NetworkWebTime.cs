@@ -47,7 +47,7 @@ public class NetworkWebTime : BaseSingletonClass<NetworkWebTime>
             client.BeginConnect(ip, port, new AsyncCallback(Callback), client);
             // Wait for signal
            
-            if (TimeoutObject.WaitOne((int)(1000), false))
+            if (TimeoutObject.WaitOne(1000, false))
             {
                 if (IsConnectionSuccessful == true)
                 {

@@ -325,19 +325,19 @@ public class PetHouseItem : MonoBehaviour
 			{
 				ResPetLevel petLevel = DataManager.GetInstance ().resContainer.GetResPetLevel (pet.levelID);
 				NGUITools.SetActive(buttonItems[(int)ButtonType.GradeUpButton].disableBtObj, false);
-				NGUITools.SetActive(buttonItems[(int)(int)ButtonType.GradeUpButton].enableBtObj, true);
+				NGUITools.SetActive(buttonItems[(int)ButtonType.GradeUpButton].enableBtObj, true);
 				if (petLevel.dwUpgradeGold == 0) 
 				{
 					buttonItems [(int)ButtonType.GradeUpButton].buttonIcon.spriteName = "icon_zuanshi";
-					buttonItems[(int)(int)ButtonType.GradeUpButton].buttonIcon.width = 24;
-					buttonItems[(int)(int)ButtonType.GradeUpButton].buttonIcon.height = 20;
+					buttonItems[(int)ButtonType.GradeUpButton].buttonIcon.width = 24;
+					buttonItems[(int)ButtonType.GradeUpButton].buttonIcon.height = 20;
 					buttonItems [(int)ButtonType.GradeUpButton].label.text = petLevel.dwUpgradeDiamond.ToString () + " 升级";
 				}
 				else 
 				{
-					buttonItems[(int)(int)ButtonType.GradeUpButton].buttonIcon.spriteName = "icon_coin";
-					buttonItems[(int)(int)ButtonType.GradeUpButton].buttonIcon.width = 25;
-					buttonItems[(int)(int)ButtonType.GradeUpButton].buttonIcon.height = 25;
+					buttonItems[(int)ButtonType.GradeUpButton].buttonIcon.spriteName = "icon_coin";
+					buttonItems[(int)ButtonType.GradeUpButton].buttonIcon.width = 25;
+					buttonItems[(int)ButtonType.GradeUpButton].buttonIcon.height = 25;
 					buttonItems [(int)ButtonType.GradeUpButton].label.text = petLevel.dwUpgradeGold.ToString () + " 升级";
 				}
 			}

@@ -243,7 +243,7 @@ public class CurrentItemDetail : MonoBehaviour {
             slider,
             loops,
             this.progressTotalTime,
-            (float)(PlayerUpgrade.Instance.ItemCurrentHanle.GetExpPercentage()),
+            PlayerUpgrade.Instance.ItemCurrentHanle.GetExpPercentage(),
             action);
 
         expNextLevelNeeded.text = "-- Exp";

@@ -83,7 +83,7 @@ public class MarketEnsurePanel : MonoBehaviour
     {
         var _data = MarketSystemController.GetInstance().SelectedItem;
         PKGMETA.ITEM_TYPE _itemType = (PKGMETA.ITEM_TYPE)_data.itemType;
-        MarketSystemController.EMarketType _marketType = (MarketSystemController.EMarketType)_data.MarketType;
+        MarketSystemController.EMarketType _marketType = _data.MarketType;
         this.itemType = (int)_itemType;
         this.marketType = (int)_marketType;
 

@@ -34,7 +34,7 @@ public class InGameMenu : MonoBehaviour
 			{
 				pauseCountDown.enabled = false;
 				pauseCountDown.gameObject.SetActive(false);
-                BaseSingleton<SaveDataManager>.Instance.Save((int)0, "IsOut");
+                BaseSingleton<SaveDataManager>.Instance.Save(0, "IsOut");
 
                 if (countSfx)
 				{
@@ -102,7 +102,7 @@ public class InGameMenu : MonoBehaviour
 
 		// Disable pause button
 		pauseButton.enabled = false;
-        BaseSingleton<SaveDataManager>.Instance.Save((int)1, "IsOut");
+        BaseSingleton<SaveDataManager>.Instance.Save(1, "IsOut");
     }
 
 	public void ResumeButton()
@@ -122,7 +122,7 @@ public class InGameMenu : MonoBehaviour
 
 	public void BackMainMenu()
 	{
-        BaseSingleton<SaveDataManager>.Instance.Save((int)0, "IsOut");
+        BaseSingleton<SaveDataManager>.Instance.Save(0, "IsOut");
 
         DataManager manager = DataManager.GetInstance();
 
@@ -178,7 +178,7 @@ public class InGameMenu : MonoBehaviour
 
 	public void BackMainTown()
 	{
-        BaseSingleton<SaveDataManager>.Instance.Save((int)0, "IsOut");
+        BaseSingleton<SaveDataManager>.Instance.Save(0, "IsOut");
 
         Time.timeScale = 1.0f;
 

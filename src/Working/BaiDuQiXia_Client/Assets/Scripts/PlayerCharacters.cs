@@ -878,7 +878,7 @@ public sealed class PlayerCharacters : IGameSettingModifier
         pkg.stBody.stSettleAcountReq.dwChapterType = 1;
         pkg.stBody.stSettleAcountReq.dwChapterId = (uint)DataManager.GetInstance().statisticData.levelID;
         pkg.stBody.stSettleAcountReq.dwGetGold = (uint)DataManager.GetInstance().statisticData.coinNumber;
-        pkg.stBody.stSettleAcountReq.dwScore = (uint)RoleScore;
+        pkg.stBody.stSettleAcountReq.dwScore = RoleScore;
 
         pkg.stBody.stSettleAcountReq.dwTaskCount = 70;
         DataManager.GetInstance().taskData.GetAllTaskData(ref pkg.stBody.stSettleAcountReq.astTasks);

@@ -25,9 +25,9 @@ public class TopView : MonoBehaviour
 
     void Start()
     {
-        targetGold= (int)(curRoleMoney = (int)PlayerCharacters.Instance.PlayerBag.RoleMoney);
+        targetGold= curRoleMoney = (int)PlayerCharacters.Instance.PlayerBag.RoleMoney;
         goldNum.text = curRoleMoney.ToString("N0");
-        targetDiamond = (int)(curDiamond = (int)PlayerCharacters.Instance.PlayerBag.RoleDiamond);
+        targetDiamond = curDiamond = (int)PlayerCharacters.Instance.PlayerBag.RoleDiamond;
         diamondNum.text = curDiamond.ToString("N0");
     }
 

@@ -169,7 +169,7 @@ public class GameOverMenu : MonoBehaviour
 		{
 			Time.timeScale = 1.0f;
 			Revive();
-            BaseSingleton<SaveDataManager>.Instance.Save((int)1, "DieBoostCount");
+            BaseSingleton<SaveDataManager>.Instance.Save(1, "DieBoostCount");
 		}
 	}
 

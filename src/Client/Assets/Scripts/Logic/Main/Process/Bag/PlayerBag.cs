@@ -416,7 +416,7 @@ public class PlayerBag
 			RoleDiamond += number;
 			break;
 		case PKGMETA.ITEM_TYPE.ITEM_TYPE_FRAGMENT:
-			materialBag.AddMaterialByID((int)ID , number , 0);
+			materialBag.AddMaterialByID(ID , number , 0);
 			break;
 		default:
 			equipmentBag.AddItem(type, ID, Level, number , seq , exp);
