@@ -182,16 +182,16 @@ public class RechargePackageController : BaseSingleton<RechargePackageController
         PackageDefine package = PackageConfigHelper.Instance.Get(goodsItem.LinkID);
         if (package == null) return;
         //礼包
-        string[] id2 = package.RewardID.Split('/');
+        string[] rewardIds = package.RewardID.Split('/');
         string[] count = package.Count.Split('/');
 
-        for (int i = 0; i < id2.Length; i++)
+        for (int i = 0; i < rewardIds.Length; i++)
         {
             if (i >= grid.childCount) break;
             Image icon = grid.GetChild(i).FindChild("Icon").GetComponent<Image>();
             Text num = grid.GetChild(i).FindChild("Count").GetComponent<Text>();
 
-            SetInfomation(icon, uint.Parse(id2[i]));
+            SetInfomation(icon, uint.Parse(rewardIds[i]));
             SetText(num, "X" + count[i]);
         }
         //右上角奖励

@@ -181,11 +181,11 @@ public class BoxesController : MonoBehaviour
         {
             
 
-            foreach(KeyValuePair<int,Dictionary<int,int>> iN in dataManager.statisticData.boxIDList)
+            foreach(KeyValuePair<int,Dictionary<int,int>> boxGroup in dataManager.statisticData.boxIDList)
             {
                 
 
-                foreach (KeyValuePair<int,int> IN in iN.Value)
+                foreach (KeyValuePair<int,int> boxEntry in boxGroup.Value)
                 {
                     
               
@@ -337,7 +337,7 @@ public class BoxesController : MonoBehaviour
 
 
                 IResDataGetter dataGetter = rewardItemList[i] as IResDataGetter;
-                Item i1 = rewardItemList[i];
+                Item rewardItem = rewardItemList[i];
                 boxes3D[t].GetComponent<IconItem>().owner = null;
                 boxes3D[t].GetComponent<IconItem>().dataPointer = dataGetter;
                 EventDelegate ed = new EventDelegate(this, "ClickIconItem");
@@ -349,13 +349,13 @@ public class BoxesController : MonoBehaviour
                 boxes3D[t].GetComponent<IconItem>().icon.spriteName = dataGetter.GetIconName();
 
 
-                if (i1.number <= 1)
+                if (rewardItem.number <= 1)
                 {
                     item.iconNumber.text = string.Empty;
                 }
                 else
                 {
-                    item.iconNumber.text = i1.number.ToString();
+                    item.iconNumber.text = rewardItem.number.ToString();
                 }
             }
         }

@@ -93,11 +93,11 @@ public class AudioController : BaseSingleton<AudioController>
 
     AudioClip GetClip(SoundType type)
     {
-        foreach (AudioClip boostItem in clips)
+        foreach (AudioClip clip in clips)
         {
-            if (boostItem.name == type.ToString())
+            if (clip.name == type.ToString())
             {
-                return boostItem;
+                return clip;
             }
         }
 

@@ -471,31 +471,31 @@ public partial class Knight : MonoBehaviour
 		if (shootIndex <= attackConfig.weaponShoots.Length - 1)
 		{
 			ShootData shootData = attackConfig.weaponShoots[shootIndex];
-			float num = 0f;
+			float damage = 0f;
 			DamageEffect effect = DamageEffect.None;
 			switch (shootIndex)
 			{
 			case 0:
-				num = GameConfig.GetInstance().ComboAttackA;
+				damage = GameConfig.GetInstance().ComboAttackA;
 				break;
 			case 1:
-				num = GameConfig.GetInstance().ComboAttackC;
+				damage = GameConfig.GetInstance().ComboAttackC;
 				effect = attackConfig.comboEffectC;
 				break;
 			case 2:
-				num = GameConfig.GetInstance().ComboAttackD;
+				damage = GameConfig.GetInstance().ComboAttackD;
 				effect = attackConfig.comboEffectD;
 				break;
 			case 3:
-				num = GameConfig.GetInstance().ComboAttackE;
+				damage = GameConfig.GetInstance().ComboAttackE;
 				break;
 			}
-			GameObject arg = shootData.bullet;
-			GameObject gameObject = ((GetWeaponHitPrefab != null) ? GetWeaponHitPrefab() : null);
+			GameObject bulletPrefab = shootData.bullet;
+			GameObject hitPrefab = ((GetWeaponHitPrefab != null) ? GetWeaponHitPrefab() : null);
 			Vector3 position = attackConfig.weaponShootPoint.position;
 			if (shootData.controller != null)
 			{
-				shootData.controller.Shoot(position, arg, num, gameObject, effect);
+				shootData.controller.Shoot(position, bulletPrefab, damage, hitPrefab, effect);
 			}
 			GameHelper.PlayFx(attackConfig.weaponShoots[shootIndex].releaseFx);
 			if (enableDebug)
@@ -748,15 +748,15 @@ public partial class Knight : MonoBehaviour
 			GameDebug.LogError("Invalid attack speed range");
 			return;
 		}
-		float value = GameConfig.GetInstance().AttackSpeed;
-		float num = Mathf.Lerp(attackConfig.attackSpeedRange.x, attackConfig.attackSpeedRange.y, value);
-		float value2 = Mathf.InverseLerp(attackAnimationSpeedRange.x, attackAnimationSpeedRange.y, num);
+		float speedFactor = GameConfig.GetInstance().AttackSpeed;
+		float weaponSpeed = Mathf.Lerp(attackConfig.attackSpeedRange.x, attackConfig.attackSpeedRange.y, speedFactor);
+		float animationScale = Mathf.InverseLerp(attackAnimationSpeedRange.x, attackAnimationSpeedRange.y, weaponSpeed);
 		animationController.SetFloat("AttackSpeed", 1f);
-		comboTimeScale = 1f / num;
-		comboFadeoutTime = Mathf.Lerp(comboFadeoutTimeRange.x, comboFadeoutTimeRange.y, value);
+		comboTimeScale = 1f / weaponSpeed;
+		comboFadeoutTime = Mathf.Lerp(comboFadeoutTimeRange.x, comboFadeoutTimeRange.y, speedFactor);
 		if (enableDebug)
 		{
-			string text = string.Format("SetAttackSpeed, speed factor: {0}, weaponSpeed: {1}, animationScale: {2}, comboFadeout: {3}", value, num, value2, comboFadeoutTime);
+			string text = string.Format("SetAttackSpeed, speed factor: {0}, weaponSpeed: {1}, animationScale: {2}, comboFadeout: {3}", speedFactor, weaponSpeed, animationScale, comboFadeoutTime);
 			GameDebug.Log(text, base.gameObject);
 		}
 	}

@@ -121,9 +121,9 @@ public class EndlessModeStatisticController : MonoBehaviour
 
     public void SendOpenAllChestReq(NetworkTimeOutManager.TimeoutMessage message)
     {
-        DataManager dataGetInstance = DataManager.GetInstance();
+        DataManager dataManager = DataManager.GetInstance();
 
-        if (dataGetInstance == null)
+        if (dataManager == null)
         {
             return;
         }
@@ -136,11 +136,11 @@ public class EndlessModeStatisticController : MonoBehaviour
         }
         sendPkg.stHead.wMsgID = 1097;
         sendPkg.stBody.stChestOpenReq = new PKGMETA.CS_PKG_CHEST_OPEN_REQ();
-        sendPkg.stBody.stChestOpenReq.dwCount = (uint)(dataGetInstance.statisticData.bossIdList.Count);
-        sendPkg.stBody.stChestOpenReq.dwScore = (uint)(dataGetInstance.statisticData.score);
+        sendPkg.stBody.stChestOpenReq.dwCount = (uint)(dataManager.statisticData.bossIdList.Count);
+        sendPkg.stBody.stChestOpenReq.dwScore = (uint)(dataManager.statisticData.score);
 
         int index = 0;
-        foreach (KeyValuePair<int, int> item in dataGetInstance.statisticData.bossIdList)
+        foreach (KeyValuePair<int, int> item in dataManager.statisticData.bossIdList)
         {
             sendPkg.stBody.stChestOpenReq.astMonsterList[index].dwMonsterID = (uint)item.Key;
             sendPkg.stBody.stChestOpenReq.astMonsterList[index].dwMonsterNum = (uint)item.Value;

@@ -48,8 +48,8 @@ public class SkillController :  BaseSingleton<SkillController>
 		// 加人当前位置
 		index += step;
 		// 保证Index合法
-		int id = configs.Length;
-		index = (index % id + id) % id;
+		int count = configs.Length;
+		index = (index % count + count) % count;
 		
 		// 返回Skill名字
 		return configs[index].name;

@@ -135,10 +135,10 @@ public class PackageBigController : MonoBehaviour {
             }
 
             UISprite icon = grid.GetChild(i).FindChild("Icon").GetComponent<UISprite>();
-            UILabel logo = grid.GetChild(i).FindChild("Count").GetComponent<UILabel>();
+            UILabel countLabel = grid.GetChild(i).FindChild("Count").GetComponent<UILabel>();
 
             SetInfomation(icon, uint.Parse(_allItems[i]));
-            SetText(logo, "X" + _counts[i]);
+            SetText(countLabel, "X" + _counts[i]);
         }
 
         if (pd.GiveItemID == "-1")

@@ -80,8 +80,8 @@ public class WeaponLevelUp : MonoBehaviour {
 
     void UpOne(GameObject go)
     {
-        int mainP = WeaponController.Instance.GetEquipLvlId(main.SelectWpID());
-        gamedef.EquipLevelDefine def = EquipLevelConfigHelper.Instance.Get(mainP.ToString());
+        int equipId = WeaponController.Instance.GetEquipLvlId(main.SelectWpID());
+        gamedef.EquipLevelDefine def = EquipLevelConfigHelper.Instance.Get(equipId.ToString());
         int consumeType = def.Cost;
 
         ShopController.CheckBuy(null, def.CostValue, (ConsumeType)consumeType, () =>

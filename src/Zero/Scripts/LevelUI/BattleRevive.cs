@@ -116,9 +116,9 @@ public class BattleRevive : MonoBehaviour
 
         PackageDefine packageDefine = PackageConfigHelper.Instance.Get(shopDefine.LinkID);
 
-        SDKManager.PayButtonTypeEnum gift = BaseSingleton<SDKManager>.Instance.PayButtonType;
+        SDKManager.PayButtonTypeEnum payButtonType = BaseSingleton<SDKManager>.Instance.PayButtonType;
 
-        switch (gift)
+        switch (payButtonType)
         {
             case SDKManager.PayButtonTypeEnum.Buy:
                 revive_Icon.spriteName = "lijigoumai";
@@ -151,11 +151,11 @@ public class BattleRevive : MonoBehaviour
 
             ItemDefine itemDefine = ItemConfigHelper.Instance.Get((uint)itemList[i]);
 
-            foreach (var name in itemIcon)
+            foreach (var sprite in itemIcon)
             {
-                if (name.name == itemDefine.IconName)
+                if (sprite.name == itemDefine.IconName)
                 {
-                    item.spriteName = name.name;
+                    item.spriteName = sprite.name;
                 }
             }
         }

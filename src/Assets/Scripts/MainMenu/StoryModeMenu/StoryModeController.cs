@@ -842,9 +842,9 @@ public class StoryModeController : MonoBehaviour
                 
                 TipsWindow.LotteryTipArgs args = new TipsWindow.LotteryTipArgs();
                 var returnValues = new Dictionary<PKGMETA.ITEM_TYPE, KeyValuePair<string, string>>();
-                string nameds = item.owner.iconName;
+                string iconName = item.owner.iconName;
 
-                returnValues.Add(item.owner.itemType, new KeyValuePair<string, string>( nameds, item.owner.number.ToString()));
+                returnValues.Add(item.owner.itemType, new KeyValuePair<string, string>( iconName, item.owner.number.ToString()));
                 args.title = Localization.Get("GetAward");
                 args.values = returnValues;
                 args.fxType = 4;

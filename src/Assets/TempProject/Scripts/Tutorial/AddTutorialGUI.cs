@@ -11,9 +11,9 @@ public class AddTutorialGUI : MonoBehaviour {
             && LevelManager.GetInstance().mode == LevelManager.LevelMode.Tutorial) {
             tutorialGUIPrefab = Resources.Load<GameObject>("TutorialGUI");
             GameObject go = NGUITools.AddChild(gameGUINode, tutorialGUIPrefab);
-            TutorialStateController texts = go.GetComponent<TutorialStateController>();
-            texts.parentNode = gameGUINode;
-            texts.pauseButton = pauseButton;
+            TutorialStateController tutorialController = go.GetComponent<TutorialStateController>();
+            tutorialController.parentNode = gameGUINode;
+            tutorialController.pauseButton = pauseButton;
             pauseButton.isEnabled = false;
         }
     }

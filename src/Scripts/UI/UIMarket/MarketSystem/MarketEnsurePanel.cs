@@ -163,10 +163,10 @@ public class MarketEnsurePanel : MonoBehaviour
 
     void initial()
     {
-        var mkmIns = MarketSystemController.GetInstance().SelectedItem;
-        if (mkmIns != null)
+        var selectedItem = MarketSystemController.GetInstance().SelectedItem;
+        if (selectedItem != null)
         {
-            if (mkmIns.MarketType == MarketSystemController.EMarketType.Mistycal)
+            if (selectedItem.MarketType == MarketSystemController.EMarketType.Mistycal)
             {
                 AsMistrycalStore();
             }

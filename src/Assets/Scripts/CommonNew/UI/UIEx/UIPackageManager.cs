@@ -233,19 +233,19 @@ public class UIPackageManager : BaseSingleton<UIPackageManager>
                 countList.Add(countstring[i]);
             }
         }
-        List<string> toihts = new List<string>();
+        List<string> shownRewardIds = new List<string>();
         foreach (var v in rewardIDs)
         {
-            toihts.Add(v);
+            shownRewardIds.Add(v);
         }
-        List<string> toihtscount = new List<string>();
+        List<string> shownRewardCounts = new List<string>();
         for (int i = 0; i < countList.Count; ++i)
         {
-            toihtscount.Add(countList[i]);
+            shownRewardCounts.Add(countList[i]);
         }
         Transform gridOne = grid.FindChild("GridOne");
         Transform gridTwo = grid.FindChild("GridTwo");
-        if (toihts.Count > 3)
+        if (shownRewardIds.Count > 3)
         {
             gridOne.gameObject.SetActive(true);
             gridTwo.gameObject.SetActive(true);
@@ -255,40 +255,40 @@ public class UIPackageManager : BaseSingleton<UIPackageManager>
             gridOne.gameObject.SetActive(true);
             gridTwo.gameObject.SetActive(false);
         }
-        if (toihts.Count <= 3)
+        if (shownRewardIds.Count <= 3)
         {
-            for (int i = 0; i < toihts.Count; i++)
+            for (int i = 0; i < shownRewardIds.Count; i++)
             {
-                SetIconAndCount(toihts, toihtscount, i, i, gridOne);
+                SetIconAndCount(shownRewardIds, shownRewardCounts, i, i, gridOne);
             }
-            if (toihts.Count < gridOne.childCount)
+            if (shownRewardIds.Count < gridOne.childCount)
             {
-                for (int i = 0; i < gridOne.childCount - toihts.Count; i++)
+                for (int i = 0; i < gridOne.childCount - shownRewardIds.Count; i++)
                 {
-                    gridOne.GetChild(toihts.Count + i).gameObject.SetActive(false);
+                    gridOne.GetChild(shownRewardIds.Count + i).gameObject.SetActive(false);
                 }
             }
         }
-        else if (toihts.Count / 6 > 0)
+        else if (shownRewardIds.Count / 6 > 0)
         {
             int first = 3;
             for (int i = 0; i < first; i++)
             {
-                SetIconAndCount(toihts, toihtscount, i, i, gridOne);
+                SetIconAndCount(shownRewardIds, shownRewardCounts, i, i, gridOne);
             }
-            for (int i = first; i < toihts.Count; i++)
+            for (int i = first; i < shownRewardIds.Count; i++)
             {
-                SetIconAndCount(toihts, toihtscount, i - first, i, gridTwo);
+                SetIconAndCount(shownRewardIds, shownRewardCounts, i - first, i, gridTwo);
             }
             for (int i = 0; i < gridOne.childCount - first; i++)
             {
                 gridOne.GetChild(first + i).gameObject.SetActive(false);
             }
-            if (toihts.Count - first < gridTwo.childCount)
+            if (shownRewardIds.Count - first < gridTwo.childCount)
             {
-                for (int j = 0; j < gridTwo.childCount - toihts.Count + first; j++)
+                for (int j = 0; j < gridTwo.childCount - shownRewardIds.Count + first; j++)
                 {
-                    gridTwo.GetChild(toihts.Count - first + j).gameObject.SetActive(false);
+                    gridTwo.GetChild(shownRewardIds.Count - first + j).gameObject.SetActive(false);
                 }
             }
         }
@@ -297,11 +297,11 @@ public class UIPackageManager : BaseSingleton<UIPackageManager>
             int first = 2;
             for (int i = 0; i < first; i++)
             {
-                SetIconAndCount(toihts, toihtscount, i, i, gridOne);
+                SetIconAndCount(shownRewardIds, shownRewardCounts, i, i, gridOne);
             }
-            for (int i = first; i < toihts.Count; i++)
+            for (int i = first; i < shownRewardIds.Count; i++)
             {
-                SetIconAndCount(toihts, toihtscount, i - first, i, gridTwo);
+                SetIconAndCount(shownRewardIds, shownRewardCounts, i - first, i, gridTwo);
             }
             if (gridOne.childCount > first)
             {
@@ -310,11 +310,11 @@ public class UIPackageManager : BaseSingleton<UIPackageManager>
                     gridOne.GetChild(first + i).gameObject.SetActive(false);
                 }
             }
-            if (gridTwo.childCount > toihts.Count - first)
+            if (gridTwo.childCount > shownRewardIds.Count - first)
             {
-                for (int j = 0; j < gridTwo.childCount - toihts.Count + first; j++)
+                for (int j = 0; j < gridTwo.childCount - shownRewardIds.Count + first; j++)
                 {
-                    gridTwo.GetChild(toihts.Count - first + j).gameObject.SetActive(false);
+                    gridTwo.GetChild(shownRewardIds.Count - first + j).gameObject.SetActive(false);
                 }
             }
             gridOne.GetComponent<GridLayoutGroup>().enabled = false;

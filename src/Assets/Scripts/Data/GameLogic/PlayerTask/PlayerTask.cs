@@ -192,15 +192,15 @@ public class PlayerTask
                     iconList, numList, typeList);
 
                 TipsWindow.LotteryTipArgs args = new TipsWindow.LotteryTipArgs();
-                Dictionary<ITEM_TYPE, KeyValuePair<string, string>> list1
+                Dictionary<ITEM_TYPE, KeyValuePair<string, string>> rewardValues
                     = new Dictionary<ITEM_TYPE, KeyValuePair<string, string>>();
                 int count = iconList.Count;
                 for (int i = 0; i < count; ++i)
                 {
-                    list1[typeList[i]] = new KeyValuePair<string, string>(iconList[i], numList[i]);
+                    rewardValues[typeList[i]] = new KeyValuePair<string, string>(iconList[i], numList[i]);
                 }
                 args.title = Localization.Get("GetAward");
-                args.values = list1;
+                args.values = rewardValues;
                 args.fxType = 4;
                 EventManager.InvokeEventDelegate(EventEnum.INIT_LOTTERYTIPS, args, CloseLotteryMenuToUpdateLiveness, null);
             }

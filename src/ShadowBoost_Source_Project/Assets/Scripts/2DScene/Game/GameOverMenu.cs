@@ -293,7 +293,7 @@ public class GameOverMenu : MonoBehaviour
 			unit.comboScore = GameData.GetInstance().GetComboScore();
 			unit.energyScore = gameData.GetEnergyScore();
 
-			var appraisal = CalculateNameCount(PlayerCharacters.Instance.RoleScore);
+			var appraisal = CalculateAppraisal(PlayerCharacters.Instance.RoleScore);
             manager.taskData.UpdateTaskData((int)appraisal, AchieveTaskType.Appraisal);
             manager.taskData.UpdateTaskData(unit.score, AchieveTaskType.Score);
             manager.taskData.UpdateTaskData(unit.comboNum, AchieveTaskType.KoNum);
@@ -377,7 +377,7 @@ public class GameOverMenu : MonoBehaviour
 		return ret;
 	}
 	// 从c#端计算评分等级
-	PKGMETA.GAME_APPRAISAL CalculateNameCount(uint score)
+	PKGMETA.GAME_APPRAISAL CalculateAppraisal(uint score)
 	{
 		ResChapter ret = GetChapterInfo(10000);
 		if (ret == null) return PKGMETA.GAME_APPRAISAL.E;

@@ -52,12 +52,12 @@ public class SimpleTabScrollView : MonoBehaviour
     {
         get
         {
-            int starCount = 0;
+            int itemCount = 0;
             foreach(var tab in tabs)
             {
-                starCount += tab.count;
+                itemCount += tab.count;
             }
-            return starCount + items_temp.Count;
+            return itemCount + items_temp.Count;
         }
     }
     public bool CanDrag
