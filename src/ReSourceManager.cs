@@ -235,11 +235,7 @@ public class ResourcesManager : BaseSingleton<ResourcesManager>
     public string GetAppDataPath()
     {
 
-        string path = Application.streamingAssetsPath;
-        string outPath = string.Empty;
-
-        outPath = path;
-        return outPath;
+        return Application.streamingAssetsPath;
     }
 
     void Update()

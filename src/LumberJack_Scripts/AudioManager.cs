@@ -131,24 +131,23 @@ public class AudioManager : MonoBehaviour
 		this.validAudioMap = new Dictionary<string, List<AudioSource>>();
 		this.invalidAudioMap = new Dictionary<string, List<AudioSource>>();
 		this.ownerList = new Dictionary<object, AudioSource>();
-		foreach (AudioManager.AudioUnit validAudioMap in this.audioList)
+		foreach (AudioManager.AudioUnit audioUnit in this.audioList)
 		{
-			if (this.validAudioMap.ContainsKey(validAudioMap.audioRootName))
+			if (this.validAudioMap.ContainsKey(audioUnit.audioRootName))
 			{
 				continue;
 			}
-			List<AudioSource> audioSources = validAudioMap.audios;
-			this.validAudioMap.Add(validAudioMap.audioRootName, audioSources);
+			this.validAudioMap.Add(audioUnit.audioRootName, audioUnit.audios);
 		}
-		DataManager instance = DataManager.GetInstance();
-		if (instance != null)
+		DataManager dataManager = DataManager.GetInstance();
+		if (dataManager != null)
 		{
-			if (!instance.playerSetting.Bgm && this.validAudioMap.ContainsKey("BGM"))
+			if (!dataManager.playerSetting.Bgm && this.validAudioMap.ContainsKey("BGM"))
 			{
 				this.enableBGM = false;
 				this.validAudioMap["BGM"][0].volume = 0f;
 			}
-			if (!instance.playerSetting.Sound)
+			if (!dataManager.playerSetting.Sound)
 			{
 				foreach (KeyValuePair<string, List<AudioSource>> keyValuePair in this.validAudioMap)
 				{

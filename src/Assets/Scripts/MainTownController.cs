@@ -494,9 +494,7 @@ public class MainTownController : BaseSingleton<MainTownController>
 
     public string GetCurrentDate()
     {
-        string time = null;
-        time = System.DateTime.Now.ToString("yyyyMMdd");
-        return time;
+        return System.DateTime.Now.ToString("yyyyMMdd");
     }
 
     void InitAllTask()

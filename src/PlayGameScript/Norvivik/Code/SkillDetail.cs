@@ -70,7 +70,6 @@ public class SkillDetail : MonoBehaviour {
 
     private int GetRandomSkillPara(ResAttrSkillLib randomSkill,BaseEquipmentItem.GradeColor gradeColor)
     {
-        int result=0;
-        return result;
+        return 0;
     }
 }
