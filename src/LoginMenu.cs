@@ -443,7 +443,7 @@ public class LoginMenu : MonoBehaviour
         }
         else
         {
-            if (PlayerCharacters.Instance != null && !PlayerCharacters.Instance.doneTutorialItemIDs.Contains(34))
+            if (PlayerCharacters.Instance != null && !PlayerCharacters.Instance.doneTutorialItemIDs.Contains((int)TutorialLogicManager.TutorialItem.RESET_MAP))
                 Loader.LoadScene("MovieScene");
             else
                 Loader.LoadScene("MainMenu");

@@ -365,7 +365,7 @@ public class UpgradeMenuController : MonoBehaviour
 		int seq = PlayerUpgrade.Instance.ItemCurrentHanle.seq;
 		switch (PlayerUpgrade.Instance.ItemCurrentHanle.itemType)
 		{
-		case 5:
+		case (int)GrowthType.Hero:
 		{
 			PlayerHeroBag heroBag = PlayerCharacters.Instance.PlayerBag.equipmentBag.HeroBag;
 			if (heroBag.heroRecord.ContainsKey(seq))
@@ -374,7 +374,7 @@ public class UpgradeMenuController : MonoBehaviour
 			}
 			break;
 		}
-		case 6:
+		case (int)GrowthType.Weapon:
 		{
 			PlayerWeaponBag weaponBag = PlayerCharacters.Instance.PlayerBag.equipmentBag.WeaponBag;
 			if (weaponBag.weaponRecord.ContainsKey(seq))
@@ -383,7 +383,7 @@ public class UpgradeMenuController : MonoBehaviour
 			}
 			break;
 		}
-		case 7:
+		case (int)GrowthType.Mount:
 		{
 			PlayerMountBag mountBag = PlayerCharacters.Instance.PlayerBag.equipmentBag.MountBag;
 			if (mountBag.mountRecord.ContainsKey(seq))
@@ -392,7 +392,7 @@ public class UpgradeMenuController : MonoBehaviour
 			}
 			break;
 		}
-		case 12:
+		case (int)GrowthType.Pet:
 		{
 			PlayerPetBag petBag = PlayerCharacters.Instance.PlayerBag.equipmentBag.PetBag;
 			if (petBag.petRecord.ContainsKey(seq))

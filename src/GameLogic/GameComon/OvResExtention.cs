@@ -612,14 +612,14 @@ public static class OvResExtention
                 break;
             case PKGMETA.ITEM_TYPE.ITEM_TYPE_GOLD:
                 {
-                    id = 119;
+                    id = Growth.MaterialContainer.RES_ID_GOLD;
                     number = (int)item.stItem.dwGold;
                     itemData = resContainer.GetDataPointer((PKGMETA.ITEM_TYPE)item.dwType, id);
                 }
                 break;
             case PKGMETA.ITEM_TYPE.ITEM_TYPE_DIAMOND:
                 {
-                    id = 118;
+                    id = Growth.MaterialContainer.RES_ID_DIAMOND;
                     number = (int)item.stItem.dwDiamond;
                     itemData = resContainer.GetDataPointer((PKGMETA.ITEM_TYPE)item.dwType, id);
                 }

@@ -188,7 +188,7 @@ public class TaskUiController : MonoBehaviour
 
         if (taskUi.curProgress)
         {
-            if(taskObj.completType == 1 && taskObj.curProgress < taskObj.maxProgress)
+            if(taskObj.completType == (int)PKGMETA.COMPLET_TYPE.COMPLET_TYPE_ONLYFINISH && taskObj.curProgress < taskObj.maxProgress)
                 taskUi.curProgress.text = "0%";
             else
                 taskUi.curProgress.text = taskObj.curProgress.ToString();

@@ -64,7 +64,7 @@ public class EndlessModeStatisticController : MonoBehaviour
 
         NetworkTimeOutManager.TimeoutMessage timeOutMessage = new NetworkTimeOutManager.TimeoutMessage();
         timeOutMessage.maxWaitTime = 20;
-        timeOutMessage.receiveMessageId = 1014;
+        timeOutMessage.receiveMessageId = MSGID.MSG_SETLLE_ACOUNT_RSP;
         timeOutMessage.receiveTimeOut = this.EnableTimeOutWindow;
         if (NetworkManager.Instance.IsConnected() && DataManager.GetInstance())
         {

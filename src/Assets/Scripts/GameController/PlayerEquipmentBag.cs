@@ -445,7 +445,7 @@ public class PlayerEquipmentBag
         {
             setCurrentItem((int)rsp.stCurItem.dwSeq);
             EventManager.InvokeEventDelegate("UPDATE_BAG_MENU", false);
-            if (rsp.dwType == 12u)
+            if (rsp.dwType == (uint)GrowthType.Pet)
             {
                 EventManager.InvokeEventDelegate("EQUIPTUPDATE", true);
             }
@@ -726,7 +726,7 @@ public class PlayerEquipmentBag
                     for (int i = 0; i < notEnoughNum; i++)
                     {
                         BaseEquipmentItem tmpHeroItem = new BaseEquipmentItem();
-                        tmpHeroItem.itemType = 9;
+                        tmpHeroItem.itemType = (int)GrowthType.Material;
                         tmpHeroItem.iconName = materialHeroPrefab;
                         neededList.Add(tmpHeroItem);
                     }
@@ -767,7 +767,7 @@ public class PlayerEquipmentBag
                     for (int i = 0; i < notEnoughNum; i++)
                     {
                         BaseEquipmentItem tmpHeroItem = new BaseEquipmentItem();
-                        tmpHeroItem.itemType = 9;
+                        tmpHeroItem.itemType = (int)GrowthType.Material;
                         tmpHeroItem.iconName = materialHeroPrefab;
                         neededList.Add(tmpHeroItem);
                     }
@@ -808,7 +808,7 @@ public class PlayerEquipmentBag
                     for (int i = 0; i < notEnoughNum; i++)
                     {
                         BaseEquipmentItem tmpHeroItem = new BaseEquipmentItem();
-                        tmpHeroItem.itemType = 9;
+                        tmpHeroItem.itemType = (int)GrowthType.Material;
                         tmpHeroItem.iconName = materialHeroPrefab;
                         neededList.Add(tmpHeroItem);
                     }
@@ -847,7 +847,7 @@ public class PlayerEquipmentBag
                     for (int i = 0; i < notEnoughNum; i++)
                     {
                         BaseEquipmentItem tmpHeroItem = new BaseEquipmentItem();
-                        tmpHeroItem.itemType = 9;
+                        tmpHeroItem.itemType = (int)GrowthType.Material;
                         tmpHeroItem.iconName = materialHeroPrefab;
                         neededList.Add(tmpHeroItem);
                     }

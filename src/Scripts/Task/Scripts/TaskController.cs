@@ -46,8 +46,8 @@ public class TaskController : BaseSingleton<TaskController>
 
         taskItemContent = Resources.Load("UIPrefab/TaskContent") as GameObject;
 
-        GlobalEvent.DispatchShowCurrentTask(1);
-        ShowCurrentTask(1);
+        GlobalEvent.DispatchShowCurrentTask((int)TaskType.Day);
+        ShowCurrentTask((int)TaskType.Day);
     }
 
     private void Start()
@@ -64,7 +64,7 @@ public class TaskController : BaseSingleton<TaskController>
             if (p)
             {
                 index = 0;
-                GlobalEvent.DispatchShowCurrentTask(1);
+                GlobalEvent.DispatchShowCurrentTask((int)TaskType.Day);
             }
         });
         mainTask.onValueChanged.RemoveAllListeners();
@@ -73,7 +73,7 @@ public class TaskController : BaseSingleton<TaskController>
             if (p)
             {
                 index = 0;
-                GlobalEvent.DispatchShowCurrentTask(2);
+                GlobalEvent.DispatchShowCurrentTask((int)TaskType.Main);
             }
         });
         UIEventListenerForUGUI.Get(back).onClick = delegate (GameObject p)

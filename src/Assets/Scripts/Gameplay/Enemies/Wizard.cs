@@ -1184,7 +1184,7 @@ public class Wizard : BaseEnemy {
 		
 		public override void Update() {
 			owner.stuckTimer += Time.deltaTime;
-			if (owner.stuckTimer > 0.2f) {
+			if (owner.stuckTimer > StuckDuration) {
 				hsm.ChangeState("KnockBackState", true);
 			}
 		}

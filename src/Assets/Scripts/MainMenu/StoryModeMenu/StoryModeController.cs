@@ -700,7 +700,7 @@ public class StoryModeController : MonoBehaviour
 
             NetworkTimeOutManager.TimeoutMessage msg = new NetworkTimeOutManager.TimeoutMessage();
             msg.maxWaitTime = 10f;
-            msg.receiveMessageId = 1154;
+            msg.receiveMessageId = PKGMETA.MSGID.SC_PKG_ID_TASK_CHECK_RSP;
             msg.receiveTimeOut = () =>{
                 TipsWindow.TipWindowArgs timeoutArgs = new TipsWindow.TipWindowArgs();
                 timeoutArgs.title = Localization.Get("CommunicateTimeOut");
@@ -825,7 +825,7 @@ public class StoryModeController : MonoBehaviour
 
         NetworkTimeOutManager.TimeoutMessage msg = new NetworkTimeOutManager.TimeoutMessage();
             msg.maxWaitTime = 10f;
-            msg.receiveMessageId = 1210;
+            msg.receiveMessageId = PKGMETA.MSGID.SC_PKG_ID_TASK_GET_REWARD_NEW_RSP;
             msg.receiveTimeOut = () =>{
                 TipsWindow.TipWindowArgs timeoutArgs = new TipsWindow.TipWindowArgs();
                 timeoutArgs.title = Localization.Get("CommunicateTimeOut");
@@ -847,7 +847,7 @@ public class StoryModeController : MonoBehaviour
                 returnValues.Add(item.owner.itemType, new KeyValuePair<string, string>( iconName, item.owner.number.ToString()));
                 args.title = Localization.Get("GetAward");
                 args.values = returnValues;
-                args.fxType = 4;
+                args.fxType = (int)TipsWindow.fxType.lotteryFx;
                 EventManager.InvokeEventDelegate("INIT_LOTTERYTIPS" , args , null , null);			
                 if(UISoundManager.GetInstance())
                 {
@@ -1147,7 +1147,7 @@ public class StoryModeController : MonoBehaviour
 
         NetworkTimeOutManager.TimeoutMessage msg = new NetworkTimeOutManager.TimeoutMessage();
             msg.maxWaitTime = 20f;
-            msg.receiveMessageId = 1154;
+            msg.receiveMessageId = PKGMETA.MSGID.SC_PKG_ID_TASK_CHECK_RSP;
             msg.receiveTimeOut = () =>{
                 TipsWindow.TipWindowArgs timeoutArgs = new TipsWindow.TipWindowArgs();
                 timeoutArgs.title = Localization.Get("CommunicateTimeOut");
@@ -1209,7 +1209,7 @@ public class StoryModeController : MonoBehaviour
 			PlayerCharacters.Instance.stamina.BeginCount(levelNode.staminaConsume , msg);
 			
     
-            msg.receiveMessageId = 1014;
+            msg.receiveMessageId = PKGMETA.MSGID.SC_PKG_ID_SETTLE_ACOUNT_RSP;
             PlayerCharacters.Instance.stamina.staminaDeleted = (flag)=>{
                 if(flag == true)
                 {
@@ -1217,7 +1217,7 @@ public class StoryModeController : MonoBehaviour
                 }
             };
 
-            msg.receiveMessageId = 1210;
+            msg.receiveMessageId = PKGMETA.MSGID.SC_PKG_ID_TASK_GET_REWARD_NEW_RSP;
             manager.levelStatisticResponse = (iRet)=>{
                 if(iRet == (int)PKGMETA.ERROR_CODE.SUCCEED)
                 {

@@ -565,7 +565,7 @@ public class KnightInstituteController : MonoBehaviour
 
             NetworkTimeOutManager.TimeoutMessage message = new NetworkTimeOutManager.TimeoutMessage();
             message.maxWaitTime = 15f;
-            message.receiveMessageId = 1154;
+            message.receiveMessageId = PKGMETA.MSGID.SC_PKG_ID_TASK_CHECK_RSP;
             message.receiveTimeOut = () =>
             {
                 clickWaitingState = false;
@@ -625,7 +625,7 @@ public class KnightInstituteController : MonoBehaviour
 
             NetworkTimeOutManager.TimeoutMessage message = new NetworkTimeOutManager.TimeoutMessage();
             message.maxWaitTime = 15f;
-            message.receiveMessageId = 1154;
+            message.receiveMessageId = PKGMETA.MSGID.SC_PKG_ID_TASK_CHECK_RSP;
             message.receiveTimeOut = () =>
             {
                 clickWaitingState = false;

@@ -141,7 +141,7 @@ public class StoryModeManager
     public void GetChapterDataRequest(TASK_TYPE type, int mapIndex, NetworkTimeOutManager.TimeoutMessage message = null)
     {
         CSPkg pkg = NetworkManager.Instance.sendPkg;
-        pkg.stHead.wMsgID = 0x480;/*msg id=1152*/
+        pkg.stHead.wMsgID = MSGID.CS_PKG_ID_TASK_LIST_REQ;/*msg id=1152*/
         pkg.stBody.stTaskListReq = new CS_PKG_TASK_LIST_REQ();
         pkg.stBody.stTaskListReq.dwType = (uint)type;
         pkg.stBody.stTaskListReq.iMapIndex = mapIndex;
@@ -151,7 +151,7 @@ public class StoryModeManager
     public void LevelCheckRequest(int levelID, StoryModeController.StoryMode storyMode, NetworkTimeOutManager.TimeoutMessage message = null)
     {
         CSPkg pkg = NetworkManager.Instance.sendPkg;
-        pkg.stHead.wMsgID = 0x481;/*msg id=1153*/
+        pkg.stHead.wMsgID = MSGID.CS_PKG_ID_TASK_CHECK_REQ;/*msg id=1153*/
         pkg.stBody.stTaskCheckReq = new CS_PKG_TASK_CHECK_REQ();
         if (storyMode == StoryModeController.StoryMode.Normal)
         {
@@ -168,7 +168,7 @@ public class StoryModeManager
     public void ChapterReward(int chapterID, int rewardIndex, StoryModeController.StoryMode storyMode, NetworkTimeOutManager.TimeoutMessage message = null)
     {
         CSPkg pkg = NetworkManager.Instance.sendPkg;
-        pkg.stHead.wMsgID = 1126;
+        pkg.stHead.wMsgID = MSGID.CS_PKG_ID_TASK_GET_REWARD_REQ;
         pkg.stBody.stTaskGetReward = new CS_PKG_TASK_GET_REWARD_REQ();
         if (storyMode == StoryModeController.StoryMode.Normal)
         {
@@ -187,7 +187,7 @@ public class StoryModeManager
     public void LevelReward(int levelID, StoryModeController.StoryMode storyMode ,NetworkTimeOutManager.TimeoutMessage message = null)
     {
         CSPkg pkg = NetworkManager.Instance.sendPkg;
-        pkg.stHead.wMsgID = 0x0462; //msd id 1126
+        pkg.stHead.wMsgID = MSGID.CS_PKG_ID_TASK_GET_REWARD_REQ; //msd id 1126
         pkg.stBody.stTaskGetReward = new CS_PKG_TASK_GET_REWARD_REQ();
 
         if (storyMode == StoryModeController.StoryMode.Normal)
@@ -231,7 +231,7 @@ public class StoryModeManager
             return;
         }
 
-        pkg.stHead.wMsgID = 0x3F5; //msd id 1013
+        pkg.stHead.wMsgID = MSGID.CS_PKG_ID_SETTLE_ACOUNT_REQ; //msd id 1013
         pkg.stBody.stSettleAcountReq = new CS_PKG_SETTLE_ACOUNT_REQ();
         if (storyMode == StoryModeController.StoryMode.Normal)
         {
@@ -745,19 +745,19 @@ public class StoryModeManager
 
     private void InitMsgReceiver()
     {
-        NetworkManager.Instance.AddMsgReceiver(1125, LevelNodeListNotify);
-        NetworkManager.Instance.AddMsgReceiver(1154, LevelCheckResponse);
-        NetworkManager.Instance.AddMsgReceiver(1014, StatisticSuccess);
-        NetworkManager.Instance.AddMsgReceiver(1210, GetRewardData);
+        NetworkManager.Instance.AddMsgReceiver(MSGID.SC_PKG_ID_TASK_LIST_NOTIFY, LevelNodeListNotify);
+        NetworkManager.Instance.AddMsgReceiver(MSGID.SC_PKG_ID_TASK_CHECK_RSP, LevelCheckResponse);
+        NetworkManager.Instance.AddMsgReceiver(MSGID.SC_PKG_ID_SETTLE_ACOUNT_RSP, StatisticSuccess);
+        NetworkManager.Instance.AddMsgReceiver(MSGID.SC_PKG_ID_TASK_GET_REWARD_NEW_RSP, GetRewardData);
         NetworkManager.Instance.AddMsgReceiver(1171, UnlockLevelReply);
     }
 
     private void RemoveMsgReciever()
     {
-        NetworkManager.Instance.RemoveMsgReceiver(1125, LevelNodeListNotify);
-        NetworkManager.Instance.RemoveMsgReceiver(1154, LevelCheckResponse);
-        NetworkManager.Instance.RemoveMsgReceiver(1014, StatisticSuccess);
-        NetworkManager.Instance.RemoveMsgReceiver(1210, GetRewardData); 
+        NetworkManager.Instance.RemoveMsgReceiver(MSGID.SC_PKG_ID_TASK_LIST_NOTIFY, LevelNodeListNotify);
+        NetworkManager.Instance.RemoveMsgReceiver(MSGID.SC_PKG_ID_TASK_CHECK_RSP, LevelCheckResponse);
+        NetworkManager.Instance.RemoveMsgReceiver(MSGID.SC_PKG_ID_SETTLE_ACOUNT_RSP, StatisticSuccess);
+        NetworkManager.Instance.RemoveMsgReceiver(MSGID.SC_PKG_ID_TASK_GET_REWARD_NEW_RSP, GetRewardData); 
         NetworkManager.Instance.RemoveMsgReceiver(1171, UnlockLevelReply);
     }
 

@@ -197,7 +197,7 @@ public class InGameMenu : MonoBehaviour
 
 		if (pkg != null)
 		{
-			pkg.stHead.wMsgID = 1013;
+			pkg.stHead.wMsgID = PKGMETA.MSGID.MSG_SETLLE_ACOUNT_REQ;
 			pkg.stBody.stSettleAcountReq = new PKGMETA.CS_PKG_SETTLE_ACOUNT_REQ();
 			pkg.stBody.stSettleAcountReq.dwChapterType = 1;
 			pkg.stBody.stSettleAcountReq.dwChapterId = (uint)EnemyManager.GetInstance().currentLevel;

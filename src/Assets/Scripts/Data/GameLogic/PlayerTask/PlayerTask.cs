@@ -201,7 +201,7 @@ public class PlayerTask
                 }
                 args.title = Localization.Get("GetAward");
                 args.values = rewardValues;
-                args.fxType = 4;
+                args.fxType = (int)TipsWindow.fxType.lotteryFx;
                 EventManager.InvokeEventDelegate(EventEnum.INIT_LOTTERYTIPS, args, CloseLotteryMenuToUpdateLiveness, null);
             }
             else
@@ -513,7 +513,7 @@ public class PlayerTask
         obj.maxProgress = (uint)res.ParamList[0];
         obj.taskType = (AchieveTaskType)res.dwTaskType;
         obj.completType = (int)res.dwFinishType; //dw of 0-CUMULATIVE,1-PROHIBITION
-        if (obj.completType == 1)
+        if (obj.completType == (int)COMPLET_TYPE.COMPLET_TYPE_ONLYFINISH)
         {
             if (obj.curProgress < obj.maxProgress)
             {

@@ -90,7 +90,7 @@ public class Rocket : MonoBehaviour
 		if (!other.CompareTag("Ground"))
 		{
 			var args = new DamageArgs(DamageType.GPE, damagePoint, effect);
-			args.intValue = 4;
+			args.intValue = (int)GpeType.Rocket;
 			args.algorithm = algorithm;
 			other.SendMessage("Damage", args, SendMessageOptions.DontRequireReceiver);
 
@@ -133,7 +133,7 @@ public class Rocket : MonoBehaviour
 		{
 			int v = 1;
 			DataManager.GetInstance().taskData.SetTaskData(ref v, AchieveTaskType.MissileAvoid);
-			PetSkillManager.UpdateScoreToGameData(PetSkillManager.PetSkillType.DodgeScore, 4);
+			PetSkillManager.UpdateScoreToGameData(PetSkillManager.PetSkillType.DodgeScore, (int)GpeType.Rocket);
 		}
 	}
 

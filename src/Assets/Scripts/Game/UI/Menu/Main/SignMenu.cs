@@ -160,7 +160,7 @@ public class SignMenu : MonoBehaviour
 		tips.title = Localization.Get("SignSuccess");
 		tips.values = param;
 	
-		tips.fxType = 4;
+		tips.fxType = (int)TipsWindow.fxType.lotteryFx;
         
         EventManager.InvokeEventDelegate("INIT_LOTTERYTIPS", tips, null, null);
 	}
@@ -173,7 +173,7 @@ public class SignMenu : MonoBehaviour
 	void InitItems(bool isNotify = true)
 	{
 		signedIndex = PlayerPrefs.GetInt(SIGN_INDEX);
-        if (isNotify && signedIndex == 7) 
+        if (isNotify && signedIndex == MAX_SIGNINDEX) 
         {
             signedIndex = 0;
         }

@@ -71,8 +71,8 @@ public class PlayerBag
 		NetworkManager.Instance.RemoveMsgReceiver(1031,BuyPropReply);//商店
 	    NetworkManager.Instance.RemoveMsgReceiver(1122,RevivalReply);//过关失败与成功复活
 		NetworkManager.Instance.RemoveMsgReceiver (902, OnGMAddItem);
-		NetworkManager.Instance.RemoveMsgReceiver (1131, OnSellReply);
-		NetworkManager.Instance.RemoveMsgReceiver(1006, InitAllBag);//初始化背包
+		NetworkManager.Instance.RemoveMsgReceiver ((int)MESSAGE_ID.ID_SC_PKG_ITEM_SELL_RSP, OnSellReply);
+		NetworkManager.Instance.RemoveMsgReceiver(MSGID.MSG_ROLE_LOGIN_RSP, InitAllBag);//初始化背包
 		NetworkManager.Instance.RemoveMsgReceiver( (int)MESSAGE_ID.ID_SC_PKG_CHEST_OPEN_NEW_RSP , OpenChestReply );
 
 
@@ -906,8 +906,8 @@ public class PlayerBag
 		NetworkManager.Instance.AddMsgReceiver(1031,BuyPropReply);//商店
 	    NetworkManager.Instance.AddMsgReceiver(1122,RevivalReply);//过关失败与成功复活
 		NetworkManager.Instance.AddMsgReceiver (902, OnGMAddItem);
-		NetworkManager.Instance.AddMsgReceiver (1131, OnSellReply);
-		NetworkManager.Instance.AddMsgReceiver (1006, InitAllBag);//初始化背包
+		NetworkManager.Instance.AddMsgReceiver ((int)MESSAGE_ID.ID_SC_PKG_ITEM_SELL_RSP, OnSellReply);
+		NetworkManager.Instance.AddMsgReceiver (MSGID.MSG_ROLE_LOGIN_RSP, InitAllBag);//初始化背包
 		NetworkManager.Instance.AddMsgReceiver( (int)MESSAGE_ID.ID_SC_PKG_CHEST_OPEN_NEW_RSP , OpenChestReply );
 		NetworkManager.Instance.AddMsgReceiver( (int)MESSAGE_ID.ID_SC_PKG_BAG_EXPAND_RSP , OnExpandBag );
 	}

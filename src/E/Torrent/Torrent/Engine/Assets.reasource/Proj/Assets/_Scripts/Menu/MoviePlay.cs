@@ -36,7 +36,7 @@ public class MoviePlay : MonoBehaviour
 
 	private void NextStep()
 	{
-		if (!(PlayerCharacters.Instance == null) && !PlayerCharacters.Instance.doneTutorialItemIDs.Contains(34))
+		if (!(PlayerCharacters.Instance == null) && !PlayerCharacters.Instance.doneTutorialItemIDs.Contains((int)TutorialLogicManager.TutorialItem.RESET_MAP))
 		{
 			if (DataManager.GetInstance() != null)
 			{
