@@ -39,6 +39,27 @@ public class EventManager
         }
     }
 
+    // 引擎的 C# 版本里方法组不能直接转成 Delegate: 无参和单参的处理函数走这几个重载
+    public static void RegisterHandler(string eventName, Action handler)
+    {
+        RegisterHandler(eventName, (Delegate)handler);
+    }
+
+    public static void RegisterHandler(string eventName, Action<object> handler)
+    {
+        RegisterHandler(eventName, (Delegate)handler);
+    }
+
+    public static void RemoveHandler(string eventName, Action handler)
+    {
+        RemoveHandler(eventName, (Delegate)handler);
+    }
+
+    public static void RemoveHandler(string eventName, Action<object> handler)
+    {
+        RemoveHandler(eventName, (Delegate)handler);
+    }
+
     public static void ReleaseAllEvent()
     {
         handlers.Clear();
@@ -67,6 +88,17 @@ public class EventManager
                 GameDebug.LogException(e.InnerException);
             }
         }
+    }
+
+    // 同上: 提示窗口的确定/取消回调以方法组或 lambda 传入时走这两个重载
+    public static void InvokeEventDelegate(string eventName, object arg, object style, Action okAction, Action cancelAction = null)
+    {
+        InvokeEventDelegate(eventName, new object[] { arg, style, okAction, cancelAction });
+    }
+
+    public static void InvokeEventDelegate(string eventName, object arg, Action okAction, Action cancelAction = null)
+    {
+        InvokeEventDelegate(eventName, new object[] { arg, okAction, cancelAction });
     }
 
     private static object[] MatchArguments(ParameterInfo[] parameters, object[] args)
