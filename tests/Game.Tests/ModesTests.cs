@@ -94,8 +94,9 @@ namespace Game.Tests
             }
         }
     
-        // A PVP game's end: PVPEndGameREQ sends the player's result; a finished run that beat the opponent's score calls the
-        // success handler with the opponent's row, one that did not the failure handler.
+        // A PVP game's end: PVPEndGameREQ sends the player's result with the time since the match began (here over a minute);
+        // a finished run that beat the opponent's score calls the success handler with the opponent's row, one that did not
+        // the failure handler.
         [Fact]
         public void PvpEndGameAnswerCallsTheWinOrLoseHandler()
         {
@@ -109,9 +110,15 @@ namespace Game.Tests
                 string result = null;
                 pvp.PVPChallengeSuccess += data => result = "win " + TdrHelper.ConvertTDRString(data.astPlayers[1].szAccName);
                 pvp.PVPChallengeFail += data => result = "lose " + data.astPlayers[1].dwScore;
+                pvp.PVPStartMatchSuccess += (name, pic) => result = "matched " + name;
+                pvp.PVPStartMatchREQ();
+                Until(() => result != null);
+                result = null;
+                Loop.Frame(75f);
 
                 pvp.groundDone = new PVPManager.GroundDone { isFinish = true, score = 900, fightCapacity = 500 };
                 pvp.PVPEndGameREQ();
+                Assert.InRange(NetworkManager.Instance.sendPkg.stBody.stPvpEndGameReq.stResult.dwUsedTime, 75u, 76u);
                 Until(() => result != null);
                 Assert.Equal("win Rival1", result);
 

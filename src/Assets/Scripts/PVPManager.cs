@@ -150,6 +150,7 @@ public class PVPManager
 		GameDebug.LogWarning("PVPStartMatchRSP success............................");
 		PKGMETA.SC_PKG_PVP_START_MATCH_RSP sData = pkg.stBody.stPvpStartMatchRsp;
 		if((int)sData.iRet == 0 && PVPStartMatchSuccess != null) {
+			this.startGroundData.startTime = (int)Time.realtimeSinceStartup;
 			PVPStartMatchSuccess(TdrHelper.ConvertTDRString(sData.szPeerName), TdrHelper.ConvertTDRString(sData.szPic));
 		}
 
@@ -172,7 +173,7 @@ public class PVPManager
 		sendPkg.stBody.stPvpEndGameReq.stResult.bIsFinished = (byte)(this.groundDone.isFinish ? 1 : 0);
 		sendPkg.stBody.stPvpEndGameReq.stResult.dwScore = (uint)this.groundDone.score;
 		sendPkg.stBody.stPvpEndGameReq.stResult.dwZdl = (uint)this.groundDone.fightCapacity;
-		sendPkg.stBody.stPvpEndGameReq.stResult.dwUsedTime = (uint)(DateTime.Now.Second - startGroundData.startTime);
+		sendPkg.stBody.stPvpEndGameReq.stResult.dwUsedTime = (uint)(Time.realtimeSinceStartup - startGroundData.startTime);
 
 		NetworkTimeOutManager.TimeoutMessage timeoutMsg = new NetworkTimeOutManager.TimeoutMessage();
 		timeoutMsg.receiveMessageId = NetworkManager.WMessageId.PVPEndGameRSP;

@@ -144,7 +144,7 @@ public class InGameMenu : MonoBehaviour
 						gd.isFinish = true;
 						gd.score = (uint)GameData.GetInstance().Score;
 						gd.fightCapacity = (uint)manager.capacityControl.FightCapacity;
-						gd.useTime = (uint)(System.DateTime.Now.Ticks - PlayerCharacters.Instance.pvpManager.startGroundData.startTime);
+						gd.useTime = (uint)(Time.realtimeSinceStartup - PlayerCharacters.Instance.pvpManager.startGroundData.startTime);
 
 						PlayerCharacters.Instance.pvpManager.PVPUsePropReq();
 						Loader.LoadScene("PVPStatistic");
