@@ -58,9 +58,9 @@ public class FreightCar : BaseEnemy {
         float targetSpeed = target.BoostController.MoveSpeed;
         float currentTargetSpeed = targetSpeed;
         if (targetX > transform.position.x + distanceTolerance) {
-            currentTargetSpeed = targetSpeed - moveSpeed;
-        } else if (targetX < transform.position.x - distanceTolerance) {
             currentTargetSpeed = targetSpeed + moveSpeed;
+        } else if (targetX < transform.position.x - distanceTolerance) {
+            currentTargetSpeed = targetSpeed - moveSpeed;
         }
         currentSpeed = Mathf.Lerp(currentSpeed, currentTargetSpeed, speedSpringiness * Time.deltaTime);
 
