@@ -71,9 +71,9 @@ public class MenuStateManager : MonoBehaviour
 			if (PlayerCharacters.Instance.stamina.CanEnterGame)
 			{
 				StaminaItem flyItem = maniBgAndTopStaminaView.flyItem;
-				flyItem.gameObject.SetActive(value: true);
 				if (flyItem != null)
 				{
+					flyItem.gameObject.SetActive(value: true);
 					flyItem.FlyEnd += StartLoadLevel;
 					flyItem.Fly();
 				}
