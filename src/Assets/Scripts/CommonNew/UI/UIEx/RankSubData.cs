@@ -27,7 +27,7 @@ public class RankSubData : MonoBehaviour
     {
         if (isPlayer)
         {
-            ShowPlayerData();
+            ShowPlayerData(rankId);
         }
         else
         {
@@ -56,12 +56,12 @@ public class RankSubData : MonoBehaviour
         }
         lvl.text = define.Level.ToString();
     }
-    void ShowPlayerData()
+    void ShowPlayerData(int rankId)
     {
         int data = BaseSingleton<SaveDataManager>.Instance.Get<int>("Rank");
         rank_.gameObject.SetActive(false);
         rank.gameObject.SetActive(true);
-        rank.text = data.ToString();
+        rank.text = RankConfigHelper.Instance.Get(rankId).Rank.ToString();
         playerName.text = data.ToString();
         goal.text = data.ToString();
         lvl.text = data.ToString();
