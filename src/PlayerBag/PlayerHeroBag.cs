@@ -120,6 +120,9 @@ public class PlayerHeroBag : IGameSettingModifier, ISubBagHandler
         var pkg = NetworkManager.Instance.sendPkg;
         if (pkg != null)
         {
+            pkg.stHead.wMsgID = (ushort)MSG_CODE.MSG_CODE_HERO_COLORUP;
+            pkg.stBody.stColorupReq = new CS_PKG_HERO_COLORUP_REQ();
+            pkg.stBody.stColorupReq.dwSeq = (uint)seq;
             NetworkManager.Instance.SendPackage();
             GameDebug.Log("UPOrder hero request message send ");
         }
