@@ -338,15 +338,15 @@ public class BoxesController : MonoBehaviour
 
                 IResDataGetter dataGetter = rewardItemList[i] as IResDataGetter;
                 Item rewardItem = rewardItemList[i];
-                boxes3D[t].GetComponent<IconItem>().owner = null;
-                boxes3D[t].GetComponent<IconItem>().dataPointer = dataGetter;
+                item.owner = null;
+                item.dataPointer = dataGetter;
                 EventDelegate ed = new EventDelegate(this, "ClickIconItem");
-                ed.parameters[0] = new EventDelegate.Parameter(boxes3D[t].GetComponent<IconItem>(), null);
+                ed.parameters[0] = new EventDelegate.Parameter(item, null);
 
-                boxes3D[t].GetComponent<IconItem>().iconButton.onClick.Clear();
-              EventDelegate.Add(boxes3D[t].GetComponent<IconItem>().iconButton.onClick, ed);
-                boxes3D[t].GetComponent<IconItem>().iconButton.normalSprite = dataGetter.GetIconName();
-                boxes3D[t].GetComponent<IconItem>().icon.spriteName = dataGetter.GetIconName();
+                item.iconButton.onClick.Clear();
+              EventDelegate.Add(item.iconButton.onClick, ed);
+                item.iconButton.normalSprite = dataGetter.GetIconName();
+                item.icon.spriteName = dataGetter.GetIconName();
 
 
                 if (rewardItem.number <= 1)
