@@ -164,7 +164,7 @@ public class MaterialItem : BaseEquipmentItem
                     GameDebug.LogError("seqList.Count == 0");
                 }
 
-                seqList.RemoveAt(seqList.Count - 1);
+                seqList.Remove(delSeq);
             }
         }
 
