@@ -35,7 +35,7 @@ namespace PKGMETA
         public const ushort SC_PKG_ID_TASK_LIST_NOTIFY = 1125;
         public const ushort CS_PKG_ID_TASK_CHECK_REQ = 1153;
         public const ushort SC_PKG_ID_TASK_CHECK_RSP = 1154;
-        public const ushort CS_PKG_ID_TASK_GET_REWARD_REQ = 1126;   // StoryModeManager: 0x0462
+        public const ushort CS_PKG_ID_TASK_GET_REWARD_REQ = 1126;   // StoryModeManager: msg id 1126
         public const ushort SC_PKG_ID_TASK_GET_REWARD_NEW_RSP = 1210;
     }
 }
